@@ -1,0 +1,18 @@
+namespace Dalrovik.Guts.Beast.Matchmaking
+{
+    /// <summary>
+    /// Holds all constants used by service definitions.
+    /// </summary>
+    public static class matchmakingConstants
+    {
+        /// <summary>
+        /// Both this tag and the profiles tag are "p".
+        /// </summary>
+        public const string MatchmakingServiceName = "match";
+        public const string PlayerServiceObjectReferenceTag = "p";
+        /// <summary>
+        /// Largest number allowed in one matchmaking request.
+        /// </summary>
+        public const int MatchmakingRequestMaxLimit = 25;
+    }
+}

@@ -1,0 +1,16 @@
+using Dalrovik.Guts.Messages;
+
+namespace Dortatec
+{
+	/// <summary>
+	/// Carries the air drop that was destroyed to message listeners.
+	/// </summary>
+	public class AirDropDestroyedMessage : Message
+	{
+		public AirDrop AirDrop {get;private set;}
+		public AirDropDestroyedMessage(AirDrop airDrop)
+		{
+			AirDrop = airDrop;
+		}
+	}
+}

@@ -1,0 +1,26 @@
+using Dalrovik.Guts.PTree;
+
+namespace Dortatec.Battle
+{
+	public class NodeData
+	{
+		/// <summary>
+		/// The battleData argument is not read; Depth and Node are read as uint.
+		/// </summary>
+		public NodeData(BattleData battleData, PTree data)
+		{
+			Zone = data.GetAndConvert<Zone>("Zone");
+			Depth = data.Get<uint>("Depth");
+			Node = data.Get<uint>("Node");
+		}
+
+		// The zone we want to create this node for
+		public Zone Zone { get; private set; }
+
+		// The depth level of this node
+		public uint Depth { get; private set; }
+
+		// Do we want to generate a special node for this slot
+		public uint Node { get; private set; }
+	}
+}

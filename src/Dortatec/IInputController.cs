@@ -1,0 +1,13 @@
+using Dalrovik.Guts;
+using UnityEngine;
+
+namespace Dortatec
+{
+    /// <summary>
+    /// Marker interface with no members.
+    /// </summary>
+    public interface IInputController
+    {
+
+    }
+}

@@ -1,0 +1,159 @@
+/*
+ * This file is for grading the difficulty of each level as a part of the Dortatec
+ * Level Editor. Values are estimated and NOT final. Do not rely too heavily
+ * upon them as they are more to balance the game than guarantee quality.
+ */
+
+using UnityEngine;
+using System;
+
+namespace Dortatec.LevelEditor {
+	/// <summary>
+	/// Rates a battle as the sum of weighted spawn-rate, speed and enemy-count terms, each
+	/// normalised to its bounds, plus a rocket term, a mission-type term and a base value.
+	/// </summary>
+	public class DifficultyRating : MonoBehaviour {
+		public TextAsset formulaInfo;
+		
+		// Bounds for Min/Max values we'll encounter for certain parts of the game
+		private Vector2 enemyCountBounds;
+		private Vector2 spawnRateBounds;
+		private Vector2 enemySpeedBounds;
+		private Vector2 enemySpeedIncrease;
+		private float enemyStartSpeed;
+		private float enemyEndSpeed;
+		
+		// Values for the difficulty of spawning each kind of enemy
+		private float enemy1Diff;
+		private float enemy2Diff;
+		private float enemy3Diff;
+		private float enemy4Diff;
+		private float enemy5Diff;
+		private float rocketDiff;
+		
+		// Difficulty Ratings and Values based on the type of battle
+		private float missionNormalDiff;
+		private float missionExtractionDiff;
+		private float missionCollectDiff;
+		private float missionBossDiff;
+		private float missionSurvivalDiff;
+		
+		// Various constants used for calculating difficulty
+		private float enemyCoeff;
+		private float speedCoeff;
+		private float spawnRateCoeff;
+		private float minValue;
+		
+		// Values derived from max and min values, and yes, I know it isn't efficient to have these here as we could just calculate them.
+		private float minSpawnDiff;
+		private float spawnDiffRange;
+		private float minSpeedDiff;
+		private float speedDiffRange;
+		private float minEnemyDiff;
+		private float enemyDiffRange;
+		
+		// Whether or not our values have been set yet
+		private bool valuesUpdated;
+		
+		//--------------------------------------------------------------------
+		// Value Importer
+		//--------------------------------------------------------------------
+		// Upon first call, sets all the constant values. This is so we don't
+		// have to have this big ol' constructor in here that overwhelms the file
+		private void UpdateValues() {
+			// The whole formula file is one comma list of at least 25 values, in the order read
+			// below.
+			string[] param = formulaInfo.ToString().Split(","[0]);
+			enemyCountBounds.x =	float.Parse(param[0]);
+			enemyCountBounds.y =	float.Parse(param[1]);
+			spawnRateBounds.x =		float.Parse(param[2]);
+			spawnRateBounds.y =		float.Parse(param[3]);
+			enemySpeedBounds.x =	float.Parse(param[4]);
+			enemySpeedBounds.y =	float.Parse(param[5]);
+			
+			enemySpeedIncrease.x =	float.Parse(param[6]);
+			enemySpeedIncrease.y =	float.Parse(param[7]);
+			
+			enemyStartSpeed =		float.Parse(param[8]);
+			enemyEndSpeed =			float.Parse(param[9]);
+			
+			enemy1Diff =			float.Parse(param[10]);
+			enemy2Diff =			float.Parse(param[11]);
+			enemy3Diff =			float.Parse(param[12]);
+			enemy4Diff =			float.Parse(param[13]);
+			enemy5Diff =			float.Parse(param[14]);
+			rocketDiff =			float.Parse(param[15]);
+			
+			missionNormalDiff =		float.Parse(param[16]);
+			missionExtractionDiff =	float.Parse(param[17]);
+			missionCollectDiff =	float.Parse(param[18]);
+			missionBossDiff =		float.Parse(param[19]);
+			missionSurvivalDiff =	float.Parse(param[20]);
+			
+			enemyCoeff =			float.Parse(param[21]);
+			speedCoeff =			float.Parse(param[22]);
+			spawnRateCoeff =		float.Parse(param[23]);
+			minValue =				float.Parse(param[24]);
+			
+			// Calculate other values
+			minSpawnDiff =			1/spawnRateBounds.x;
+			spawnDiffRange =		1/spawnRateBounds.y - minSpawnDiff;
+			
+			// The speed span runs from the start speed at the lower bound to the end speed at the
+			// upper bound.
+			minSpeedDiff =			enemySpeedBounds.x * enemyStartSpeed + (enemySpeedBounds.x + enemySpeedIncrease.x) * enemyEndSpeed;
+			speedDiffRange =		enemySpeedBounds.y * enemyStartSpeed + (enemySpeedBounds.y + enemySpeedIncrease.y) * enemyEndSpeed - minSpeedDiff;
+			
+			minEnemyDiff =			enemyCountBounds.x * enemy1Diff;
+			// The enemy span runs from the lower count of the easiest type up to the upper count
+			// of the hardest type.
+			enemyDiffRange =		enemyCountBounds.y * enemy5Diff - minEnemyDiff;
+			valuesUpdated = true;
+		}
+		
+		//--------------------------------------------------------------------
+		// Difficulty Calculations
+		//--------------------------------------------------------------------
+		// Calculates the difficulty value and returns it
+		public float Difficulty(BattleData thisBattle) {
+			// Values load once, on the first call; editing formulaInfo later has no effect.
+			if (!valuesUpdated) {
+				UpdateValues();
+			}
+			
+			// Our Difficulty Value
+			float value;
+			
+			// Calculations for each of the variables
+			float spawnDifficulty = ((1/thisBattle.SpawnRate()) - minSpawnDiff)/spawnDiffRange;
+			float speedDifficulty = ((thisBattle.enemySpeed * enemyStartSpeed + (thisBattle.enemySpeed * thisBattle.enemySpeedRampMod) * enemyEndSpeed) - minSpeedDiff)/speedDiffRange;
+			float enemyDifficulty = enemy1Diff * thisBattle.NumEnemies(1) + enemy2Diff * thisBattle.NumEnemies(2) + enemy3Diff * thisBattle.NumEnemies(3)  + enemy4Diff * thisBattle.NumEnemies(4)  + enemy5Diff * thisBattle.NumEnemies(5);
+			enemyDifficulty = (enemyDifficulty - minEnemyDiff)/enemyDiffRange;
+			float rocketCount = thisBattle.HasRockets() ? rocketDiff : 0;
+			
+			// Difficulty value based on difficulty of mission
+			float missionType;
+			if (thisBattle.battleType == BattleType.Normal) {
+				missionType = missionNormalDiff;
+			}
+			else if (thisBattle.battleType == BattleType.Survival) {
+				missionType = missionSurvivalDiff;
+			}
+			else if (thisBattle.battleType == BattleType.Extraction) {
+				missionType = missionExtractionDiff;
+			}
+			else if (thisBattle.battleType == BattleType.Collect) {
+				missionType = missionCollectDiff;
+			}
+			else if (thisBattle.battleType == BattleType.Boss) {
+				missionType = missionBossDiff;
+			}
+			else {
+				missionType = missionNormalDiff;
+			}
+			
+			value = spawnRateCoeff * spawnDifficulty + speedCoeff * speedDifficulty + enemyCoeff * enemyDifficulty + rocketCount + missionType + minValue;
+			return value;
+		}
+	}
+}
