@@ -78,7 +78,7 @@ public class CardWidget : MessageBehaviour
 	/// <summary>
 	/// Refresh the UI when this card's level changes
 	/// </summary>
-	[Message(MessageLevel.Min)]
+	[Message(MessagePriority.Lowest)]
 	public void OnCardLevelChangedMessage(CardLevelChangedMessage message)
 	{
 		// Compared by reference, so only the widget showing this card redraws.

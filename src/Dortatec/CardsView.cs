@@ -84,17 +84,17 @@ namespace Dortatec {
 		}
 	}
 
-	[Message(MessageLevel.Min)]
+	[Message(MessagePriority.Lowest)]
 	public void OnCardLimitChangedMessage(CardLimitChangedMessage message) {
 		Refresh();
 	}
 
-	[Message(MessageLevel.Min)]
+	[Message(MessagePriority.Lowest)]
 	public void OnCardAcquiredMessage(CardAcquiredMessage message) {
 		Refresh();
 	}
 
-	[Message(MessageLevel.Min)]
+	[Message(MessagePriority.Lowest)]
 	public void OnCardRemovedMessage(CardRemovedMessage message) {
 		Refresh();
 	}

@@ -58,7 +58,7 @@ public class CurrencyButtonWidget : MessageBehaviour {
 			Refresh();
 		}
 
-		[Message(MessageLevel.Min)]
+		[Message(MessagePriority.Lowest)]
 		public void OnCurrencyChangedMessage(CurrencyChangedMessage message) {
 			Refresh();
 		}

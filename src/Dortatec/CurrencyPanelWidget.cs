@@ -51,13 +51,13 @@ public class CurrencyPanelWidget : MessageBehaviour {
 	//is the store visible
 	private bool storeVisible = false;
 	
-	[Message(MessageLevel.Min)]
+	[Message(MessagePriority.Lowest)]
 	public void OnStoreShownMessage(StoreShownMessage message) {
 		// Tracked through messages so a click can tell whether a store is already open.
 		storeVisible = true;
 	}
 
-	[Message(MessageLevel.Min)]
+	[Message(MessagePriority.Lowest)]
 	public void OnStoreDismissedMessage(StoreDismissedMessage message) {
 		storeVisible = false;
 	}

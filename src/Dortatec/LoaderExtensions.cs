@@ -10,8 +10,9 @@ namespace Dortatec
         /// <summary>
         /// Instantiation is always without starting. The object is reset to its parent's origin
         /// before StartPrefab runs, so startup sees the final transform.
+        /// With active the clone is switched on before it is started.
         /// </summary>
-        public static GameObject InstantiatePrefab(UnityEngine.Object prefab, Transform parent, int? layer, bool startPrefab)
+        public static GameObject InstantiatePrefab(this UnityEngine.Object prefab, Transform parent, int? layer = null, bool startPrefab = true, bool active = false)
         {
             GameObject loadedObject = Loader.InstantiatePrefab(prefab, parent, layer, false);
             if(loadedObject != null)
@@ -22,6 +23,10 @@ namespace Dortatec
                     loadedObject.transform.localPosition = Vector3.zero;
                     loadedObject.transform.localRotation = Quaternion.identity;
                     loadedObject.transform.localScale = Vector3.one;
+                }
+                if(active)
+                {
+                    loadedObject.SetActive(true);
                 }
                 if(startPrefab)
                 {

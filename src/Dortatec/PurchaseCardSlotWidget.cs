@@ -36,13 +36,13 @@ namespace Dortatec
             Refresh();
         }
 
-        [Message(Mail.All)]
+        [Message(MessagePriority.Default)]
         public void OnCardLimitChangedMessage(CardLimitChangedMessage message)
         {
             Refresh();
         }
         
-        [Message(Mail.All)]
+        [Message(MessagePriority.Default)]
         public void OnCardAcquiredMessage(CardAcquiredMessage message)
         {
             Refresh();

@@ -46,7 +46,7 @@ namespace Dortatec
             RefreshEnergyCountdown();
         }
         
-        [Message(Mail.All)]
+        [Message(MessagePriority.Default)]
         public void OnCurrencyChangedMessage(CurrencyChangedMessage message)
         {
             RefreshEnergyCountdown();

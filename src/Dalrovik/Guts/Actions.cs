@@ -87,7 +87,7 @@ namespace Dalrovik.Guts
 			yield return action;
 		}
 
-		public static IEnumerator WaitForState(GameObject go, string name)
+		public static IEnumerator WaitForState(this GameObject go, string name)
 		{
 			// The Animator is fetched again every frame, so a destroyed object or a removed
 			// Animator ends the wait instead of throwing.
@@ -130,7 +130,7 @@ namespace Dalrovik.Guts
 			}
 		}
 
-		public static IEnumerator WaitForStateExit(GameObject go, string name)
+		public static IEnumerator WaitForStateExit(this GameObject go, string name)
 		{
 			Func<Animator> getAnimator = () => go == null ? null : go.GetComponent<Animator>();
 
@@ -186,7 +186,7 @@ namespace Dalrovik.Guts
 			}
 		}
 
-		public static IEnumerator WaitForAnimateIn(GameObject go)
+		public static IEnumerator WaitForAnimateIn(this GameObject go)
 		{
 			Func<Animator> getAnimator = () => go == null ? null : go.GetComponent<Animator>();
 			Animator animator = getAnimator();
@@ -198,7 +198,7 @@ namespace Dalrovik.Guts
 			yield return WaitForState(go, "AnimateIn");
 		}
 
-		public static IEnumerator WaitForAnimateOut(GameObject go)
+		public static IEnumerator WaitForAnimateOut(this GameObject go)
 		{
 			Func<Animator> getAnimator = () => go == null ? null : go.GetComponent<Animator>();
 			Animator animator = getAnimator();

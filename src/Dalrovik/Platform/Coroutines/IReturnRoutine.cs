@@ -1,0 +1,10 @@
+// Written for the port from its callers in src/; the first commit has no source for this interface.
+namespace Dalrovik.Platform.Coroutines
+{
+	/// <summary>
+	/// A routine that ends with a value of type T, read through Return once it is done.
+	/// </summary>
+	public interface IReturnRoutine<T> : IRoutine, IReturn<T>
+	{
+	}
+}
