@@ -13,7 +13,7 @@ namespace Dalrovik.Guts.Beast {
 
     public object Value { get; set; }
 
-    public override void Apply(PTree.PTree ptree){
+    public override void Apply(PTree ptree){
         ptree.Append<object>(Append.KeyPath, Value);
     }
 

@@ -2,7 +2,6 @@ using Dalrovik.Platform.Coroutines;
 using Dalrovik.Guts.Beast.Core;
 using Dalrovik.Guts.Beast.Internal;
 using Dalrovik.Guts.Beast.Profiles;
-using Dalrovik.Guts.VirtualGood;
 using Thrift.Transport;
 
 namespace Dalrovik.Guts.Beast

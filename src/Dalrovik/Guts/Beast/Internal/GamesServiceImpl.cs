@@ -164,7 +164,7 @@ namespace Dalrovik.Guts.Beast.Internal
     }
 
     public override IReturnRoutine<ApplyActionsResponse> ApplyActionsLazyId(List<AccountRefLoggedIn> auth, string authToken,
-        GameRef game, List<Action> actions, Func<string> lastActionIdGetter)
+        GameRef game, List<Games.Action> actions, Func<string> lastActionIdGetter)
     {
       // The getter is called only when the request is written, so a merged batch uses the latest
       // id known at sending time.
@@ -199,7 +199,7 @@ namespace Dalrovik.Guts.Beast.Internal
         request.Tag = "ApplyActions";
         context = new ActionContext();
         // Copied so appends from later calls do not change the caller's list.
-        context.Actions = new List<Action>(actions);
+        context.Actions = new List<Games.Action>(actions);
         request.Context = context;
         var client = new GameService.Client(request.ReadProtocol, request.WriteProtocol);
         // Writing is deferred to submit time so actions appended by later calls are included and
