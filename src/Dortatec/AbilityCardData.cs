@@ -1,6 +1,4 @@
 using UnityEngine;
-using Database;
-using Dortatec.Equipment;
 
 namespace Dortatec
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Dalrovik.Guts.Messages;
-using Dalrovik.Guts.Tick;
 using Dalrovik.Guts.Larva;
 
 namespace Dortatec

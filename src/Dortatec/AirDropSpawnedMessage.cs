@@ -1,5 +1,4 @@
 using Dalrovik.Guts;
-using Dalrovik.Guts.Assets;
 using Dalrovik.Guts.Messages;
 using Dalrovik.Platform.Coroutines;
 using Dortatec.Battle;

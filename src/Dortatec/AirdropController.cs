@@ -4,7 +4,6 @@ using Dortatec;
 using Dalrovik.Guts;
 using Dalrovik.Guts.Larva;
 using Dalrovik.Guts.Messages;
-using Dalrovik.Guts.Tween;
 
 namespace Dortatec
 {
@@ -63,13 +62,13 @@ namespace Dortatec
 				}
 			}
 		}
-		[Message(MessageType.All)]
+		[Message(MessagePriority.Default)]
 		public void OnPlayerSpawnedMessage(PlayerSpawnedMessage message)
 		{
 			m_player = message.Player;
 		}
 
-		[Message(MessageType.All)]
+		[Message(MessagePriority.Default)]
 		public void OnAirDropDestroyedMessage(AirDropDestroyedMessage message)
 		{
 			AirDrop airDrop = message.AirDrop;
@@ -79,7 +78,7 @@ namespace Dortatec
 			SortAirDrops();
 		}
 
-		[Message(MessageType.All)]
+		[Message(MessagePriority.Default)]
 		public void OnGetAirDropStateMessage(GetAirDropStateMessage message)
 		{
 			// With no drops or no player the message is left as it was.

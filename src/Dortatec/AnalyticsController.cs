@@ -6,6 +6,7 @@ using UnityEngine;
 using Dalrovik.Guts;
 using Dalrovik.Guts.Larva;
 using Dalrovik.Guts.Messages;
+using Dortatec.Battle;
 
 using Dalrovik.Platform.Analytics;
 using Dalrovik.Platform.Core;
@@ -390,7 +391,7 @@ namespace Dortatec
         {
             m_userdata.analytics.itemSinceIAP = 0;
 
-            if (message.Result == OpResult.SUCCESS)
+            if (message.Result == IAPMessage.ResultType.Success)
             {
                m_userdata.analytics.numIAPs ++;
             }
@@ -408,7 +409,7 @@ namespace Dortatec
             SendEventWithCommonParams(iapEvent);
 
             // Only successful purchases are sent to Kochava, under the same event name and amount.
-            if (message.Result == OpResult.SUCCESS)
+            if (message.Result == IAPMessage.ResultType.Success)
             {
                 IKochavaService kochava = ServiceRegistry.GetService<IKochavaService>();
                 if(kochava != null)

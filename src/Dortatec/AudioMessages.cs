@@ -1,6 +1,5 @@
 using Dalrovik.Guts.Messages;
 using Dortatec.Battle;
-using Dortatec.Weapons;
 
 namespace Dortatec
 {

@@ -4,9 +4,7 @@ using Dalrovik.Guts.Larva;
 using Dalrovik.Guts.Messages;
 using Dalrovik.Guts.MultiScenes;
 using Dortatec.Battle;
-using JSONObject = Dalrovik.JSONObject;
 using UnityEngine;
-using Dalrovik.Core;
 
 namespace Dortatec
 {

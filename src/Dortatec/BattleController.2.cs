@@ -1,7 +1,4 @@
-using Dalrovik.Guts.Assets;
-using Dalrovik.Guts.Components;
 using Dalrovik.Guts.Messages;
-using Dalrovik.Guts.Services;
 using Dalrovik.Platform.Coroutines;
 using UnityEngine;
 using Dortatec.Battle;

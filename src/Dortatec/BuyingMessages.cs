@@ -1,5 +1,4 @@
 using Dalrovik.Guts.Messages;
-using Dalrovik.Guts.Services;
 using Dortatec.Battle;
 
 namespace Dortatec

@@ -1,9 +1,7 @@
 using System.Collections;
-using Dalrovik.Guts.Furoshiki;
 using Dalrovik.Guts.Larva;
 using Dalrovik.Guts.Messages;
 using Dalrovik.Platform.Coroutines;
-using Dalrovik.Guts.Tween;
 
 namespace Dortatec
 {

@@ -54,7 +54,7 @@ namespace Dortatec
             }
 
             //hardcoded infinity?
-            if( currencyType == CurrencyType.ENERGY && CurrencyController.InfiniteEnergy )
+            if( currencyType == CurrencyType.Energy && CurrencyController.InfiniteEnergy )
             {
                 // Infinite energy replaces the count entirely.
                 label.text = "Unlimited";
@@ -64,7 +64,7 @@ namespace Dortatec
             //figure out the units to show.
             ulong amount = CurrencyController.Currency.GetAmount(currencyType);
             // Energy shows as amount over maximum, so 3 out of 10 reads "3/10".
-            if( currencyType == CurrencyType.ENERGY && !CurrencyController.InfiniteEnergy && m_defaults != null)
+            if( currencyType == CurrencyType.Energy && !CurrencyController.InfiniteEnergy && m_defaults != null)
             {
                 ulong max = m_defaults.MaxEnergy;
                 label.text = string.Format("{0}/{1}", amount, max);

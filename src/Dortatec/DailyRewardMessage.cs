@@ -1,5 +1,4 @@
 using Dalrovik.Guts.Messages;
-using Dalrovik.Guts.Services;
 using UnityEngine;
 using Dortatec.Battle;
 

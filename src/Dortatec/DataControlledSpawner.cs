@@ -143,25 +143,25 @@ namespace Dortatec
 			}
 		}
 
-		[Message((int)JMessageHighPriority.DataControlSpawner)]
+		[Message(MessagePriority.Highest)]
 		public void OnGameOverMessage(GameOverMessage message)
 		{
 			StopSpawnLoop();
 		}
 
-		[Message((int)JMessageHighPriority.DataControlSpawner)]
+		[Message(MessagePriority.Highest)]
 		public void OnWaveFinishedMessage(WaveFinishedMessage message)
 		{
 			StopSpawnLoop();
 		}
 
-		[Message((int)JMessageHighPriority.DataControlSpawner)]
+		[Message(MessagePriority.Highest)]
 		public void OnPlayerSpawnedMessage(PlayerSpawnedMessage message)
 		{
 			m_player = message.Player;
 		}
 
-		[Message((int)JMessageHighPriority.DataControlSpawner)]
+		[Message(MessagePriority.Highest)]
 		public void OnPlayerHitMessage(PlayerHitMessage message)
 		{
 			// Each hit halves the distance to the minimum, e.g. modifier 2.0 with minimum 1.0
@@ -174,7 +174,7 @@ namespace Dortatec
 			}
 		}
 
-		[Message((int)JMessageHighPriority.DataControlSpawner)]
+		[Message(MessagePriority.Highest)]
 		public void OnEnemyDeathMessage(EnemyDeathMessage message)
 		{
 			// Each kill raises the modifier by one step, capped at the maximum.
@@ -578,7 +578,7 @@ namespace Dortatec
 					}
 				}
 
-				if (airDrop.Type == AirDropType.AbilityCards)
+				if (airDrop.Type == AirDropType.PlayerEquipment)
 				{
 					float lastSpawnTypeValue = 0.0f;
 					foreach (CardController.Card ability in abilityCards)
@@ -649,7 +649,7 @@ namespace Dortatec
 		private bool AddAirDropTypeToSequence(ref SequenceRoutine sequence, Dortatec.Battle.AirDrop airDrop, object typeValue = null)
 		{
 			// Ability card drops need a card, so without one no drop is added.
-			if (airDrop.Type == AirDropType.AbilityCards && typeValue == null)
+			if (airDrop.Type == AirDropType.PlayerEquipment && typeValue == null)
 			{
 				return false;
 			}

@@ -1,10 +1,8 @@
 using Dalrovik;
-using Dalrovik.Core;
 using Dalrovik.Guts;
 using Dalrovik.Guts.Larva;
 using UnityEngine;
 using Dortatec;
-using Dalrovik.Scripting;
 
 /**
  * Used to control joes debug settings. Should be called by Unity messages from authoring scenes

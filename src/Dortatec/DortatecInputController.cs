@@ -1,5 +1,4 @@
 using Dalrovik.Guts;
-using Dalrovik.Guts.Debugging;
 using Dalrovik.Guts.Larva;
 using System.Collections.Generic;
 using System.Linq;

@@ -3,7 +3,6 @@ using Dalrovik.Guts.Larva;
 using Dalrovik.Guts.Messages;
 using UnityEngine;
 using Dalrovik.Guts.Loading;
-using Dalrovik.Guts.Debugging;
 
 namespace Dortatec
 {

@@ -512,8 +512,8 @@ namespace Dortatec
          // Check if enemy is in a state where they can attack
          switch(enemy.CurrentState)
          {
-         // Only Moving or Thinking enemies may begin an attack. Every other state refuses.
-         case SimpleEnemy.State.Moving:
+         // Only Running or Thinking enemies may begin an attack. Every other state refuses.
+         case SimpleEnemy.State.Running:
          case SimpleEnemy.State.Thinking:
             {
                // Don't bother!

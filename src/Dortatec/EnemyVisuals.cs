@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Dortatec.Utils;
 using Dalrovik.Guts;
 using Dalrovik.Guts.Loading;
 using Dalrovik.Guts.Messages;

@@ -48,7 +48,7 @@ namespace Dortatec
             }
         }
 
-        public void TransitionToView(string multiscene, List<object> settings)
+        public void TransitionToView(string multiscene, List<object> settings = null)
         {
             if (settings == null)
             {
@@ -74,7 +74,7 @@ namespace Dortatec
             TransitionToMultiScene(multiscene, settings);
         }
 
-        public void TransitionToPreviousView(List<object> settings)
+        public void TransitionToPreviousView(List<object> settings = null)
         {
             if (DefaultViewSettings == null)
             {

@@ -2,7 +2,6 @@ using Dortatec;
 using UnityEngine;
 using Dalrovik.Guts;
 using Dalrovik.Guts.Messages;
-using Dortatec.Combat;
 
 namespace Dortatec
 {

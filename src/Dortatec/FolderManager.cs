@@ -8,32 +8,6 @@ using UnityEngine;
 
 namespace Dortatec
 {
-	public enum Folder
-	{
-		// "Leaf" folders
-		Explodables,
-		Hazards,
-		Loots,
-		Projectiles,
-		Pickups,
-		Friendlies,
-		Effects,
-		Enemies,
-		Triggers,
-		Fmod,
-		Pushables,
-
-		// "Parent" folders
-		Aftvive,
-		Aftvive_Objects,
-		Aftnon,
-		Aftobjectchunks,
-		Aftobjectnon,
-		Aftobjectpush,
-		Aftpush,
-		Aftvive_routes,
-	}
-
 	/// <summary>
 	/// Creates one child object per Folder under the context root and reparents scene objects into
 	/// it.

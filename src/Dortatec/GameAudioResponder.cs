@@ -3,7 +3,6 @@ using Dalrovik.Guts.Messages;
 
 using UnityEngine;
 using Dortatec.Battle;
-using Dortatec.Weapons;
 
 namespace Dortatec
 {

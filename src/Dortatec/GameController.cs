@@ -6,7 +6,6 @@ using Dalrovik.Guts;
 using Dalrovik.Guts.Loading;
 using Dalrovik.Guts.Messages;
 using Dalrovik.Guts.PTree;
-using Dalrovik.Guts.Saving;
 using Dalrovik.Guts.Larva;
 using Dalrovik.Platform.Coroutines;
 using Dortatec;
@@ -228,7 +227,7 @@ namespace Dortatec
         /// </summary>
         public void AddHp(int hearts, int extraOverfill = 0)
         {
-            int overfill = (int) StatController.GetStat(CardData.Stat.Type.HeartOverfill) + extraOverfill;
+            int overfill = (int) StatController.GetStat(CardData.Stat.Type.HeartOverfill, 0f) + extraOverfill;
             int hpMax = StatController.Health + overfill;
             m_playerHp = Mathf.Min(hpMax, m_playerHp + hearts);
             
@@ -356,13 +355,13 @@ namespace Dortatec
         }
 
         #region Messages
-        [Message(MessageType.All)]
+        [Message(MessagePriority.Default)]
         public void OnPlayerSpawnedMessage(PlayerSpawnedMessage message)
         {
             Player = message.Player;
         }
 
-        [Message(MessageType.All)]
+        [Message(MessagePriority.Default)]
         public void OnPlayerHitMessage(PlayerHitMessage message)
         {
             if (DebugController != null && DebugController.GodMode)
@@ -385,20 +384,20 @@ namespace Dortatec
             }
         }
 
-        [Message(MessageType.All)]
+        [Message(MessagePriority.Default)]
         public void OnPlayerDeathMessage(PlayerDeathMessage message)
         {
             // handle that the player has lost
             GameOver(LevelState.Lost);
         }    
 
-        [Message(MessageType.All)]
+        [Message(MessagePriority.Default)]
         public void OnGetScoreStateMessage(GetScoreStateMessage message)
         {
             message.State.hp = m_playerHp;
         }
 
-        [Message(MessageType.All)]
+        [Message(MessagePriority.Default)]
         public void OnGetBattleCompleteScoreStateMessage(GetBattleCompleteScoreStateMessage message)
         {
             // The base reward comes from the knowledge base plus pending airdrop currency, then

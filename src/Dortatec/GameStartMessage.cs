@@ -1,19 +1,11 @@
 using Dalrovik.Guts;
-using Dalrovik.Guts.Assets;
 using Dalrovik.Guts.Input;
 using Dalrovik.Guts.Larva;
 using Dalrovik.Guts.Messages;
 using Dalrovik.Guts.PTree;
-using Dalrovik.Guts.Services;
-using Dalrovik.Guts.UI;
-using Dalrovik.Guts.Util;
 using Dalrovik.Platform;
 using UnityEngine;
 using Dortatec.Battle;
-using Dalrovik.Guts.Services.Cloud;
-using Dalrovik.Guts.Services.Cloud.Save;
-using Dalrovik.Guts.Services.CrossPromotion;
-using Dalrovik.Guts.Services.UniqueCodes;
 
 namespace Dortatec
 {

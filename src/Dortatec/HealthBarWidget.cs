@@ -1,4 +1,5 @@
 using Dalrovik.Guts;
+using Dalrovik.Guts.Messages;
 using UnityEngine;
 
 namespace Dortatec

@@ -38,11 +38,6 @@ namespace Dortatec
         void HitPlayer(SimpleEnemy enemy);
     }
 
-    public interface IGameObjectVisitor
-    {
-        void Visit(GameObject go);
-    }
-
     public interface IInputController
     {
         void Clear();

@@ -1,5 +1,4 @@
 using Dalrovik.Guts;
-using Dalrovik.Guts.Debugging;
 using Dalrovik.Guts.Loading;
 using UnityEngine;
 

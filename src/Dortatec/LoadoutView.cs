@@ -5,7 +5,6 @@ using Dalrovik.Guts.Larva;
 using Dalrovik.Guts.Messages;
 using Dalrovik.Platform.Coroutines;
 using Dortatec.Battle;
-using Dalrovik.Guts.Flows;
 using Dalrovik.Guts.Loading;
 using Dalrovik.Guts.MultiScenes;
 using Dalrovik.Platform.Core;
@@ -476,7 +475,7 @@ namespace Dortatec
 		{
 			NotEnoughCurrencyFlow.Settings settings = new NotEnoughCurrencyFlow.Settings();
 			// The message always names energy, whatever currency the cost uses.
-			settings.message = "YOU DO NOT HAVE ENOUGH " + Constants.Currency.ENERGY.ToUpper() + " TO INCREASE YOUR LEVEL RIGHT NOW.";
+			settings.message = "YOU DO NOT HAVE ENOUGH " + CurrencyType.Energy.ToString().ToUpper() + " TO INCREASE YOUR LEVEL RIGHT NOW.";
 			settings.currency = cost;
 			Flow.Run< NotEnoughCurrencyFlow >( this, settings );
 		}
@@ -515,7 +514,7 @@ namespace Dortatec
 		private void RankUpButtonCannotAfford( Currency cost )
 		{
 			NotEnoughCurrencyFlow.Settings settings = new NotEnoughCurrencyFlow.Settings();
-			settings.message = "YOU DO NOT HAVE ENOUGH " + Constants.Currency.ENERGY.ToUpper() + " TO INCREASE YOUR RANK RIGHT NOW.";
+			settings.message = "YOU DO NOT HAVE ENOUGH " + CurrencyType.Energy.ToString().ToUpper() + " TO INCREASE YOUR RANK RIGHT NOW.";
 			settings.currency = cost;
 			Flow.Run< NotEnoughCurrencyFlow >( this, settings );
 		}

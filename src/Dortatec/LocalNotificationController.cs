@@ -8,7 +8,6 @@ using PlatformNotificationRegistrationType = Dalrovik.Platform.Notification.Noti
 using System.Collections.Generic;
 using System;
 
-using Dortatec.Builder;
 
 namespace Dortatec {
 /// <summary>

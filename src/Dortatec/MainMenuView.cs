@@ -5,9 +5,7 @@ using System.Collections.Generic;
 
 using Dalrovik.Guts;
 using Dalrovik.Guts.MultiScenes;
-using Dalrovik.Guts.Flows;
 using Dalrovik.Guts.Larva;
-using Dalrovik.Guts.UI;
 
 using Dalrovik.Platform.Coroutines;
 using Dalrovik.Platform.UI;
@@ -140,7 +138,7 @@ namespace Dortatec
                 // Only OK records the rating. Setup does not run again here, so the button is
                 // disabled directly. Declining leaves everHitYes false, so the button still shows
                 // on the next Setup.
-                if( response.Code == UIResponseCode.OK )
+                if( response.Code == UIResponseCode.Success )
                 {
                     UserdataController.TheUserdata.ratings.everHitYes = true;
                     rateButton.interactable = false;

@@ -6,8 +6,6 @@ using Dalrovik.Guts;
 using Dalrovik.Guts.Messages;
 using Dalrovik.Guts.Larva;
 using Dalrovik.Guts.MultiScenes;
-using Dalrovik.Guts.UI;
-using Dalrovik.Guts.Flows;
 using Dalrovik.Platform.Coroutines;
 
 namespace Dortatec

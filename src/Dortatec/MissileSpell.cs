@@ -9,7 +9,7 @@ namespace Dortatec
 	/// </summary>
 	public class MissileSpell : Spell
 	{
-		[Larva.Inject] public AudioController AudioController { get; set; }
+		[Dalrovik.Guts.Larva.Inject] public AudioController AudioController { get; set; }
 
 		public float range = 2f;
 		public float stunTime = 0.5f;

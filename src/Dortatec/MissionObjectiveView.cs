@@ -4,14 +4,10 @@ using Dortatec.Battle;
 using Dalrovik.Guts;
 using Dalrovik.Guts.Larva;
 using Dalrovik.Guts.Messages;
-using Dalrovik.Guts.Furoshiki;
 using Dalrovik.Platform.Coroutines;
-using Dalrovik.Guts.Tween;
 using Dalrovik.Guts.PTree;
 using System.Collections.Generic;
 using UnityEngine;
-using Dortatec.Extra;
-using Dortatec.CardData;
 
 namespace Dortatec
 {

@@ -4,13 +4,11 @@ using System.Collections;
 using System.Collections.Generic;
 using Dalrovik.Guts;
 using Dalrovik.Guts.Larva;
-using Dalrovik.Guts._LiveTweaker;
-using Dalrovik.Guts.TweakWidgets;
-using Dalrovik.Guts.UI;
 using Dalrovik.Guts.MultiScenes;
 using Dalrovik.Platform.Coroutines;
 using Dalrovik.Platform.UI;
 using Dalrovik.Platform.Core;
+using Dortatec.Battle;
 using Debug = UnityEngine.Debug;
 using UnityEngine.UI;
 
@@ -110,7 +108,7 @@ namespace Dortatec
             {
                 BattleController.Battle battle = Defaults.battle;
 
-                if (battle.zone.zone == Battle.Zone.GREF &&
+                if (battle.zone.zone == Battle.Zone.Jungle &&
                    battle.battleMetaData.depth == 0 &&
                    battle.battleMetaData.node == 4)
                 {
@@ -321,7 +319,7 @@ namespace Dortatec
             {
                 var response = ui.ShowRatingsDialog("Having fun?", "Rate us 5 stars!", "Rate it!", "No Thanks");
                 yield return response;
-                if(response.Code == UIResponseCode.OK)
+                if(response.Code == UIResponseCode.Success)
                 {
                     UserdataController.TheUserdata.ratings.everHitYes = true;
                 }

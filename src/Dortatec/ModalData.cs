@@ -1,8 +1,4 @@
-using Dalrovik.Guts.Loading.TPL.Serialization;
 using Dalrovik.Guts.Serialization;
-using Dalrovik.Guts.TPL;
-using Dalrovik.Guts.TPL.LoaderInstruction;
-using Dalrovik.Guts.TPL.Serialization;
 
 
 namespace Dortatec {

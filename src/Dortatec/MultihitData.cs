@@ -1,5 +1,4 @@
 using System;
-using Dalrovik.Guts.TPL;
 
 using UnityEngine;
 

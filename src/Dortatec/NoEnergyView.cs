@@ -1,6 +1,5 @@
 using System.Collections;
 using Dalrovik.Guts;
-using Dalrovik.Guts.Actions;
 using Dalrovik.Guts.Larva;
 using Dalrovik.Guts.Messages;
 using Dalrovik.Platform.Coroutines;
@@ -226,7 +225,7 @@ namespace Dortatec
 
                 Debug.Log("Fuse check response " + response.Code.ToString() + ' ' + response.Value.ToString());
 
-                bool success = response.Code == FuseResponseCode.eSuccess && response.Value;
+                bool success = response.Code == FuseResponseCode.Success && response.Value;
 
                 IInformationService info = ServiceRegistry.GetService<IInformationService>();
                 // Defaults to connected so that, when the query cannot be made, the Fuse result

@@ -1,9 +1,6 @@
 using Dalrovik.Guts;
-using Dalrovik.Guts.Commands;
 using Dalrovik.Guts.Larva;
 using Dalrovik.Guts.Messages;
-using Dalrovik.Guts.Net;
-using Dortatec.Card;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@ using Dalrovik.Guts;
 using Dalrovik.Platform;
 using Dalrovik.Guts.Messages;
 using Dalrovik;
-using Dalrovik.Guts.Layout;
 using Dalrovik.Guts.Larva;
 
 namespace Dortatec {

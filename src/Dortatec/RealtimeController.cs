@@ -11,7 +11,6 @@ using PlatformPredicateRoutine = Dalrovik.Platform.Coroutines.PredicateRoutine;
 using System.Net.Sockets;
 using System;
 
-using Dortatec.Builder;
 
 namespace Dortatec {
 /// <summary>

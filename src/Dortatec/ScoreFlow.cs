@@ -1,11 +1,9 @@
 using Dalrovik.Guts.Larva;
 using Dalrovik.Guts.Messages;
 using Dalrovik.Guts.PTree;
-using Dalrovik.Guts.Tween;
 using UnityEngine;
 using Dortatec.Battle;
 using Dalrovik.Guts;
-using Dortatec.Extra;
 
 namespace Dortatec
 {

@@ -4,7 +4,6 @@ using UnityEngine;
 using Dalrovik.Guts;
 using Dalrovik.Guts.Larva;
 using Dortatec.Battle;
-using DebugText;
 
 namespace Dortatec
 {
@@ -13,7 +12,7 @@ namespace Dortatec
 	/// Unity's Update; the state machine resets per-state data through FinishState before every
 	/// transition.
 	/// </summary>
-	public class SimpleEnemy : MessageBehaviour, IAnimationEventReceiver, ITextProvider, ITargetable
+	public class SimpleEnemy : MessageBehaviour, IAnimationEventReceiver, DebugText.ITextProvider, ITargetable
 	{
 		public enum State
 		{
@@ -328,7 +327,7 @@ namespace Dortatec
 			UpdateInitialDistanceToEnemyInFrontOfMe();
 		}
 		
-		public bool IsInAttackRange(bool isRangedAttack)
+		public bool IsInAttackRange(bool isRangedAttack = false)
 		{
 			if (EnemyController == null)
 			{

@@ -1,5 +1,4 @@
 using Dalrovik.Guts;
-using Dalrovik.Guts.Services;
 using Dortatec.Battle;
 using UnityEngine;
 

@@ -5,7 +5,6 @@ using Dalrovik.Platform.Coroutines;
 using Dalrovik.Guts;
 using Dalrovik.Guts.Messages;
 using Dalrovik.Guts.Larva;
-using Userdata;
 
 namespace Dortatec
 {
@@ -25,7 +24,7 @@ namespace Dortatec
 
     private IRoutine m_currentTutorial = null;
     private BattleController.Battle m_currentTutorialBattle = null;
-    private Tutorial m_userdata = null;
+    private Userdata.Tutorial m_userdata = null;
     private DefaultData.TutorialController m_defaults = null;
     
     /// <summary>
@@ -147,7 +146,7 @@ namespace Dortatec
       }
       else
       {
-        m_userdata = new Tutorial();
+        m_userdata = new Userdata.Tutorial();
       }
     }
 
@@ -391,7 +390,7 @@ namespace Dortatec
           
           // Limits the attack to the side facing the enemy: an enemy facing right must be hit to
           // the left.
-          player.LimitAttackDirection = enemy.FacingRight ? InputDirection.LEFT : InputDirection.RIGHT;
+          player.LimitAttackDirection = enemy.FacingRight ? InputDirection.Left : InputDirection.Right;
           player.ClearToAttack();
 
           // Clears earlier attack messages so an attack made before the freeze cannot end the wait

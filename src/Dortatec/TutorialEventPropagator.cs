@@ -1,11 +1,9 @@
 using Dalrovik.Guts;
 using Dalrovik.Guts.Messages;
-using Dalrovik.Guts.Formats;
 using Dalrovik.Guts.Larva;
 using Dalrovik.Guts.Logging;
 using UnityEngine;
 using Dortatec.Battle;
-using Dalrovik.Guts.Animation;
 
 namespace Dortatec
 {	

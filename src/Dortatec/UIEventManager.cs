@@ -10,7 +10,7 @@ namespace Dortatec
 	/// </summary>
 	public class UIEventManager : MessageBehaviour 
 	{
-		[Larva.Inject] public RootView RootView { get; set; }
+		[Dalrovik.Guts.Larva.Inject] public RootView RootView { get; set; }
 
 		string scenePath;
 		char [] splitter = new char[]{','};

@@ -2,15 +2,8 @@ using UnityEngine;
 
 using Dalrovik.Guts;
 using Dalrovik.Guts.Loading;
-using Dalrovik.Guts.TPL;
-using Dalrovik.Guts.Downloading;
-using Dalrovik.Guts.Geocoding;
-using Dalrovik.Guts.Nudging;
-using Dalrovik.Guts.Localization;
-using Dalrovik.Guts.Analytics;
 
 using Dalrovik.Platform.Coroutines;
-using Dalrovik.Platform.Utils;
 
 namespace Dortatec
 {

@@ -1,6 +1,5 @@
 using System;
 using Dalrovik.Guts;
-using Dalrovik.Guts.Debugging;
 using Dalrovik.Guts.Larva;
 using Dalrovik.Guts.Loading;
 using Dalrovik.Guts.Messages;

@@ -2,10 +2,7 @@ using System.Collections.Generic;
 using Dalrovik;
 using Dalrovik.Guts;
 using Dalrovik.Guts.PTree;
-using Dortatec.Combat;
 using Dalrovik.Guts.Larva;
-using JSONObject = Dalrovik.JSONObject;
-using Dalrovik.Map;
 using System;
 using System.Collections;
 

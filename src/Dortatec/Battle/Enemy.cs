@@ -1,9 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 
-using Dalrovik.Guts.TPL;
 using Dalrovik.Guts.PTree;
-using Dalrovik.Guts.TPL.Serialization;
 
 namespace Dortatec.Battle
 {

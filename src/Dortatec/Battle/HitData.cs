@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 
-using Dalrovik.Guts.TPL;
 using Dalrovik.Guts.PTree;
 
 namespace Dortatec.Battle

@@ -2,10 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using Dalrovik.Guts.TPL;
 using Dalrovik.Guts.PTree;
-using Dalrovik.Guts.TPL.Convert;
-using Dalrovik.Guts.TPL.Serialization;
 
 using UnityEngine;
 

@@ -133,7 +133,7 @@ namespace Dortatec.LevelEditor {
 			
 			// Difficulty value based on difficulty of mission
 			float missionType;
-			if (thisBattle.battleType == BattleType.Normal) {
+			if (thisBattle.battleType == BattleType.WaveCompletion) {
 				missionType = missionNormalDiff;
 			}
 			else if (thisBattle.battleType == BattleType.Survival) {

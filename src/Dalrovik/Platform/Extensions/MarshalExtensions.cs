@@ -14,7 +14,7 @@ namespace Dalrovik.Platform.Extensions
 		//!
 		//!	@return	UTF-8 C# string built from the byte buffer.
 		public static string IntPtrByteArrayToString(
-			IntPtr bytesPtr,
+			this IntPtr bytesPtr,
 			int bytesLength )
 		{
 			// bytesLength must be non-negative and within the native buffer. No terminator is

@@ -8,6 +8,8 @@ using System.Runtime.InteropServices;
 
 namespace Dalrovik.Platform.IAP
 {
+	// Inside the namespace so that Core.Tuple wins over System.Tuple.
+	using Dalrovik.Platform.Core;
 	/// <summary>
 	/// Bridges the game to the native "game" library for in-app purchases. Each query method blocks
 	/// until the native call returns and reads the result from a holder that the callback has

@@ -8,6 +8,8 @@ using AOT;
 
 namespace Dalrovik.Platform.Notification
 {
+	// Inside the namespace so that Core.Tuple wins over System.Tuple.
+	using Dalrovik.Platform.Core;
 	/// <summary>
 	/// Bridges notification registration, scheduling and retrieval to the native library, using the
 	/// same holder and GCHandle pattern as the purchase service.

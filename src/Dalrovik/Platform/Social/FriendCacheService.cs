@@ -8,6 +8,8 @@ using Newtonsoft.Json;
 
 namespace Dalrovik.Platform.Social
 {
+	// Inside the namespace so that Core.Tuple wins over System.Tuple.
+	using Dalrovik.Platform.Core;
 	/// <summary>
 	/// Wraps the native friend cache. Refresh calls answer asynchronously through a
 	/// ServiceResponse, while query calls return their result before the method returns.

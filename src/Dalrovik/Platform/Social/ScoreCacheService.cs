@@ -8,6 +8,8 @@ using Newtonsoft.Json;
 
 namespace Dalrovik.Platform.Social
 {
+	// Inside the namespace so that Core.Tuple wins over System.Tuple.
+	using Dalrovik.Platform.Core;
 	/// <summary>
 	/// Wraps the native cache of friends' leaderboard scores. Refresh is asynchronous, while
 	/// GetScores returns synchronously.

@@ -13,7 +13,7 @@ namespace Dortatec.Tests.Art
     {
         public DataSet allData = null;
 
-        [Larva.Inject] public FolderManager FolderManager { get; set; }
+        [Dalrovik.Guts.Larva.Inject] public FolderManager FolderManager { get; set; }
 
         public Player player;
 

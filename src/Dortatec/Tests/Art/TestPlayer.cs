@@ -9,7 +9,7 @@ namespace Dortatec.Tests.Art
     /// </summary>
     public class TestPlayer : Player
     {
-		[Larva.Inject] public FolderManager FolderManager { get; set; }
+		[Dalrovik.Guts.Larva.Inject] public FolderManager FolderManager { get; set; }
 
         public GameObject enemyPrefab;
         public void SetAnimationData(AnimationData data)
