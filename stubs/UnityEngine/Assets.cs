@@ -41,5 +41,11 @@ namespace UnityEngine
 		{
 			get { return m_text; }
 		}
+
+		/// <summary>The file's text, as Unity's TextAsset.ToString gives it.</summary>
+		public override string ToString()
+		{
+			return m_text;
+		}
 	}
 }
