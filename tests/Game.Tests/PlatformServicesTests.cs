@@ -1,0 +1,251 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
+using Dalrovik.Guts.Loading;
+using Dalrovik.Guts.MultiScenes;
+using Dalrovik.Platform.Coroutines;
+using Dalrovik.Platform.Core;
+using Dalrovik.Platform.Notification;
+using Dortatec;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The platform services of Dalrovik.Platform on the native stand-in (libgame.so), as the game
+	/// joins them: a root with RootContext and MultiSceneController started by the Loader, its
+	/// controllers calling the services that RootContext.Setup registers.
+	/// </summary>
+	public class PlatformServicesTests : EngineTest
+	{
+		// Test-only exports of the stand-in (stubs/native/game.c).
+		[DllImport("game")]
+		static extern void GameStandInSetLogFile(string path);
+
+		[DllImport("game")]
+		static extern void GameStandInIAPSetProducts(int count, string[] fields);
+
+		// The stand-in reads its settings with getenv, which only the C library's environment reaches.
+		[DllImport("libc", EntryPoint = "setenv")]
+		static extern int SetEnv(string name, string value, int overwrite);
+
+		[DllImport("libc", EntryPoint = "unsetenv")]
+		static extern int UnsetEnv(string name);
+
+		const string ConnectionType = "GAME_NET_CONNECTION_TYPE";
+
+		const string BattleJson = "{\"Battle\":{\"Zone\":\"Jungle\",\"Depth\":0,\"Node\":0,\"BattleText\":\"Test\",\"BattleType\":\"Survival\",\"BattleTypeValue\":0,"
+			+ "\"BattleVariable\":\"None\",\"BattleVariableValue\":0,\"RestrictionType\":\"None\",\"RestrictionTypeValue\":0,\"EnemySpeedMin\":1,\"Waves\":[]}}";
+
+		string m_logPath;
+
+		/// <summary>
+		/// Boots the game as the host does: a root GameObject with MultiSceneController and
+		/// RootContext, allData holding the DefaultData and the one zone and daily reward data the
+		/// controllers read while starting, started by Loader.StartPrefab.
+		/// </summary>
+		static RootContext Boot(params DefaultData.IAP.CurrencyIAP[] iaps)
+		{
+			var defaults = new DefaultData();
+			defaults.name = "DefaultData";
+			defaults.mainMenuMultiScene = "MainMenu";
+			defaults.currencyController = new DefaultData.CurrencyController();
+			defaults.experienceController = new DefaultData.ExperienceController();
+			defaults.statController = new DefaultData.StatController();
+			defaults.cards = new DefaultData.Cards();
+			defaults.iap = new DefaultData.IAP { iaps = iaps.ToList() };
+			defaults.tutorialController = new DefaultData.TutorialController { tutorials = new List<DefaultData.TutorialController.TutorialData>() };
+
+			var zone = new ZoneData();
+			zone.name = "Jungle";
+			zone.battles = new List<ZoneData.BattleMetaData> { new ZoneData.BattleMetaData(new TextAsset(BattleJson)) };
+
+			var dailyReward = new DailyRewardData();
+			dailyReward.name = "DailyReward";
+			dailyReward.data = new List<DailyRewardData.DailyRewardEntry> { new DailyRewardData.DailyRewardEntry() };
+
+			var allData = new DataSet();
+			allData.name = "AllData";
+			allData.items.AddRange(new Data[] { defaults, zone, dailyReward });
+
+			var go = new GameObject("Root");
+			go.AddComponent<MultiSceneController>();
+			RootContext root = go.AddComponent<RootContext>();
+			root.allData = allData;
+			Loader.StartPrefab(go);
+			return root;
+		}
+
+		/// <summary>Sends the stand-in's log lines to a file of this test too (closed in Dispose).</summary>
+		void LogToFile()
+		{
+			m_logPath = Path.Combine(TempDir, "game.log");
+			GameStandInSetLogFile(m_logPath);
+		}
+
+		string[] LogLines()
+		{
+			return File.ReadAllLines(m_logPath);
+		}
+
+		public override void Dispose()
+		{
+			if (m_logPath != null)
+			{
+				GameStandInSetLogFile(null);
+			}
+			base.Dispose();
+		}
+
+		/// <summary>
+		/// The keys the game queries while it runs answer from the stand-in through the registered
+		/// InformationService; an unbound key is false in every type, with a null string.
+		/// </summary>
+		[Fact]
+		public void StartupQueriesAnswerFromTheStandInAndAnUnboundKeyIsFalse()
+		{
+			if (FreshGame.Run(this)) return;
+			Boot();
+			var info = ServiceRegistry.GetService<IInformationService>();
+
+			string type, uuid, again;
+			bool connected;
+			int launches;
+			double sinceReboot, later;
+			Assert.True(info.Query("net.connection_type", out type));
+			Assert.True(info.Query("net.connected", out connected));
+			Assert.Equal(type != "none", connected);
+			Assert.True(info.Query("hw.uuid", out uuid));
+			Assert.True(info.Query("hw.uuid", out again));
+			Assert.False(string.IsNullOrEmpty(uuid));
+			Assert.Equal(uuid, again);
+			Assert.True(info.Query("application.launch_count", out launches));
+			Assert.Equal(1, launches);
+			Assert.True(info.Query("hw.time.seconds_since_reboot", out sinceReboot));
+			System.Threading.Thread.Sleep(20);
+			Assert.True(info.Query("hw.time.seconds_since_reboot", out later));
+			Assert.True(sinceReboot > 0 && later > sinceReboot);
+
+			string text;
+			int number;
+			bool flag;
+			float single;
+			double real;
+			Assert.False(info.Query("net.unknown", out text));
+			Assert.Null(text);
+			Assert.False(info.Query("net.connection_type", out number));
+			Assert.False(info.Query("hw.uuid", out flag));
+			Assert.False(info.Query("net.connected", out single));
+			Assert.False(info.Query("application.launch_count", out real));
+		}
+
+		/// <summary>
+		/// A purchase through IAPController reaches the stand-in's store, which nobody pays: the
+		/// routine ends false, the player gets nothing and the cancel is reported to analytics.
+		/// Offline, the store is not asked at all. The store's prices replace DefaultData's.
+		/// </summary>
+		[Fact]
+		public void MakePurchaseEndsUnpaidAndAwardsNothing()
+		{
+			if (FreshGame.Run(this)) return;
+			LogToFile();
+			GameStandInIAPSetProducts(1, new[] { "gold_small", "com.test.gold_small", "0.99", "0.99", "EUR", "0,99 €", "Gold", "A bag of gold" });
+			string previous = Environment.GetEnvironmentVariable(ConnectionType);
+			try
+			{
+				RootContext root = Boot(
+					new DefaultData.IAP.CurrencyIAP { id = "gold_small", type = CurrencyType.Gold, amount = 100, defaultPrice = "$0.99" },
+					new DefaultData.IAP.CurrencyIAP { id = "gold_big", type = CurrencyType.Gold, amount = 1000, defaultPrice = "$9.99" });
+				var iap = root.GetComponent<IAPController>();
+				var currency = root.GetComponent<CurrencyController>();
+				var coroutines = root.GetComponent<Coroutines>();
+				Step(2);
+				Assert.Equal("0,99 €", iap.GetPurchaseData("gold_small").defaultPrice);
+
+				SetEnv(ConnectionType, "wifi", 1);
+				foreach (string id in new[] { "gold_small", "gold_big" })
+				{
+					IReturnRoutine<bool> purchase = iap.MakePurchase(id);
+					coroutines.Add(purchase);
+					StepUntil(() => purchase.Done, 10);
+					Assert.False(purchase.Return.Value);
+				}
+				Assert.Equal(0ul, currency.Currency.GetAmount(CurrencyType.Gold));
+				string[] log = LogLines();
+				Assert.Contains(log, l => l.StartsWith("[game] iap purchase gold_small: nobody pays"));
+				Assert.Contains(log, l => l.StartsWith("[game] analytics event IAP_CANCEL {PRODUCT_NAME=gold_small,APPROX_USD=0.99,"));
+				Assert.Contains(log, l => l.StartsWith("[game] analytics event IAP_FAILED {PRODUCT_NAME=gold_big,"));
+
+				SetEnv(ConnectionType, "none", 1);
+				IReturnRoutine<bool> offline = iap.MakePurchase("gold_small");
+				coroutines.Add(offline);
+				StepUntil(() => offline.Done, 10);
+				Assert.False(offline.Return.Value);
+				Assert.Single(LogLines(), l => l.StartsWith("[game] iap purchase gold_small"));
+			}
+			finally
+			{
+				GameStandInIAPSetProducts(0, null);
+				if (previous == null)
+				{
+					UnsetEnv(ConnectionType);
+				}
+				else
+				{
+					SetEnv(ConnectionType, previous, 1);
+				}
+			}
+		}
+
+		/// <summary>
+		/// LocalNotificationController schedules its reminders through NotificationService when the
+		/// app loses focus; the stand-in lists them back, cancels one by its id, and the next focus
+		/// clears them all.
+		/// </summary>
+		[Fact]
+		public void LocalNotificationsScheduleListCancelAndClear()
+		{
+			if (FreshGame.Run(this)) return;
+			Boot();
+			var notifications = ServiceRegistry.GetService<INotificationService>();
+			Assert.Empty(notifications.GetScheduledLocalNotifications());
+
+			EngineLoop.SendApplicationFocus(false);
+			List<Notification> scheduled = notifications.GetScheduledLocalNotifications();
+			Assert.Equal(5, scheduled.Count(n => n.Message == "Don't let Cobra win - Get back to the battle!"));
+			Assert.Equal(3, scheduled.Count(n => n.Message.Contains("reward")));
+			Assert.All(scheduled, n => Assert.True(n.Type == NotificationType.Local && n.Action == "defeat Cobra!" && n.BadgeCount == 1 && n.Category == "dortatec_ln_category"));
+			Assert.Equal(scheduled.Count, scheduled.Select(n => n.Id).Distinct().Count());
+
+			notifications.CancelScheduledLocalNotification(scheduled[1]);
+			List<Notification> left = notifications.GetScheduledLocalNotifications();
+			Assert.Equal(scheduled.Where((n, i) => i != 1).Select(n => n.Id), left.Select(n => n.Id));
+
+			EngineLoop.SendApplicationFocus(true);
+			Assert.Empty(notifications.GetScheduledLocalNotifications());
+		}
+
+		/// <summary>
+		/// AnalyticsController opens the session and sends APP_START with the common parameters
+		/// while the game starts; both reach the stand-in, the event carrying the device's hw.uuid.
+		/// </summary>
+		[Fact]
+		public void AnalyticsControllerEventsReachTheStandIn()
+		{
+			if (FreshGame.Run(this)) return;
+			LogToFile();
+			Boot();
+			string uuid;
+			ServiceRegistry.GetService<IInformationService>().Query("hw.uuid", out uuid);
+
+			string[] log = LogLines();
+			Assert.Contains("[game] analytics session start", log);
+			string appStart = Assert.Single(log, l => l.StartsWith("[game] analytics event APP_START {"));
+			Assert.Matches(@"\{SCREEN_SIZE=.+,PLAYER_LEVEL=1,UNIQUE_NODES_COMPLETED=0,TOTAL_BATTLES_STARTED=0,NUM_IAPS=0,UUID=(.+)\}$", appStart);
+			Assert.EndsWith(",UUID=" + uuid + "}", appStart);
+		}
+	}
+}
