@@ -83,12 +83,12 @@ namespace Thrift.Transport
 			{
 				MethodInfo mi = typeof(T).GetMethod("Read", BindingFlags.Instance | BindingFlags.Public);
 				T instance = Activator.CreateInstance<T>();
-				mi.Invoke(instance, new object[] { proto });
+				mi.Invoke(instance, BindingFlags.DoNotWrapExceptions, null, new object[] { proto }, null);
 				return instance;
 			}
 
 			MethodInfo method = typeof(T).GetMethod("Read", BindingFlags.Static | BindingFlags.Public);
-			return (T)method.Invoke(null, new object[] { proto });
+			return (T)method.Invoke(null, BindingFlags.DoNotWrapExceptions, null, new object[] { proto }, null);
 		}
 
 		protected override void Dispose(bool disposing)
