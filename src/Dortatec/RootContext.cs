@@ -119,6 +119,7 @@ namespace Dortatec
 			Application.targetFrameRate = 60;
 			// With multi-touch off, only one touch is reported at a time.
 			Input.multiTouchEnabled = false;
+			Application.RegisterLogCallback(LogException);
 
 			ServiceRegistry.RegisterService<IAnalyticsService>(new AnalyticsService());
 			ServiceRegistry.RegisterService<IKochavaService>(new KochavaService());

@@ -102,6 +102,7 @@ namespace Dortatec
             m_dataController.GetByType(ref allZones);
             BattleData battleData = null;
             MultiSceneData multiScene = null;
+            BattleController.Battle battle = null;
             foreach (var zone in allZones)
             {
                 var meta = zone.battles.Find(el => el.battleFile == battleDataFile);
@@ -109,6 +110,7 @@ namespace Dortatec
                 {
                     battleData = meta.BattleData;
                     multiScene = zone.multiScene;
+                    battle = new BattleController.Battle() { battleMetaData = meta, multiScene = multiScene };
                     break;
                 }
             }
@@ -125,11 +127,14 @@ namespace Dortatec
             spawnerSettings.battleData = battleData;
             Player.Settings playerSettings = new Player.Settings();
             playerSettings.battleData = battleData;
+            GameController.Settings gameSettings = new GameController.Settings();
+            gameSettings.battle = battle;
 
             battleSettings.Add(settings);
             battleSettings.Add(winSettings);
             battleSettings.Add(spawnerSettings);
             battleSettings.Add(playerSettings);
+            battleSettings.Add(gameSettings);
 
             m_multiSceneController.TransitionToMultiScene(multiScene, battleSettings);
         }

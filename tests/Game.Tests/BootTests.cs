@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
+using Dalrovik.Guts.Larva;
+using Dalrovik.Guts.Loading;
+using Dalrovik.Guts.MultiScenes;
+using Dortatec;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// Job 1 (boot to the main menu), job 28 (the profile saved and read back) and job 32 (errors
+	/// in a dialog), through the host's own start: Host.Program.Boot with the data in data/.
+	/// </summary>
+	public class BootTests : EngineTest
+	{
+		// Test-only export of the stand-in (stubs/native/game.c): its stderr lines go to a file too.
+		[DllImport("game")]
+		static extern void GameStandInSetLogFile(string path);
+
+		// The stand-in reads net.connection_type with getenv, which only the C library's environment reaches.
+		[DllImport("libc", EntryPoint = "setenv")]
+		static extern int SetEnv(string name, string value, int overwrite);
+
+		[DllImport("libc", EntryPoint = "unsetenv")]
+		static extern int UnsetEnv(string name);
+
+		const string ConnectionType = "GAME_NET_CONNECTION_TYPE";
+
+		string m_logPath;
+
+		/// <summary>
+		/// Registers the main menu's scene (named by MainMenuMultiScene in data/) as an empty root
+		/// object, sends the stand-in's lines to a file, and boots as the host does.
+		/// </summary>
+		GameObject Boot()
+		{
+			EngineLoop.RegisterLevel("MainMenu", () => new GameObject("MainMenu"));
+			m_logPath = Path.Combine(TempDir, "game.log");
+			GameStandInSetLogFile(m_logPath);
+			return Host.Program.Boot();
+		}
+
+		string[] LogLines()
+		{
+			return File.ReadAllLines(m_logPath);
+		}
+
+		static GameObject MainMenuScene()
+		{
+			return GameObject.Find("/Root/" + MultiSceneController.RootPath + "/MainMenu");
+		}
+
+		public override void Dispose()
+		{
+			if (m_logPath != null)
+				GameStandInSetLogFile(null);
+			UnsetEnv(ConnectionType);
+			base.Dispose();
+		}
+
+		/// <summary>
+		/// Offline, the boot opens the multi-scene DefaultData names at once: its root under the
+		/// root object, with the bridge holding ViewSettings and the scene moved under it; APP_START
+		/// reaches the stand-in and nothing is logged as an error. The profile the boot writes, and
+		/// a change made afterwards, are saved on quit and read back by the game's own load.
+		/// </summary>
+		[Fact]
+		public void BootOpensTheMainMenuAndTheProfileIsSavedAndReadBack()
+		{
+			if (FreshGame.Run(this)) return;
+
+			GameObject root = Boot();
+			StepUntil(() => MainMenuScene() != null, 30);
+
+			GameObject multiSceneRoot = MainMenuScene().transform.parent.gameObject;
+			Assert.Same(root.transform, multiSceneRoot.transform.parent);
+			var view = multiSceneRoot.GetComponent<Context>().GetValue(typeof(ExtendedRootView.ViewSettings)) as ExtendedRootView.ViewSettings;
+			Assert.Equal("MainMenuMultiScene", view.currentMultiscene);
+
+			string[] lines = LogLines();
+			Assert.Contains(lines, l => l.StartsWith("[game] analytics event APP_START {"));
+			Assert.DoesNotContain(lines, l => l.Contains("interstitial"));
+			Assert.DoesNotContain(lines, l => l.StartsWith("[game] ui dialog"));
+			Assert.True(File.Exists(Path.Combine(EngineLoop.PersistentDataPath, "userdata")));
+
+			root.GetComponent<CurrencyController>().AddCurrency(new Currency(CurrencyType.Gold, 7));
+			EngineLoop.SendApplicationQuit();
+
+			var reader = new GameObject("Reader").AddComponent<UserdataController>();
+			reader.Defaults = (UserdataController.Settings)root.GetComponent<RootContext>().GetValue(typeof(UserdataController.Settings));
+			Loader.StartPrefab(reader.gameObject);
+			Assert.Equal(507UL, reader.TheUserdata.currency.currency["Gold"]);
+			Assert.Equal("Jungle-0-0", reader.TheUserdata.battles.currentBattle);
+		}
+
+		/// <summary>
+		/// On a network the startup interstitial is asked for first; the main menu opens after it.
+		/// </summary>
+		[Fact]
+		public void OnANetworkTheStartupInterstitialComesFirst()
+		{
+			if (FreshGame.Run(this)) return;
+
+			SetEnv(ConnectionType, "wifi", 1);
+			Boot();
+			StepUntil(() => MainMenuScene() != null, 30);
+
+			Assert.Contains(LogLines(), l => l.StartsWith("[game] ads interstitial startup_interstitial"));
+		}
+
+		/// <summary>
+		/// RootContext shows a logged error in a native dialog, at most one every 10 seconds of
+		/// real time; other log types show none.
+		/// </summary>
+		[Fact]
+		public void ErrorsLoggedAfterBootShowADialogAtMostEveryTenSeconds()
+		{
+			if (FreshGame.Run(this)) return;
+
+			Boot();
+			Debug.LogWarning("a warning");
+			Debug.LogError("first error");
+			Debug.LogError("second error");
+			EngineLoop.FrameStep = 10.5f;
+			Step();
+			Debug.LogError("third error");
+
+			string[] dialogs = LogLines().Where(l => l.StartsWith("[game] ui dialog")).ToArray();
+			Assert.Equal(2, dialogs.Length);
+			Assert.StartsWith("[game] ui dialog \"Error\" \"first error", dialogs[0]);
+			Assert.StartsWith("[game] ui dialog \"Error\" \"third error", dialogs[1]);
+		}
+
+		/// <summary>
+		/// Job 38: TestGameContext plays the battle of its battle file from the same data, and the
+		/// GameController of the battle multi-scene starts with that battle.
+		/// </summary>
+		[Fact]
+		public void TestGameContextStartsTheBattleOfItsFile()
+		{
+			if (FreshGame.Run(this)) return;
+
+			var errors = new List<string>();
+			Application.RegisterLogCallback((text, stackTrace, type) =>
+			{
+				if (type == LogType.Error || type == LogType.Exception)
+					errors.Add(text);
+			});
+			EngineLoop.RegisterLevel("Jungle", () => new GameObject("Jungle"));
+			EngineLoop.RegisterLevel("HUD", () => new GameObject("HUD"));
+
+			DataSet data = Host.GameData.Load();
+			var go = new GameObject("TestGame");
+			var context = go.AddComponent<TestGameContext>();
+			context.allData = data;
+			context.battleDataFile = data.items.OfType<ZoneData>().Single().battles[1].battleFile;
+			go.AddComponent<MultiSceneController>();
+			Loader.StartPrefab(go);
+
+			GameController game = null;
+			StepUntil(() => (game = go.GetComponentInChildren<GameController>()) != null, 30);
+			Assert.Empty(errors);
+			Assert.Equal("Jungle-0-1", game.Defaults.battle.Key);
+		}
+	}
+}
