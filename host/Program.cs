@@ -24,7 +24,7 @@ namespace Host
 		public const string MissionSummaryMultiScene = "MissionSummaryMultiScene";
 
 		/// <summary>
-		/// Builds the first scene's root object and starts it: a GameObject "Root" with
+		/// Builds the first scene's objects and starts the root: an EventSystem, and a GameObject "Root" with
 		/// RootContext (allData = data, default: GameData.Load(); missionSummaryMultiScene =
 		/// <see cref="MissionSummaryMultiScene"/>) and MultiSceneController, started with
 		/// Loader.StartPrefab (InstallBindings, Setup, Begin). Save files go to
@@ -39,6 +39,9 @@ namespace Host
 			context.allData = data;
 			context.missionSummaryMultiScene = MissionSummaryMultiScene;
 			root.AddComponent<MultiSceneController>();
+
+			// The first scene's EventSystem: the UI and the battle's touch input ask for it.
+			new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
 
 			Loader.StartPrefab(root);
 			return root;

@@ -41,7 +41,7 @@ namespace Dalrovik.Guts.Loading
 		/// <summary>
 		/// Starts every MonoBehaviour in the tree of go, inactive ones included, parents before
 		/// children and in component order on each object. Components added by InstallBindings
-		/// are set up and begun too.
+		/// or Setup (BattleContext adds its input controller in Setup) are set up and begun too.
 		/// </summary>
 		public static void StartPrefab(GameObject go)
 		{
@@ -54,9 +54,16 @@ namespace Dalrovik.Guts.Loading
 
 			List<MonoBehaviour> behaviours = Behaviours(go);
 
-			foreach (var behaviour in behaviours)
-				if (behaviour != null)
-					Setup(behaviour as ILoadable);
+			for (int setUp = 0; setUp < behaviours.Count; )
+			{
+				for (; setUp < behaviours.Count; setUp++)
+					if (behaviours[setUp] != null)
+						Setup(behaviours[setUp] as ILoadable);
+
+				foreach (var behaviour in Behaviours(go))
+					if (!behaviours.Contains(behaviour))
+						behaviours.Add(behaviour);
+			}
 
 			foreach (var behaviour in behaviours)
 				if (behaviour != null)

@@ -1,0 +1,461 @@
+using System;
+using System.Linq;
+using Dalrovik.Guts;
+using Dalrovik.Guts.Larva;
+using Dalrovik.Guts.Loading;
+using Dalrovik.Guts.MultiScenes;
+using Dortatec;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// Jobs 12 to 19 (shared/gaps/jobs.md): a battle from its launch through
+	/// LaunchMissionController to the mission summary, on the booted game with the data in data/
+	/// and the battle levels of <see cref="BattleScene"/>; the player taps through the engine's
+	/// touches.
+	/// </summary>
+	public class BattleTests : EngineTest
+	{
+		/// <summary>
+		/// Boots as the host does (the main menu and the summary scenes are empty levels), waits
+		/// for the main menu, then launches the current battle as the loadout's launch button does
+		/// and steps until the player is in the level.
+		/// </summary>
+		static GameObject Launch(DataSet data = null)
+		{
+			data = data ?? Host.GameData.Load();
+			BattleScene.Register(data);
+			EngineLoop.RegisterLevel("MainMenu", () => new GameObject("MainMenu"));
+			EngineLoop.RegisterLevel("MissionSummary", () => new GameObject("MissionSummary"));
+			BattleScene.AddEventSystem();
+
+			GameObject root = Host.Program.Boot(data);
+			StepUntil(() => GameObject.Find("/Root/" + MultiSceneController.RootPath + "/MainMenu") != null, 30);
+			Assert.True(root.GetComponent<LaunchMissionController>().LaunchCurrentMission());
+			StepUntil(() => Player() != null, 30);
+			return root;
+		}
+
+		static Player Player()
+		{
+			GameObject multiSceneRoot = GameObject.Find("/Root/" + MultiSceneController.RootPath);
+			return multiSceneRoot == null ? null : multiSceneRoot.GetComponentInChildren<Player>();
+		}
+
+		static T InBattle<T>() where T : Component
+		{
+			GameObject multiSceneRoot = GameObject.Find("/Root/" + MultiSceneController.RootPath);
+			return multiSceneRoot == null ? null : multiSceneRoot.GetComponentInChildren<T>();
+		}
+
+		static DataSet DataWithoutTutorials()
+		{
+			DataSet data = Host.GameData.Load();
+			data.items.OfType<DefaultData>().Single().tutorialController.tutorials.Clear();
+			return data;
+		}
+
+		static ModalData Modals(DataSet data)
+		{
+			return data.items.OfType<ModalData>().Single();
+		}
+
+		/// <summary>The settings the mission summary was opened with, or null while it is not open.</summary>
+		static MissionSummaryView.Settings Summary()
+		{
+			GameObject multiSceneRoot = GameObject.Find("/Root/" + MultiSceneController.RootPath);
+			if (multiSceneRoot == null)
+				return null;
+			return multiSceneRoot.GetComponent<Context>().GetValue(typeof(MissionSummaryView.Settings)) as MissionSummaryView.Settings;
+		}
+
+		/// <summary>One tap of finger 0 on the left or right half of the screen: pressed, then lifted.</summary>
+		static void Tap(bool right)
+		{
+			Vector2 position = new Vector2(right ? Screen.width * 0.75f : Screen.width * 0.25f, Screen.height * 0.5f);
+			EngineLoop.SetTouches(new Touch { fingerId = 0, position = position, phase = TouchPhase.Began });
+			Step();
+			EngineLoop.SetTouches(new Touch { fingerId = 0, position = position, phase = TouchPhase.Ended });
+			Step();
+			EngineLoop.SetTouches();
+			Step();
+		}
+
+		/// <summary>
+		/// One moment of play: when the player is not in an attack and a target it accepts is in
+		/// its reach (ValidTargetRight or ValidTargetLeft: an enemy first, else an air drop), taps
+		/// toward it; otherwise steps a frame.
+		/// </summary>
+		static void Play(Func<ITargetable, bool> accepts)
+		{
+			Player player = Player();
+			if (player != null && !player.IsAttacking && player.ValidTargetRight != null && accepts(player.ValidTargetRight))
+				Tap(true);
+			else if (player != null && !player.IsAttacking && player.ValidTargetLeft != null && accepts(player.ValidTargetLeft))
+				Tap(false);
+			else
+				Step();
+		}
+
+		/// <summary>Plays at every target until the summary opens, and returns its settings.</summary>
+		static MissionSummaryView.Settings Fight(int maxFrames = 6000)
+		{
+			for (int frame = 0; frame < maxFrames && Summary() == null; frame++)
+				Play(target => true);
+			Assert.NotNull(Summary());
+			return Summary();
+		}
+
+		/// <summary>The battle's score state, as the HUD asks for it.</summary>
+		static ScoreController.ScoreState ScoreState()
+		{
+			GetScoreStateMessage message = new GetScoreStateMessage();
+			InBattle<GameController>().SendMessage(message);
+			return message.State;
+		}
+
+		/// <summary>The profile as the game reads it back from its save file.</summary>
+		static Userdata Saved(GameObject root)
+		{
+			var reader = new GameObject("Reader").AddComponent<UserdataController>();
+			reader.Defaults = (UserdataController.Settings)root.GetComponent<RootContext>().GetValue(typeof(UserdataController.Settings));
+			Loader.StartPrefab(reader.gameObject);
+			return reader.TheUserdata;
+		}
+
+		/// <summary>
+		/// Jobs 12, 13, 19: the first battle (3 Grunts, with its BasicAttack tutorial) launched from
+		/// LaunchMissionController and fought with taps ends in a win: the node is completed and
+		/// saved with its score, the next node unlocked and selected, the battle's 50 gold and 100
+		/// XP granted, and the mission summary opened with the battle, the win and the score: 600
+		/// for three one-hit kills at combo 1, 2 and 3, plus the mission bonus (1000 + 500 for depth
+		/// 0 + 1200 for level 0) and the no-damage (5000) and no-miss (3000) bonuses.
+		/// </summary>
+		[Fact]
+		public void ABattleFoughtWithTapsIsWonAndOpensTheSummary()
+		{
+			if (FreshGame.Run(this)) return;
+
+			GameObject root = Launch();
+			MissionSummaryView.Settings summary = Fight();
+
+			Assert.True(summary.won);
+			Assert.Equal("Jungle-0-0", summary.battle.Key);
+			Assert.Equal(3u, summary.scoreState.battleRequirementsState.currentEnemiesKilled);
+			Assert.Equal(600f, summary.scoreState.gameScoreState.score);
+			Assert.Equal(11300, summary.scoreState.TotalScore);
+
+			Userdata saved = Saved(root);
+			Assert.Equal(summary.scoreState.TotalScore, saved.battles.battles["Jungle-0-0"].score);
+			Assert.False(saved.battles.battles["Jungle-0-1"].locked);
+			Assert.Equal("Jungle-0-1", saved.battles.currentBattle);
+			Assert.Equal(550UL, saved.currency.currency["Gold"]);
+			Assert.Equal(100, saved.experience.xp);
+		}
+
+		/// <summary>
+		/// Jobs 13, 19: a player who never taps takes the Grunts' hits until the hearts run out
+		/// (the BasicAttack tutorial is taken out of DefaultData: it would freeze time until the
+		/// player attacks); the continue offer gets no dialog (ModalData holds none), so the battle
+		/// ends in a loss: the summary opens lost, and no node, score, currency or XP is granted.
+		/// </summary>
+		[Fact]
+		public void ABattleWhereThePlayerTakesTheHitsIsLostWithoutRewards()
+		{
+			if (FreshGame.Run(this)) return;
+
+			GameObject root = Launch(DataWithoutTutorials());
+			MissionSummaryView.Settings summary = null;
+			StepUntil(() => (summary = Summary()) != null, 6000);
+
+			Assert.False(summary.won);
+			Assert.True(summary.scoreState.gameScoreState.hp <= 0);
+			Userdata saved = Saved(root);
+			Assert.Equal(0, saved.battles.battles["Jungle-0-0"].score);
+			Assert.False(saved.battles.battles.ContainsKey("Jungle-0-1"));
+			Assert.Equal("Jungle-0-0", saved.battles.currentBattle);
+			Assert.Equal(500UL, saved.currency.currency["Gold"]);
+			Assert.Equal(0, saved.experience.xp);
+		}
+
+		/// <summary>
+		/// Job 16: HUDView.Begin shows the mission objective (ModalData.missionObjectiveView) with
+		/// the battle's text; the battle is paused while it is open (no enemy spawns), and its
+		/// resume button closes it and lets the battle run.
+		/// </summary>
+		[Fact]
+		public void TheMissionObjectiveIsShownAtTheStartAndClosedByResume()
+		{
+			if (FreshGame.Run(this)) return;
+
+			DataSet data = DataWithoutTutorials();
+			Modals(data).missionObjectiveView = BattleScene.MissionObjectiveView();
+			Launch(data);
+			MissionObjectiveView objective = null;
+			StepUntil(() => (objective = InBattle<MissionObjectiveView>()) != null, 30);
+
+			Assert.Equal("Defeat 3 enemies", objective.objectiveLabel.text);
+			Step(300);
+			Assert.True(InBattle<PauseController>().Paused);
+			Assert.Null(InBattle<SimpleEnemy>());
+
+			objective.resumeButton.Click();
+			StepUntil(() => InBattle<MissionObjectiveView>() == null, 60);
+			Assert.False(InBattle<PauseController>().Paused);
+			StepUntil(() => InBattle<SimpleEnemy>() != null, 300);
+		}
+
+		/// <summary>
+		/// Jobs 12, 17: the HUD's pause button opens PauseView; while it is open PauseController
+		/// holds the battle and DortatecTime stops (time scale 0, no delta), so a running enemy
+		/// stands still; resume closes the view and the enemy moves on.
+		/// </summary>
+		[Fact]
+		public void PauseStopsTheBattleTimeAndResumeLetsItRun()
+		{
+			if (FreshGame.Run(this)) return;
+
+			DataSet data = DataWithoutTutorials();
+			Modals(data).pauseView = BattleScene.PauseView();
+			Launch(data);
+			SimpleEnemy enemy = null;
+			StepUntil(() => (enemy = InBattle<SimpleEnemy>()) != null, 300);
+			Step();
+
+			InBattle<HUDView>().pauseButton.Click();
+			PauseView pause = null;
+			StepUntil(() => (pause = InBattle<PauseView>()) != null, 30);
+			float position = enemy.PositionOnSpline;
+			Step(60);
+			DortatecTime time = InBattle<DortatecTime>();
+			Assert.True(InBattle<PauseController>().Paused);
+			Assert.Equal(0f, Time.timeScale);
+			Assert.Equal(0f, time.UpdateGlobalDeltaTime);
+			Assert.Equal(0f, time.PlayerDeltaTime);
+			Assert.Equal(position, enemy.PositionOnSpline);
+
+			pause.resumeButton.Click();
+			StepUntil(() => InBattle<PauseView>() == null, 60);
+			Step(10);
+			Assert.False(InBattle<PauseController>().Paused);
+			Assert.Equal(1f, Time.timeScale);
+			Assert.NotEqual(position, enemy.PositionOnSpline);
+		}
+
+		/// <summary>
+		/// Job 17's other starts: the back key works the pause button (and then the pause view's
+		/// resume button); losing the application focus pauses the battle at once, without a menu,
+		/// and regaining it opens the pause view, which keeps the battle paused until resume.
+		/// </summary>
+		[Fact]
+		public void TheBackKeyAndTheReturnOfFocusOpenThePauseView()
+		{
+			if (FreshGame.Run(this)) return;
+
+			DataSet data = DataWithoutTutorials();
+			Modals(data).pauseView = BattleScene.PauseView();
+			Launch(data);
+			PauseController pauseController = InBattle<PauseController>();
+
+			PressBack();
+			StepUntil(() => InBattle<PauseView>() != null, 30);
+			Assert.True(pauseController.Paused);
+			Step(30);
+			PressBack();
+			StepUntil(() => InBattle<PauseView>() == null, 60);
+			Assert.False(pauseController.Paused);
+
+			EngineLoop.SendApplicationFocus(false);
+			Assert.True(pauseController.Paused);
+			Step(30);
+			Assert.Null(InBattle<PauseView>());
+			EngineLoop.SendApplicationFocus(true);
+			PauseView pause = null;
+			StepUntil(() => (pause = InBattle<PauseView>()) != null, 30);
+			Step(30);
+			Assert.True(pauseController.Paused);
+			pause.resumeButton.Click();
+			StepUntil(() => InBattle<PauseView>() == null, 60);
+			Step();
+			Assert.False(pauseController.Paused);
+		}
+
+		static void PressBack()
+		{
+			EngineLoop.SetKey(KeyCode.Escape, true);
+			Step();
+			EngineLoop.SetKey(KeyCode.Escape, false);
+		}
+
+		/// <summary>
+		/// Jobs 17, 19: quit in the pause view ends the battle as Quit through QuitFlow and
+		/// GameController.GameOver: the summary opens lost and nothing is granted.
+		/// </summary>
+		[Fact]
+		public void QuitFromThePauseViewEndsTheBattleAndOpensTheSummary()
+		{
+			if (FreshGame.Run(this)) return;
+
+			DataSet data = DataWithoutTutorials();
+			Modals(data).pauseView = BattleScene.PauseView();
+			GameObject root = Launch(data);
+			GameController game = InBattle<GameController>();
+
+			InBattle<HUDView>().pauseButton.Click();
+			PauseView pause = null;
+			StepUntil(() => (pause = InBattle<PauseView>()) != null, 30);
+			pause.quitButton.Click();
+			MissionSummaryView.Settings summary = null;
+			StepUntil(() => (summary = Summary()) != null, 60);
+
+			Assert.Equal(GameController.LevelState.Quit, game.State);
+			Assert.False(summary.won);
+			Assert.Equal("Jungle-0-0", summary.battle.Key);
+			Assert.Equal(500UL, root.GetComponent<CurrencyController>().Currency.GetAmount(CurrencyType.Gold));
+			Assert.Equal(1f, Time.timeScale);
+		}
+
+		/// <summary>
+		/// Job 18: when the hearts run out, GameController asks HUDView for the continue flow and
+		/// ContinueDialogView opens ("1 of 3"). Below DefaultData.player.freeContinueCutoffLevel the
+		/// continue is free and says so; clicking it revives the player with full hearts. After the
+		/// cutoff is lowered, the second death's continue costs 10 medals, paid on the click, and
+		/// revives again.
+		/// </summary>
+		[Fact]
+		public void ContinueAfterDeathIsFreeBelowTheCutoffLevelThenPaidAndRevives()
+		{
+			if (FreshGame.Run(this)) return;
+
+			DataSet data = DataWithoutTutorials();
+			Modals(data).continueDialogView = BattleScene.ContinueDialogView();
+			GameObject root = Launch(data);
+			GameController game = InBattle<GameController>();
+			CurrencyController currency = root.GetComponent<CurrencyController>();
+
+			ContinueDialogView dialog = null;
+			StepUntil(() => (dialog = InBattle<ContinueDialogView>()) != null, 6000);
+			Assert.Equal("1 of 3", dialog.continuesUsedText.text);
+			Assert.True(dialog.freeContinuesText.gameObject.activeSelf);
+			Assert.Equal("FREE UNTIL LEVEL 5", dialog.freeContinuesText.text);
+			dialog.continueButton.GetComponent<UnityEngine.UI.Button>().Click();
+			StepUntil(() => InBattle<ContinueDialogView>() == null && !game.IsGameOver, 120);
+			Assert.Equal(1, game.ContinuesUsed);
+			Assert.Equal(10UL, currency.Currency.GetAmount(CurrencyType.Medals));
+			Assert.Equal(3, ScoreState().hp);
+
+			data.items.OfType<DefaultData>().Single().player.freeContinueCutoffLevel = 0;
+			StepUntil(() => (dialog = InBattle<ContinueDialogView>()) != null, 6000);
+			Assert.Equal("2 of 3", dialog.continuesUsedText.text);
+			Assert.Equal("10", dialog.continueButton.costLabel.text);
+			dialog.continueButton.GetComponent<UnityEngine.UI.Button>().Click();
+			StepUntil(() => InBattle<ContinueDialogView>() == null && !game.IsGameOver, 120);
+			Assert.Equal(2, game.ContinuesUsed);
+			Assert.Equal(0UL, currency.Currency.GetAmount(CurrencyType.Medals));
+			Assert.Null(Summary());
+		}
+
+		/// <summary>
+		/// Job 19's other win conditions (the first two battle files rewritten): a Survival battle
+		/// of 6 s shows its clock on the HUD and is won when the time is up, with enemies still to
+		/// come; the next battle, three Grunts with a 5 s Time limit, is lost when its wave ends
+		/// after the limit, and grants nothing.
+		/// </summary>
+		[Fact]
+		public void SurvivalIsWonOnTimeAndATimeLimitPassedLosesTheBattle()
+		{
+			if (FreshGame.Run(this)) return;
+
+			DataSet data = DataWithoutTutorials();
+			ZoneData zone = data.items.OfType<ZoneData>().Single();
+			JObject survival = JObject.Parse(zone.battles[0].battleFile.text);
+			JObject timed = (JObject)survival.DeepClone();
+			survival["Battle"]["BattleType"] = "Survival";
+			survival["Battle"]["BattleTypeValue"] = 6;
+			zone.battles[0] = new ZoneData.BattleMetaData(new TextAsset(survival.ToString()));
+			timed["Battle"]["Node"] = 1;
+			timed["Battle"]["BattleVariable"] = "Time";
+			timed["Battle"]["BattleVariableValue"] = 5;
+			zone.battles[1] = new ZoneData.BattleMetaData(new TextAsset(timed.ToString()));
+			GameObject root = Launch(data);
+
+			Step(10);
+			Assert.Equal("0:06", InBattle<HUDView>().timeLabel.text);
+			MissionSummaryView.Settings summary = Fight();
+			Assert.True(summary.won);
+			Assert.Equal(6u, summary.scoreState.battleRequirementsState.currentBattleTypeValue);
+			Assert.True(summary.scoreState.battleRequirementsState.currentEnemiesKilled < 3);
+
+			Step(10);
+			Assert.True(root.GetComponent<LaunchMissionController>().LaunchCurrentMission());
+			StepUntil(() => Summary() == null && Player() != null, 30);
+			summary = Fight();
+			Assert.False(summary.won);
+			Assert.Equal("Jungle-0-1", summary.battle.Key);
+			Assert.Equal(3u, summary.scoreState.battleRequirementsState.currentEnemiesKilled);
+			Assert.True(summary.scoreState.gameScoreState.hp > 0);
+			Assert.Equal(0, Saved(root).battles.battles["Jungle-0-1"].score);
+		}
+
+		/// <summary>
+		/// Job 18: a continue dialog left alone counts down and cancels itself, so the battle is
+		/// lost.
+		/// </summary>
+		[Fact]
+		public void AContinueDialogLeftAloneCountsDownAndTheBattleIsLost()
+		{
+			if (FreshGame.Run(this)) return;
+
+			DataSet data = DataWithoutTutorials();
+			Modals(data).continueDialogView = BattleScene.ContinueDialogView();
+			Launch(data);
+			StepUntil(() => InBattle<ContinueDialogView>() != null, 6000);
+			StepUntil(() => Summary() != null, 240);
+
+			Assert.False(Summary().won);
+		}
+
+		/// <summary>
+		/// Job 15: an epic key air drop (added to the first battle's file, dropped at once beside
+		/// the player) is collected by a tap and shown on the HUD; the key is a pending reward, so a
+		/// battle then lost pays nothing. The battle launched again, with the key collected and the battle won, pays
+		/// the key, and the key re-locks the battle.
+		/// </summary>
+		[Fact]
+		public void AnAirDropCollectedInBattlePaysItsLootOnlyOnAWin()
+		{
+			if (FreshGame.Run(this)) return;
+
+			DataSet data = DataWithoutTutorials();
+			ZoneData zone = data.items.OfType<ZoneData>().Single();
+			JObject file = JObject.Parse(zone.battles[0].battleFile.text);
+			((JArray)file["Battle"]["AirDrops"]).Add(JObject.Parse("{ \"Type\": \"EpicKey\", \"SpawnType\": \"WaitForSeconds\", \"SpawnTypeValue\": \"0, 0\", \"SpawnChance\": 1, \"SpawnOffset\": \"2, 4\" }"));
+			zone.battles[0] = new ZoneData.BattleMetaData(new TextAsset(file.ToString()));
+			GameObject root = Launch(data);
+			CurrencyController currency = root.GetComponent<CurrencyController>();
+
+			StepUntil(() => InBattle<Dortatec.AirDrop>() != null, 30);
+			StepUntil(() =>
+			{
+				Play(target => target is Dortatec.AirDrop);
+				return InBattle<Dortatec.AirDrop>() == null;
+			}, 120);
+			Assert.Equal(1UL, InBattle<GameController>().PendingRewardCurrency.GetAmount(CurrencyType.EpicKey));
+			Assert.True(InBattle<HUDView>().epicKeyDisplay.activeSelf);
+			StepUntil(() => Summary() != null, 6000);
+			Assert.False(Summary().won);
+			Assert.Equal(0UL, currency.Currency.GetAmount(CurrencyType.EpicKey));
+
+			Step(10);
+			Assert.True(root.GetComponent<LaunchMissionController>().LaunchCurrentMission());
+			StepUntil(() => Summary() == null && Player() != null, 30);
+			MissionSummaryView.Settings summary = Fight();
+			Assert.True(summary.won);
+			Assert.Equal(1UL, currency.Currency.GetAmount(CurrencyType.EpicKey));
+			Assert.True(Saved(root).battles.battles["Jungle-0-0"].locked);
+		}
+	}
+}

@@ -1,0 +1,169 @@
+using System.Collections.Generic;
+using Dalrovik.Guts;
+using Dortatec;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// What the menu screens' scene files and the dialogs' prefabs hold, built as objects (the
+	/// engine assets are not written): the levels "MainMenu" and "Map", and the ComicView and
+	/// MessageDialogView prefabs for ModalData. Only what the code reads is built; art stays null.
+	/// Prefabs are templates under an inactive top-level holder (see <see cref="Prefabs"/>), so they
+	/// neither wake nor start, and their clones come out active.
+	/// </summary>
+	public static class MenuScenes
+	{
+		/// <summary>Names of the multi-scenes in data/ that the menu views transition to.</summary>
+		public const string MapMultiScene = "MapMultiScene";
+		public const string LoadoutMultiScene = "LoadoutMultiScene";
+
+		/// <summary>A new inactive top-level holder for prefab templates.</summary>
+		public static GameObject Prefabs()
+		{
+			GameObject holder = new GameObject("MenuPrefabs");
+			holder.SetActive(false);
+			return holder;
+		}
+
+		/// <summary>
+		/// The main menu level: "MainMenu" holding MainMenuView with its nine buttons, both sliders,
+		/// an Animator and mapMultiScene = MapMultiScene, set up as a root view (see
+		/// <see cref="RootViewParts"/>).
+		/// </summary>
+		public static MainMenuView MainMenu(GameObject prefabs)
+		{
+			GameObject scene = new GameObject("MainMenu");
+			MainMenuView view = scene.AddComponent<MainMenuView>();
+			RootViewParts(view, prefabs);
+			Transform t = scene.transform;
+			view.playButton = Button(t, "Play");
+			view.settingsButton = Button(t, "Settings");
+			view.rateButton = Button(t, "Rate");
+			view.creditsButton = Button(t, "Credits");
+			view.socialButton = Button(t, "Social");
+			view.debugButton = Button(t, "Debug");
+			view.restoreButton = Button(t, "Restore");
+			view.privacyButton = Button(t, "Privacy");
+			view.legalButton = Button(t, "Legal");
+			view.musicSlider = Child(t, "Music").AddComponent<Slider>();
+			view.SFXSlider = Child(t, "SFX").AddComponent<Slider>();
+			view.animator = scene.AddComponent<Animator>();
+			view.mapMultiScene = MapMultiScene;
+			return view;
+		}
+
+		/// <summary>
+		/// The map level: "Map" holding MapView with the enter, back, daily reward and depth
+		/// buttons, a button per zone (with its lock image), five battle buttons for the Jungle,
+		/// the mission and zone labels, the reward content with a RewardWidget prefab, and
+		/// loadoutMultiScene = LoadoutMultiScene; set up as a root view.
+		/// </summary>
+		public static MapView Map(GameObject prefabs)
+		{
+			GameObject scene = new GameObject("Map");
+			MapView view = scene.AddComponent<MapView>();
+			RootViewParts(view, prefabs);
+			Transform t = scene.transform;
+			view.enterMissionButton = Button(t, "EnterMission");
+			view.backButton = Button(t, "Back");
+			view.dailyRewardButton = Button(t, "DailyReward");
+			view.mapDepthDecreaseButton = Button(t, "DepthDecrease");
+			view.mapDepthIncreaseButton = Button(t, "DepthIncrease");
+
+			view.zoneButtons = new List<MapView.ZoneButton>();
+			foreach (Dortatec.Battle.Zone zone in System.Enum.GetValues(typeof(Dortatec.Battle.Zone)))
+			{
+				MapView.ZoneButton zoneButton = new MapView.ZoneButton();
+				zoneButton.zone = zone;
+				zoneButton.button = Button(t, "Zone" + zone);
+				zoneButton.lockImage = Child(zoneButton.button.transform, "Lock").AddComponent<Image>();
+				view.zoneButtons.Add(zoneButton);
+			}
+
+			MapView.BattleButtons jungle = new MapView.BattleButtons();
+			jungle.zone = Dortatec.Battle.Zone.Jungle;
+			jungle.buttons = new List<MapView.BattleButton>();
+			for (int i = 0; i < 5; i++)
+			{
+				MapView.BattleButton battleButton = new MapView.BattleButton();
+				battleButton.button = Button(t, "Battle" + i);
+				jungle.buttons.Add(battleButton);
+			}
+			view.battleButtons = new List<MapView.BattleButtons> { jungle };
+
+			view.missionInfoLabel = Text(t, "MissionInfo");
+			view.missionGoalLabel = Text(t, "MissionGoal");
+			view.missionRequirementsLabel = Text(t, "MissionRequirements");
+			view.zoneTitleLabel = Text(t, "ZoneTitle");
+			view.zoneDepthLabel = Text(t, "ZoneDepth");
+			view.missionRewardContent = Child(t, "MissionRewards");
+
+			GameObject reward = Child(prefabs.transform, "RewardWidget");
+			RewardWidget widget = reward.AddComponent<RewardWidget>();
+			widget.icon = Child(reward.transform, "Icon").AddComponent<Image>();
+			widget.label = Text(reward.transform, "Label");
+			view.missionRewardPrefab = widget;
+
+			view.loadoutMultiScene = LoadoutMultiScene;
+			return view;
+		}
+
+		/// <summary>
+		/// Gives ModalData the dialogs the menu flows show: comicView (ComicView with a close button
+		/// and an Animator, so it also closes by itself after its ComicPanelAnim state) and
+		/// messageDialogView (MessageDialogView with its OK button and labels).
+		/// </summary>
+		public static void GiveDialogs(ModalData modals, GameObject prefabs)
+		{
+			GameObject comic = Child(prefabs.transform, "ComicView");
+			comic.AddComponent<Animator>();
+			comic.AddComponent<ComicView>().closeButton = Button(comic.transform, "Close");
+			modals.comicView = comic;
+
+			GameObject message = Child(prefabs.transform, "MessageDialogView");
+			MessageDialogView dialog = message.AddComponent<MessageDialogView>();
+			dialog.okButton = Button(message.transform, "OK");
+			dialog.okButtonLabel = Text(dialog.okButton.transform, "Label");
+			dialog.messageLabel = Text(message.transform, "Message");
+			modals.messageDialogView = message;
+		}
+
+		/// <summary>
+		/// What a screen's root view holds besides its own fields: a Canvas on the view's object
+		/// (which holds the buttons, so they count as inside it for the back key), the UI camera
+		/// child that ShowModal needs, and the overlay prefab (OverlayView) shown under each modal.
+		/// </summary>
+		public static void RootViewParts(RootView view, GameObject prefabs)
+		{
+			view.gameObject.AddComponent<RectTransform>();
+			view.gameObject.AddComponent<Canvas>();
+			Child(view.transform, "UICamera").AddComponent<Camera>();
+			GameObject overlay = Child(prefabs.transform, "Overlay");
+			overlay.AddComponent<OverlayView>();
+			view.overlay = overlay.transform;
+		}
+
+		/// <summary>A UI button (with its Image) under parent.</summary>
+		public static Button Button(Transform parent, string name)
+		{
+			GameObject go = Child(parent, name);
+			go.AddComponent<Image>();
+			return go.AddComponent<Button>();
+		}
+
+		/// <summary>A text label under parent.</summary>
+		public static Text Text(Transform parent, string name)
+		{
+			return Child(parent, name).AddComponent<Text>();
+		}
+
+		static GameObject Child(Transform parent, string name)
+		{
+			GameObject go = new GameObject(name);
+			go.transform.SetParent(parent, false);
+			return go;
+		}
+	}
+}
