@@ -71,7 +71,7 @@ namespace Dortatec
             {
                 return false;
             }
-            if(CardController.AtCardLimitMax)
+            if(CardController.AtSlotLimitMax)
             {
                 return false;
             }
