@@ -18,8 +18,9 @@ namespace Dortatec {
 /// </summary>
 public class RealtimeController : MessageBehaviour {
 	#region Constants
-	const string NTPServer = "pool.ntp.org";
-	const int NTPPort = 123;
+	// The time server is a setting, so a run without the internet can point it at this machine.
+	public string NTPServer = "pool.ntp.org";
+	public int NTPPort = 123;
 	const int TimeoutMillis = 5000;
 	#endregion 
 	#region Members
@@ -128,6 +129,13 @@ public class RealtimeController : MessageBehaviour {
 	/// On NTP request callback.
 	/// </summary>
 	void NTPRequestCallback( object context ) {
+		// A receive that failed, or that the time-out's CloseSocket cut short, holds no time.
+		try {
+			if( socket == null || socket.EndReceive((IAsyncResult)context) < 48 ) return;
+		} catch( Exception ) {
+			CloseSocket();
+			return;
+		}
 		// from the callback, you can read the ntpDataBuffer. The transmit timestamp
 		//   starts at byte 40.
 		ulong intPart 		= 0;

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using Dalrovik.Guts.Loading;
 using Dalrovik.Guts.MultiScenes;
 using Dalrovik.Platform.Core;
@@ -451,44 +454,103 @@ namespace Game.Tests
 		// ---- Daily reward (jobs 9, 29, 30) ----
 
 		/// <summary>
-		/// The rule needs server time, which only an NTP answer from pool.ntp.org gives; offline it
-		/// never comes, so even with the required battles won the reward is not shown, and
-		/// committing it gives nothing and leaves the streak as it was. Without its controllers
-		/// the rule says no.
+		/// With the time from an NTP answer (a server day other than the device's), the reward
+		/// shows only once the required battles are won; committing it pays the first day's entry,
+		/// counts the day and keeps the server's date, so the same day shows and pays nothing
+		/// more. A day later it shows again, and after the last day the count starts over.
 		/// </summary>
 		[Fact]
-		public void OfflineTheDailyRewardIsNeitherShownNorGiven()
+		public void TheDailyRewardIsGivenOncePerServerDayAfterTheRequiredBattles()
 		{
 			if (FreshGame.Run(this)) return;
 
+			using NtpServer ntp = new NtpServer { Time = DateTime.UtcNow.AddDays(40) };
 			GameObject root = Boot();
+			ntp.GiveTimeTo(root.GetComponent<RealtimeController>());
 			var daily = root.GetComponent<DailyRewardController>();
 			var battles = root.GetComponent<BattleController>();
 			var data = root.GetComponent<DataController>();
-			battles.CompleteBattle(Completion(root, battles.Battles[0], 100, new Currency()));
-			battles.CompleteBattle(Completion(root, battles.Battles[1], 100, new Currency()));
+			var currency = root.GetComponent<CurrencyController>();
+			Userdata.DailyReward saved = root.GetComponent<UserdataController>().TheUserdata.dailyReward;
+			DateTime serverDay = ntp.Time.Value.ToLocalTime().Date;
 
-			Assert.False(daily.HasServerTime);
+			battles.CompleteBattle(Completion(root, battles.Battles[0], 100, new Currency()));
 			Assert.False(DailyRewardController.ShouldShowDailyReward(daily, battles, data));
-			Assert.False(DailyRewardController.ShouldShowDailyReward(daily, null, data));
+			battles.CompleteBattle(Completion(root, battles.Battles[1], 100, new Currency()));
+			Assert.True(DailyRewardController.ShouldShowDailyReward(daily, battles, data));
+
+			Assert.Equal(100UL, daily.CommitAward().GetAmount(CurrencyType.Gold));
+			Assert.Equal(600UL, currency.Currency.GetAmount(CurrencyType.Gold));
+			Assert.Equal(1, daily.DaysSoFar);
+			Assert.Equal(serverDay, new DateTime(saved.year, saved.month, saved.day));
+			Assert.False(DailyRewardController.ShouldShowDailyReward(daily, battles, data));
 			Assert.Null(daily.CommitAward());
-			Assert.Equal(0, daily.DaysSoFar);
-			Assert.Equal(500UL, root.GetComponent<CurrencyController>().Currency.GetAmount(CurrencyType.Gold));
+			Assert.Equal(600UL, currency.Currency.GetAmount(CurrencyType.Gold));
+
+			DateTime dayBefore = serverDay.AddDays(-1);
+			saved.year = dayBefore.Year;
+			saved.month = dayBefore.Month;
+			saved.day = dayBefore.Day;
+			saved.daysSoFar = 7;
+			Assert.True(DailyRewardController.ShouldShowDailyReward(daily, battles, data));
+			Assert.Equal(100UL, daily.CommitAward().GetAmount(CurrencyType.Gold));
+			Assert.Equal(1, daily.DaysSoFar);
+			Assert.Equal(2, saved.totalConsecutive);
+			Assert.Equal(700UL, currency.Currency.GetAmount(CurrencyType.Gold));
 		}
 
 		/// <summary>
-		/// Without server time the reminders fall back to the device clock: 8, 17 and 21 hours
-		/// after the next local midnight.
+		/// A time server that never answers gives no server time: once the request times out (5 s
+		/// of frames) the won battles still show no reward and committing gives nothing; the next
+		/// resume asks again and a server that answers is heard.
 		/// </summary>
 		[Fact]
-		public void OfflineTheRemindersFollowTheDeviceClock()
+		public void AnUnansweredTimeRequestGivesNoServerTimeAndIsAskedAgain()
 		{
 			if (FreshGame.Run(this)) return;
 
+			using UdpClient silent = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
+			using NtpServer ntp = new NtpServer();
 			GameObject root = Boot();
-			DateTime now = DateTime.Now;
-			List<LocalNotificationController.Info> reminders = root.GetComponent<DailyRewardController>().GetNotifications();
+			var realtime = root.GetComponent<RealtimeController>();
+			var daily = root.GetComponent<DailyRewardController>();
+			var battles = root.GetComponent<BattleController>();
+			battles.CompleteBattle(Completion(root, battles.Battles[0], 100, new Currency()));
+			battles.CompleteBattle(Completion(root, battles.Battles[1], 100, new Currency()));
 
+			realtime.NTPServer = "127.0.0.1";
+			realtime.NTPPort = ((IPEndPoint)silent.Client.LocalEndPoint).Port;
+			EngineLoop.SendApplicationPause(false);
+			Step(5 * 60 + 10);
+			Thread.Sleep(200);
+
+			Assert.False(realtime.HasServerTime);
+			Assert.False(DailyRewardController.ShouldShowDailyReward(daily, battles, root.GetComponent<DataController>()));
+			Assert.Null(daily.CommitAward());
+			Assert.Equal(0, daily.DaysSoFar);
+			ntp.GiveTimeTo(realtime);
+		}
+
+		/// <summary>
+		/// The reminders come 8, 17 and 21 hours after the next local midnight: by the device clock
+		/// while there is no server time, then by the server's clock (here six hours ahead).
+		/// </summary>
+		[Fact]
+		public void TheRemindersFollowTheServerClockOrElseTheDevices()
+		{
+			if (FreshGame.Run(this)) return;
+
+			using NtpServer ntp = new NtpServer { Time = DateTime.UtcNow.AddHours(6) };
+			GameObject root = Boot();
+			var daily = root.GetComponent<DailyRewardController>();
+			AssertReminders(DateTime.Now, daily.GetNotifications());
+
+			ntp.GiveTimeTo(root.GetComponent<RealtimeController>());
+			AssertReminders(ntp.Time.Value.ToLocalTime(), daily.GetNotifications());
+		}
+
+		static void AssertReminders(DateTime now, List<LocalNotificationController.Info> reminders)
+		{
 			double toMidnight = (now.Date.AddDays(1) - now).TotalSeconds;
 			int[] hours = { 8, 17, 21 };
 			Assert.Equal(3, reminders.Count);

@@ -132,6 +132,12 @@ namespace Game.Tests
 			return found;
 		}
 
+		/// <summary>The daily reward dialog's rows, in order.</summary>
+		static DailyRewardWidget[] Rows(DailyRewardView view)
+		{
+			return view.content.GetComponentsInChildren<DailyRewardWidget>();
+		}
+
 		string[] LogLines()
 		{
 			return File.ReadAllLines(m_logPath);
@@ -319,9 +325,44 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Job 9, as far as it runs here: the daily reward needs the NTP server time, which the
-		/// sandbox cannot reach, so with enough battles completed the map opens without the
-		/// reward, and the daily reward button says an internet connection is required.
+		/// Job 9: with the server time from an NTP answer and two battles won, entering the map
+		/// opens the daily reward at the first day: today's row first, the other six unclaimed. The
+		/// first day's gold is paid at once, the profile keeps the day and the server's date, and
+		/// DAILY_REWARD goes to analytics; CLAIM closes the dialog.
+		/// </summary>
+		[Fact]
+		public void DailyRewardShownOnTheMapAndCollected()
+		{
+			if (FreshGame.Run(this)) return;
+
+			using NtpServer ntp = new NtpServer { Time = DateTime.UtcNow.AddDays(3) };
+			SaveProfilePastTheIntro(new[] { "Jungle-0-0", "Jungle-0-1", "Jungle-0-2" }, new[] { "Jungle-0-0", "Jungle-0-1" });
+			MainMenuView menu = Boot();
+			ntp.GiveTimeTo(m_root.GetComponent<RealtimeController>());
+			menu.playButton.Click();
+			MapView map = Screen<MapView>();
+			DailyRewardView view = Dialog<DailyRewardView>(map);
+
+			Assert.Equal("CLAIM", view.claimButtonText.text);
+			Assert.Equal(new[] { "Current" }.Concat(Enumerable.Repeat("Unclaimed", 6)), Rows(view).Select(r => r.name.Replace("(Clone)", "")));
+			Assert.Equal(new[] { "TODAY", "DAY 2", "DAY 7" }, new[] { 0, 1, 6 }.Select(i => Rows(view)[i].dayLabel.text));
+			Assert.Equal("x100", Rows(view)[0].rewardCountText.text);
+			Assert.Equal(600UL, Profile.currency.currency["Gold"]);
+			Assert.Equal(1, Profile.dailyReward.daysSoFar);
+			Assert.Equal(ntp.Time.Value.ToLocalTime().Date, new DateTime(Profile.dailyReward.year, Profile.dailyReward.month, Profile.dailyReward.day));
+			Assert.Contains(LogLines(), l => l.StartsWith("[game] analytics event DAILY_REWARD {CURRENT_DAY=1,TOTAL_CONSEC=1,MISSED_A_DAY=false,Reward=100 Gold,"));
+
+			view.claimButton.Click();
+			StepUntil(() => view == null && map.ModalsCount == 0, 300);
+			AssertNoErrors();
+		}
+
+		// ---- the rules these jobs rest on ----
+
+		/// <summary>
+		/// Job 9 offline: without an NTP answer there is no server time, so with enough battles
+		/// won the map opens without the reward, and the daily reward button says an internet
+		/// connection is required.
 		/// </summary>
 		[Fact]
 		public void DailyRewardWithoutServerTimeAsksForAConnection()
@@ -341,7 +382,37 @@ namespace Game.Tests
 			AssertNoErrors();
 		}
 
-		// ---- the rules these jobs rest on ----
+		/// <summary>
+		/// Job 9: on a card token's day (the fifth, a common token) today's row says CARD; CLAIM
+		/// opens the card dialog over the reward, naming the token, and closing it closes both.
+		/// </summary>
+		[Fact]
+		public void ACardDailyRewardIsClaimedThroughTheCardDialog()
+		{
+			if (FreshGame.Run(this)) return;
+
+			using NtpServer ntp = new NtpServer();
+			DateTime yesterday = DateTime.Now.Date.AddDays(-1);
+			SaveProfilePastTheIntro(new[] { "Jungle-0-0", "Jungle-0-1", "Jungle-0-2" }, new[] { "Jungle-0-0", "Jungle-0-1" }, u =>
+				u.dailyReward = new Userdata.DailyReward { daysSoFar = 4, year = yesterday.Year, month = yesterday.Month, day = yesterday.Day });
+			MainMenuView menu = Boot();
+			ntp.GiveTimeTo(m_root.GetComponent<RealtimeController>());
+			menu.playButton.Click();
+			MapView map = Screen<MapView>();
+			DailyRewardView view = Dialog<DailyRewardView>(map);
+			Assert.Equal(new[] { "Claimed", "Claimed", "Claimed", "Claimed", "Current", "Unclaimed", "Unclaimed" }, Rows(view).Select(r => r.name.Replace("(Clone)", "")));
+			Assert.Equal("CARD", Rows(view)[4].rewardTypeText.text);
+			Assert.Equal(1UL, Profile.currency.currency["CommonToken"]);
+
+			view.claimButton.Click();
+			ClaimCardView card = null;
+			StepUntil(() => map.ModalsCount == 2 && (card = map.GetComponentInChildren<ClaimCardView>()) != null && !map.Transitioning, 300);
+			Assert.Equal("Your reward: COMMON TOKEN", card.description.text);
+
+			card.closeButton.Click();
+			StepUntil(() => map.ModalsCount == 0 && view == null && card == null, 300);
+			AssertNoErrors();
+		}
 
 		/// <summary>
 		/// Job 7: without a click the comic closes by itself once its ComicPanelAnim state has

@@ -8,10 +8,11 @@ namespace Game.Tests
 {
 	/// <summary>
 	/// What the menu screens' scene files and the dialogs' prefabs hold, built as objects (the
-	/// engine assets are not written): the levels "MainMenu" and "Map", and the ComicView and
-	/// MessageDialogView prefabs for ModalData. Only what the code reads is built; art stays null.
-	/// Prefabs are templates under an inactive top-level holder (see <see cref="Prefabs"/>), so they
-	/// neither wake nor start, and their clones come out active.
+	/// engine assets are not written): the levels "MainMenu" and "Map", and the ComicView,
+	/// MessageDialogView, DailyRewardView and ClaimCardView prefabs for ModalData. Only what the
+	/// code reads is built; art stays null. Prefabs are templates under an inactive top-level
+	/// holder (see <see cref="Prefabs"/>), so they neither wake nor start, and their clones come
+	/// out active.
 	/// </summary>
 	public static class MenuScenes
 	{
@@ -113,7 +114,9 @@ namespace Game.Tests
 		/// <summary>
 		/// Gives ModalData the dialogs the menu flows show: comicView (ComicView with a close button
 		/// and an Animator, so it also closes by itself after its ComicPanelAnim state) and
-		/// messageDialogView (MessageDialogView with its OK button and labels).
+		/// messageDialogView (MessageDialogView with its OK button and labels), dailyRewardView (see
+		/// <see cref="DailyRewardView"/>) and claimCardView (ClaimCardView with its claim and close
+		/// buttons, card image, "tomorrow" text and a description "Your reward: ???").
 		/// </summary>
 		public static void GiveDialogs(ModalData modals, GameObject prefabs)
 		{
@@ -128,6 +131,52 @@ namespace Game.Tests
 			dialog.okButtonLabel = Text(dialog.okButton.transform, "Label");
 			dialog.messageLabel = Text(message.transform, "Message");
 			modals.messageDialogView = message;
+
+			modals.dailyRewardView = DailyRewardView(prefabs).gameObject;
+
+			GameObject claim = Child(prefabs.transform, "ClaimCardView");
+			ClaimCardView card = claim.AddComponent<ClaimCardView>();
+			card.description = Text(claim.transform, "Description");
+			card.description.text = "Your reward: ???";
+			card.tomorrowText = Text(claim.transform, "Tomorrow");
+			card.cardImage = Child(claim.transform, "Card").AddComponent<Image>();
+			card.claimButton = Button(claim.transform, "Claim");
+			card.closeButton = Button(claim.transform, "Close");
+			modals.claimCardView = claim;
+		}
+
+		/// <summary>
+		/// The daily reward dialog: DailyRewardView with its claim button and label, the row prefabs
+		/// "Claimed", "Current" and "Unclaimed" (each a RectTransform holding a DailyRewardWidget with
+		/// its day, count and type texts and icon), and a ScrollRectEnsureVisible whose viewport holds
+		/// the content the rows go in.
+		/// </summary>
+		public static DailyRewardView DailyRewardView(GameObject prefabs)
+		{
+			GameObject dialog = Child(prefabs.transform, "DailyRewardView");
+			DailyRewardView view = dialog.AddComponent<DailyRewardView>();
+			view.claimButton = Button(dialog.transform, "Claim");
+			view.claimButtonText = Text(view.claimButton.transform, "Label");
+			view.scrollRectEnsureVisible = dialog.AddComponent<ScrollRectEnsureVisible>();
+			view.scrollRectEnsureVisible.viewport = Child(dialog.transform, "Viewport").AddComponent<RectTransform>();
+			view.scrollRectEnsureVisible.content = Child(view.scrollRectEnsureVisible.viewport, "Content").AddComponent<RectTransform>();
+			view.content = view.scrollRectEnsureVisible.content.gameObject;
+			view.claimedPrefab = RewardRow(prefabs, "Claimed");
+			view.currentPrefab = RewardRow(prefabs, "Current");
+			view.unclaimedPrefab = RewardRow(prefabs, "Unclaimed");
+			return view;
+		}
+
+		static GameObject RewardRow(GameObject prefabs, string name)
+		{
+			GameObject row = Child(prefabs.transform, name);
+			row.AddComponent<RectTransform>();
+			DailyRewardWidget widget = row.AddComponent<DailyRewardWidget>();
+			widget.dayLabel = Text(row.transform, "Day");
+			widget.rewardCountText = Text(row.transform, "Count");
+			widget.rewardTypeText = Text(row.transform, "Type");
+			widget.rewardIcon = Child(row.transform, "Icon").AddComponent<Image>();
+			return row;
 		}
 
 		/// <summary>
