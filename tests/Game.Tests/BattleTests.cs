@@ -24,13 +24,12 @@ namespace Game.Tests
 		/// for the main menu, then launches the current battle as the loadout's launch button does
 		/// and steps until the player is in the level.
 		/// </summary>
-		static GameObject Launch(DataSet data = null)
+		internal static GameObject Launch(DataSet data = null)
 		{
 			data = data ?? Host.GameData.Load();
 			BattleScene.Register(data);
 			EngineLoop.RegisterLevel("MainMenu", () => new GameObject("MainMenu"));
 			EngineLoop.RegisterLevel("MissionSummary", () => new GameObject("MissionSummary"));
-			BattleScene.AddEventSystem();
 
 			GameObject root = Host.Program.Boot(data);
 			StepUntil(() => GameObject.Find("/Root/" + MultiSceneController.RootPath + "/MainMenu") != null, 30);
@@ -39,13 +38,13 @@ namespace Game.Tests
 			return root;
 		}
 
-		static Player Player()
+		internal static Player Player()
 		{
 			GameObject multiSceneRoot = GameObject.Find("/Root/" + MultiSceneController.RootPath);
 			return multiSceneRoot == null ? null : multiSceneRoot.GetComponentInChildren<Player>();
 		}
 
-		static T InBattle<T>() where T : Component
+		internal static T InBattle<T>() where T : Component
 		{
 			GameObject multiSceneRoot = GameObject.Find("/Root/" + MultiSceneController.RootPath);
 			return multiSceneRoot == null ? null : multiSceneRoot.GetComponentInChildren<T>();
@@ -73,7 +72,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>One tap of finger 0 on the left or right half of the screen: pressed, then lifted.</summary>
-		static void Tap(bool right)
+		internal static void Tap(bool right)
 		{
 			Vector2 position = new Vector2(right ? Screen.width * 0.75f : Screen.width * 0.25f, Screen.height * 0.5f);
 			EngineLoop.SetTouches(new Touch { fingerId = 0, position = position, phase = TouchPhase.Began });
@@ -101,7 +100,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Plays at every target until the summary opens, and returns its settings.</summary>
-		static MissionSummaryView.Settings Fight(int maxFrames = 6000)
+		internal static MissionSummaryView.Settings Fight(int maxFrames = 6000)
 		{
 			for (int frame = 0; frame < maxFrames && Summary() == null; frame++)
 				Play(target => true);

@@ -460,6 +460,34 @@ namespace Game.Tests
 			Assert.Empty(Listed(Get<CardsView>()));
 		}
 
+		/// <summary>
+		/// Back and view history: with the weapon tutorial complete (a saved profile), the loadout's
+		/// cards button opens the cards screen with the loadout on its history; the cards screen's
+		/// back button returns to the loadout and takes it off the history.
+		/// </summary>
+		[Fact]
+		public void CardsScreenFromTheLoadoutAndBackThroughTheViewHistory()
+		{
+			if (FreshGame.Run(this)) return;
+
+			SavedProfile.Save(u =>
+			{
+				u.tutorial.gaveFreeToken = true;
+				u.tutorial.weaponTutorialComplete = true;
+			});
+			Boot("LoadoutMultiScene");
+			Click(Get<LoadoutView>().cardsViewButton);
+
+			CardsView cards = Shown<CardsView>();
+			Assert.Equal("CardsMultiScene", cards.DefaultViewSettings.currentMultiscene);
+			Assert.Equal(new[] { "LoadoutMultiScene" }, cards.DefaultViewSettings.multisceneStack);
+			cards.backButton.Click();
+			LoadoutView loadout = Shown<LoadoutView>();
+			Assert.Null(Get<CardsView>());
+			Assert.Equal("LoadoutMultiScene", loadout.DefaultViewSettings.currentMultiscene);
+			Assert.Empty(loadout.DefaultViewSettings.multisceneStack);
+		}
+
 		// ---- rules the jobs rest on ----
 
 		/// <summary>

@@ -1,7 +1,6 @@
 using System.Linq;
 using Dortatec;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Game.Tests
@@ -23,16 +22,6 @@ namespace Game.Tests
 		{
 			EngineLoop.RegisterLevel("Jungle", () => Jungle(data));
 			EngineLoop.RegisterLevel("HUD", () => Hud());
-		}
-
-		/// <summary>
-		/// The first scene's EventSystem, beside the root object: RootContext deletes the ones that
-		/// loaded scenes bring, and DortatecInputController asks EventSystem.current whether a touch
-		/// starts over the UI.
-		/// </summary>
-		public static EventSystem AddEventSystem()
-		{
-			return new GameObject("EventSystem").AddComponent<EventSystem>();
 		}
 
 		/// <summary>

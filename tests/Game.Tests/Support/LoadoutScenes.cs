@@ -32,8 +32,9 @@ namespace Game.Tests
 
 		/// <summary>
 		/// Registers the "Loadout" level: LoadoutView with its slots (one ability, one skill), the
-		/// card tray, the hearts (one child per heart), the level, rank and launch buttons and a
-		/// currency panel with a Gold and a Medals button.
+		/// card tray, the hearts (one child per heart), the level, rank, launch and back buttons, the
+		/// cards button (to CardsMultiScene), the tutorial's card arrow (hidden) and a currency panel
+		/// with a Gold and a Medals button.
 		/// </summary>
 		public static void RegisterLoadout()
 		{
@@ -50,6 +51,10 @@ namespace Game.Tests
 				view.rankUpButton = AddCurrencyButton<CurrencyButtonWidget>(t, "RankUp");
 				view.closeTrayButton = AddButton(t, "CloseTray");
 				view.cardsViewButton = AddButton(t, "CardsView");
+				view.cardsViewMultiScene = "CardsMultiScene";
+				view.backButton = AddButton(t, "Back");
+				view.cardTutorialArrow = AddImage(t, "CardTutorialArrow");
+				view.cardTutorialArrow.gameObject.SetActive(false);
 				view.rankLabel = AddText(t, "Rank");
 				view.equipText = AddText(t, "EquipText");
 				view.cardButtonHolder = AddImage(t, "CardButtonHolder");
@@ -78,8 +83,8 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Registers the "Cards" level: CardsView with its sort buttons (All, Ability, Skill), the
-		/// card prefabs, the empty slot and the buy slot (a PurchaseCardSlotWidget).
+		/// Registers the "Cards" level: CardsView with its back button, sort buttons (All, Ability,
+		/// Skill), the card prefabs, the empty slot and the buy slot (a PurchaseCardSlotWidget).
 		/// </summary>
 		public static void RegisterCards()
 		{
@@ -91,6 +96,7 @@ namespace Game.Tests
 				AddModalParts(view, prefabs);
 
 				view.content = Child(scene.transform, "Content");
+				view.backButton = AddButton(scene.transform, "Back");
 				view.abiltyCardPrefab = AddCardWidget(prefabs, "AbilityCard");
 				view.skillCardPrefab = AddCardWidget(prefabs, "SkillCard");
 				view.emptySlotPrefab = Child(prefabs, "EmptySlot");
@@ -104,10 +110,10 @@ namespace Game.Tests
 
 		/// <summary>
 		/// Gives the data's ModalData the dialogs these jobs show: storeView (StoreModalView with
-		/// filter buttons Energy, Gold, Medals and Cards, a "Tab" text they write to, the won-card
-		/// widgets, an IAPWidget "goldsmall", a Common PurchaseCardPackWidget and a
-		/// PurchaseCardSlotWidget), confirmationDialogView, messageDialogView, throbberView and
-		/// cardBack (CardBackView).
+		/// filter buttons Energy, Gold, Medals and Cards, a "Tab" text they write to, the Cards
+		/// button's lock text, the won-card widgets, an IAPWidget "goldsmall", a Common
+		/// PurchaseCardPackWidget and a PurchaseCardSlotWidget), confirmationDialogView,
+		/// messageDialogView, throbberView, cardBack (CardBackView) and claimCardView.
 		/// </summary>
 		public static void GiveDialogs(DataSet data)
 		{
@@ -124,6 +130,8 @@ namespace Game.Tests
 				storeTab.shown = tab;
 				store.storeButtons.Add(new StoreModalView.StoreButtonData { filterName = filter, button = button });
 			}
+			store.cardButton = store.storeButtons.Single(b => b.filterName == "Cards").button;
+			store.cardsLockedText = AddText(store.transform, "CardsLocked");
 			store.closeButton = AddButton(store.transform, "Close");
 			store.abilityCardWon = AddCardWidget(store.transform, "AbilityCardWon");
 			store.skillCardWon = AddCardWidget(store.transform, "SkillCardWon");
@@ -174,6 +182,14 @@ namespace Game.Tests
 			back.rarityText = AddText(b, "Rarity");
 			back.burnerThingsToDisable = new List<GameObject>();
 			modals.cardBack = back.gameObject;
+
+			var claim = Child(prefabs, "ClaimCard").AddComponent<ClaimCardView>();
+			claim.description = AddText(claim.transform, "Description");
+			claim.tomorrowText = AddText(claim.transform, "Tomorrow");
+			claim.cardImage = AddImage(claim.transform, "Card");
+			claim.claimButton = AddButton(claim.transform, "Claim");
+			claim.closeButton = AddButton(claim.transform, "Close");
+			modals.claimCardView = claim.gameObject;
 		}
 
 		/// <summary>A new inactive top-level object to hold prefab templates.</summary>

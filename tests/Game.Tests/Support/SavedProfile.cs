@@ -1,0 +1,27 @@
+using System;
+using System.Text;
+using Dalrovik.Guts.Loading;
+using Dortatec;
+using UnityEngine;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// A saved profile for the next boot to read, as the game writes it: UserdataController with
+	/// the encryptor keys RootContext gives it, in EngineLoop.PersistentDataPath.
+	/// </summary>
+	public static class SavedProfile
+	{
+		/// <summary>Saves a fresh profile changed by change.</summary>
+		public static void Save(Action<Userdata> change)
+		{
+			UserdataController writer = new GameObject("Profile").AddComponent<UserdataController>();
+			writer.Defaults = new UserdataController.Settings();
+			writer.Defaults.encryptor = new HashedXorEncryptor(Encoding.UTF8.GetBytes("USERDATA_KEY_1_PLACEHOLDER"), Encoding.UTF8.GetBytes("USERDATA_KEY_2_PLACEHOLDER"));
+			Loader.StartPrefab(writer.gameObject);
+			change(writer.TheUserdata);
+			writer.Save();
+			UnityEngine.Object.DestroyImmediate(writer.gameObject);
+		}
+	}
+}
