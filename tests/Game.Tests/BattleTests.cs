@@ -28,8 +28,7 @@ namespace Game.Tests
 		{
 			data = data ?? Host.GameData.Load();
 			BattleScene.Register(data);
-			EngineLoop.RegisterLevel("MainMenu", () => new GameObject("MainMenu"));
-			EngineLoop.RegisterLevel("MissionSummary", () => new GameObject("MissionSummary"));
+			RegisterEmptyLevels("MainMenu", "MissionSummary");
 
 			GameObject root = Host.Program.Boot(data);
 			StepUntil(() => GameObject.Find("/Root/" + MultiSceneController.RootPath + "/MainMenu") != null, 30);
@@ -40,8 +39,7 @@ namespace Game.Tests
 
 		internal static Player Player()
 		{
-			GameObject multiSceneRoot = GameObject.Find("/Root/" + MultiSceneController.RootPath);
-			return multiSceneRoot == null ? null : multiSceneRoot.GetComponentInChildren<Player>();
+			return InBattle<Player>();
 		}
 
 		internal static T InBattle<T>() where T : Component

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Runtime.InteropServices;
 using Dalrovik.Guts.Larva;
 using Dalrovik.Guts.Loading;
 using Dalrovik.Guts.MultiScenes;
@@ -18,49 +17,20 @@ namespace Game.Tests
 	/// </summary>
 	public class BootTests : EngineTest
 	{
-		// Test-only export of the stand-in (stubs/native/game.c): its stderr lines go to a file too.
-		[DllImport("game")]
-		static extern void GameStandInSetLogFile(string path);
-
-		// The stand-in reads net.connection_type with getenv, which only the C library's environment reaches.
-		[DllImport("libc", EntryPoint = "setenv")]
-		static extern int SetEnv(string name, string value, int overwrite);
-
-		[DllImport("libc", EntryPoint = "unsetenv")]
-		static extern int UnsetEnv(string name);
-
-		const string ConnectionType = "GAME_NET_CONNECTION_TYPE";
-
-		string m_logPath;
-
 		/// <summary>
 		/// Registers the main menu's scene (named by MainMenuMultiScene in data/) as an empty root
 		/// object, sends the stand-in's lines to a file, and boots as the host does.
 		/// </summary>
 		GameObject Boot()
 		{
-			EngineLoop.RegisterLevel("MainMenu", () => new GameObject("MainMenu"));
-			m_logPath = Path.Combine(TempDir, "game.log");
-			GameStandInSetLogFile(m_logPath);
+			RegisterEmptyLevels("MainMenu");
+			NativeStandIn.LogToFile(TempDir);
 			return Host.Program.Boot();
-		}
-
-		string[] LogLines()
-		{
-			return File.ReadAllLines(m_logPath);
 		}
 
 		static GameObject MainMenuScene()
 		{
 			return GameObject.Find("/Root/" + MultiSceneController.RootPath + "/MainMenu");
-		}
-
-		public override void Dispose()
-		{
-			if (m_logPath != null)
-				GameStandInSetLogFile(null);
-			UnsetEnv(ConnectionType);
-			base.Dispose();
 		}
 
 		/// <summary>
@@ -82,7 +52,7 @@ namespace Game.Tests
 			var view = multiSceneRoot.GetComponent<Context>().GetValue(typeof(ExtendedRootView.ViewSettings)) as ExtendedRootView.ViewSettings;
 			Assert.Equal("MainMenuMultiScene", view.currentMultiscene);
 
-			string[] lines = LogLines();
+			string[] lines = NativeStandIn.LogLines();
 			Assert.Contains(lines, l => l.StartsWith("[game] analytics event APP_START {"));
 			Assert.DoesNotContain(lines, l => l.Contains("interstitial"));
 			Assert.DoesNotContain(lines, l => l.StartsWith("[game] ui dialog"));
@@ -106,11 +76,11 @@ namespace Game.Tests
 		{
 			if (FreshGame.Run(this)) return;
 
-			SetEnv(ConnectionType, "wifi", 1);
+			NativeStandIn.SetConnectionType("wifi");
 			Boot();
 			StepUntil(() => MainMenuScene() != null, 30);
 
-			Assert.Contains(LogLines(), l => l.StartsWith("[game] ads interstitial startup_interstitial"));
+			Assert.Contains(NativeStandIn.LogLines(), l => l.StartsWith("[game] ads interstitial startup_interstitial"));
 		}
 
 		/// <summary>
@@ -130,7 +100,7 @@ namespace Game.Tests
 			Step();
 			Debug.LogError("third error");
 
-			string[] dialogs = LogLines().Where(l => l.StartsWith("[game] ui dialog")).ToArray();
+			string[] dialogs = NativeStandIn.LogLines().Where(l => l.StartsWith("[game] ui dialog")).ToArray();
 			Assert.Equal(2, dialogs.Length);
 			Assert.StartsWith("[game] ui dialog \"Error\" \"first error", dialogs[0]);
 			Assert.StartsWith("[game] ui dialog \"Error\" \"third error", dialogs[1]);
@@ -151,8 +121,7 @@ namespace Game.Tests
 				if (type == LogType.Error || type == LogType.Exception)
 					errors.Add(text);
 			});
-			EngineLoop.RegisterLevel("Jungle", () => new GameObject("Jungle"));
-			EngineLoop.RegisterLevel("HUD", () => new GameObject("HUD"));
+			RegisterEmptyLevels("Jungle", "HUD");
 
 			DataSet data = Host.GameData.Load();
 			var go = new GameObject("TestGame");

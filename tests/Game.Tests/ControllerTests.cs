@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Text;
 using System.Threading;
 using Dalrovik.Guts.Loading;
 using Dalrovik.Guts.MultiScenes;
@@ -26,7 +25,7 @@ namespace Game.Tests
 		/// <summary>Boots as the host does, with the main menu's scene as an empty root object.</summary>
 		static GameObject Boot(DataSet data = null)
 		{
-			EngineLoop.RegisterLevel("MainMenu", () => new GameObject("MainMenu"));
+			RegisterEmptyLevels("MainMenu");
 			GameObject root = Host.Program.Boot(data);
 			Step();
 			return root;
@@ -38,21 +37,6 @@ namespace Game.Tests
 			double uptime;
 			Assert.True(new InformationService().Query("hw.time.seconds_since_reboot", out uptime));
 			return uptime;
-		}
-
-		/// <summary>
-		/// Writes the profile a player left on the device: the game's UserdataController with the
-		/// encryptor RootContext gives it, saving a fresh Userdata after change.
-		/// </summary>
-		static void SaveProfile(Action<Userdata> change)
-		{
-			var writer = new GameObject("Profile").AddComponent<UserdataController>();
-			writer.Defaults = new UserdataController.Settings();
-			writer.Defaults.encryptor = new HashedXorEncryptor(Encoding.UTF8.GetBytes("USERDATA_KEY_1_PLACEHOLDER"), Encoding.UTF8.GetBytes("USERDATA_KEY_2_PLACEHOLDER"));
-			Loader.StartPrefab(writer.gameObject);
-			change(writer.TheUserdata);
-			writer.Save();
-			UnityEngine.Object.DestroyImmediate(writer.gameObject);
 		}
 
 		static Currency Cost(CurrencyType type, ulong amount, CurrencyType other, ulong otherAmount)
@@ -135,7 +119,7 @@ namespace Game.Tests
 			if (FreshGame.Run(this)) return;
 
 			double mark = Uptime() - (2 * EnergySeconds + 100);
-			SaveProfile(profile =>
+			SavedProfile.Save(profile =>
 			{
 				profile.currency.currency["Energy"] = 1;
 				profile.currency.lastEnergyUptime = mark;
@@ -156,7 +140,7 @@ namespace Game.Tests
 			if (FreshGame.Run(this)) return;
 
 			double mark = Uptime() - 3 * EnergySeconds;
-			SaveProfile(profile =>
+			SavedProfile.Save(profile =>
 			{
 				profile.currency.currency["Energy"] = 4;
 				profile.currency.lastEnergyUptime = mark;
@@ -177,7 +161,7 @@ namespace Game.Tests
 			if (FreshGame.Run(this)) return;
 
 			double mark = Uptime() + 1000;
-			SaveProfile(profile =>
+			SavedProfile.Save(profile =>
 			{
 				profile.currency.currency["Energy"] = 1;
 				profile.currency.lastEnergyUptime = mark;
@@ -572,7 +556,7 @@ namespace Game.Tests
 				scene = new GameObject("Jungle");
 				build(scene);
 			});
-			EngineLoop.RegisterLevel("HUD", () => new GameObject("HUD"));
+			RegisterEmptyLevels("HUD");
 			GameObject root = Boot();
 			StepUntil(() => GameObject.Find("/Root/" + MultiSceneController.RootPath + "/MainMenu") != null, 30);
 

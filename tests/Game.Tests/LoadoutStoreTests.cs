@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Runtime.InteropServices;
 using Dalrovik.Guts;
 using Dortatec;
 using UnityEngine;
@@ -18,21 +16,7 @@ namespace Game.Tests
 	/// </summary>
 	public class LoadoutStoreTests : EngineTest
 	{
-		// Test-only export of the stand-in (stubs/native/game.c): its stderr lines go to a file too.
-		[DllImport("game")]
-		static extern void GameStandInSetLogFile(string path);
-
-		// The stand-in reads net.connection_type with getenv, which only the C library's environment reaches.
-		[DllImport("libc", EntryPoint = "setenv")]
-		static extern int SetEnv(string name, string value, int overwrite);
-
-		[DllImport("libc", EntryPoint = "unsetenv")]
-		static extern int UnsetEnv(string name);
-
-		const string ConnectionType = "GAME_NET_CONNECTION_TYPE";
-
 		GameObject m_root;
-		string m_logPath;
 
 		/// <summary>
 		/// Registers the loadout and cards levels, gives ModalData its dialogs, lets adjust change
@@ -50,21 +34,6 @@ namespace Game.Tests
 				adjust(data);
 			m_root = Host.Program.Boot(data);
 			StepUntil(() => Get<ExtendedRootView>() != null, 60);
-		}
-
-		/// <summary>The battle multi-scene's levels, empty: the launch only has to open them.</summary>
-		static void RegisterEmptyBattleLevels()
-		{
-			EngineLoop.RegisterLevel("Jungle", () => new GameObject("Jungle"));
-			EngineLoop.RegisterLevel("HUD", () => new GameObject("HUD"));
-		}
-
-		public override void Dispose()
-		{
-			if (m_logPath != null)
-				GameStandInSetLogFile(null);
-			UnsetEnv(ConnectionType);
-			base.Dispose();
 		}
 
 		T Get<T>() where T : Component
@@ -239,7 +208,7 @@ namespace Game.Tests
 		{
 			if (FreshGame.Run(this)) return;
 
-			RegisterEmptyBattleLevels();
+			RegisterEmptyLevels("Jungle", "HUD");
 			Boot("LoadoutMultiScene");
 			Click(Get<LoadoutView>().launchMissionButton);
 
@@ -286,9 +255,8 @@ namespace Game.Tests
 		{
 			if (FreshGame.Run(this)) return;
 
-			SetEnv(ConnectionType, "wifi", 1);
-			m_logPath = Path.Combine(TempDir, "game.log");
-			GameStandInSetLogFile(m_logPath);
+			NativeStandIn.SetConnectionType("wifi");
+			NativeStandIn.LogToFile(TempDir);
 			Boot("LoadoutMultiScene");
 			StoreModalView store = OpenStore();
 
@@ -300,7 +268,7 @@ namespace Game.Tests
 			dialog.okButton.Click();
 			Gone<MessageDialogView>();
 
-			Assert.Contains(File.ReadAllLines(m_logPath), l => l.StartsWith("[game] iap purchase goldsmall"));
+			Assert.Contains(NativeStandIn.LogLines(), l => l.StartsWith("[game] iap purchase goldsmall"));
 			Assert.Equal(500UL, Amount(CurrencyType.Gold));
 			Assert.NotNull(Get<StoreModalView>());
 		}
@@ -501,7 +469,7 @@ namespace Game.Tests
 		{
 			if (FreshGame.Run(this)) return;
 
-			RegisterEmptyBattleLevels();
+			RegisterEmptyLevels("Jungle", "HUD");
 			Boot("LoadoutMultiScene", data =>
 			{
 				DefaultData.CurrencyController currency = data.items.OfType<DefaultData>().Single().currencyController;

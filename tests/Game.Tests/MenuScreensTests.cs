@@ -1,11 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Runtime.InteropServices;
-using System.Text;
 using Dalrovik.Guts;
 using Dalrovik.Guts.Larva;
-using Dalrovik.Guts.Loading;
 using Dalrovik.Guts.MultiScenes;
 using Dortatec;
 using UnityEngine;
@@ -20,20 +17,6 @@ namespace Game.Tests
 	/// </summary>
 	public class MenuScreensTests : EngineTest
 	{
-		// Test-only export of the stand-in (stubs/native/game.c): its stderr lines go to a file too.
-		[DllImport("game")]
-		static extern void GameStandInSetLogFile(string path);
-
-		// The stand-in reads net.connection_type with getenv, which only the C library's environment reaches.
-		[DllImport("libc", EntryPoint = "setenv")]
-		static extern int SetEnv(string name, string value, int overwrite);
-
-		[DllImport("libc", EntryPoint = "unsetenv")]
-		static extern int UnsetEnv(string name);
-
-		const string ConnectionType = "GAME_NET_CONNECTION_TYPE";
-
-		string m_logPath;
 		GameObject m_root;
 
 		/// <summary>
@@ -46,39 +29,22 @@ namespace Game.Tests
 			GameObject prefabs = MenuScenes.Prefabs();
 			EngineLoop.RegisterLevel("MainMenu", () => MenuScenes.MainMenu(prefabs));
 			EngineLoop.RegisterLevel("Map", () => MenuScenes.Map(prefabs));
-			foreach (string level in new[] { "Loadout", "Jungle", "HUD" })
-				EngineLoop.RegisterLevel(level, () => new GameObject(level));
+			RegisterEmptyLevels("Loadout", "Jungle", "HUD");
 
 			DataSet data = Host.GameData.Load();
 			MenuScenes.GiveDialogs(data.items.OfType<ModalData>().Single(), prefabs);
 			if (adjust != null)
 				adjust(data);
 
-			m_logPath = Path.Combine(TempDir, "game.log");
-			GameStandInSetLogFile(m_logPath);
+			NativeStandIn.LogToFile(TempDir);
 			m_root = Host.Program.Boot(data);
 			return Screen<MainMenuView>();
-		}
-
-		/// <summary>
-		/// Writes the profile the next boot reads, as the game saves it (UserdataController with the
-		/// encryptor keys RootContext gives it): a fresh profile changed by change.
-		/// </summary>
-		static void SaveProfile(Action<Userdata> change)
-		{
-			UserdataController writer = new GameObject("Profile").AddComponent<UserdataController>();
-			writer.Defaults = new UserdataController.Settings();
-			writer.Defaults.encryptor = new HashedXorEncryptor(Encoding.UTF8.GetBytes("USERDATA_KEY_1_PLACEHOLDER"), Encoding.UTF8.GetBytes("USERDATA_KEY_2_PLACEHOLDER"));
-			Loader.StartPrefab(writer.gameObject);
-			change(writer.TheUserdata);
-			writer.Save();
-			UnityEngine.Object.DestroyImmediate(writer.gameObject);
 		}
 
 		/// <summary>A profile past the intro with battles unlocked (and completed) by key.</summary>
 		static void SaveProfilePastTheIntro(string[] unlocked, string[] completed, Action<Userdata> more = null)
 		{
-			SaveProfile(u =>
+			SavedProfile.Save(u =>
 			{
 				u.tutorial.introShown = true;
 				foreach (string key in unlocked)
@@ -138,23 +104,10 @@ namespace Game.Tests
 			return view.content.GetComponentsInChildren<DailyRewardWidget>();
 		}
 
-		string[] LogLines()
-		{
-			return File.ReadAllLines(m_logPath);
-		}
-
 		/// <summary>RootContext shows every logged error or exception in a native "Error" dialog.</summary>
 		void AssertNoErrors()
 		{
-			Assert.DoesNotContain(LogLines(), l => l.StartsWith("[game] ui dialog \"Error\""));
-		}
-
-		public override void Dispose()
-		{
-			if (m_logPath != null)
-				GameStandInSetLogFile(null);
-			UnsetEnv(ConnectionType);
-			base.Dispose();
+			Assert.DoesNotContain(NativeStandIn.LogLines(), l => l.StartsWith("[game] ui dialog \"Error\""));
 		}
 
 		// ---- one test per job ----
@@ -190,7 +143,7 @@ namespace Game.Tests
 		{
 			if (FreshGame.Run(this)) return;
 
-			SaveProfile(u => { u.audio.musicVolume = 0.8f; u.audio.soundVolume = 0.6f; });
+			SavedProfile.Save(u => { u.audio.musicVolume = 0.8f; u.audio.soundVolume = 0.6f; });
 			MainMenuView menu = Boot();
 			Assert.Equal(0.8f, menu.musicSlider.value);
 			Assert.Equal(0.6f, menu.SFXSlider.value);
@@ -212,13 +165,13 @@ namespace Game.Tests
 		{
 			if (FreshGame.Run(this)) return;
 
-			SaveProfile(u => u.ratings.farEnoughToRate = true);
+			SavedProfile.Save(u => u.ratings.farEnoughToRate = true);
 			MainMenuView menu = Boot();
 			Assert.True(menu.rateButton.gameObject.activeSelf);
 
 			menu.rateButton.Click();
 			Step(2);
-			Assert.Contains(LogLines(), l => l == "[game] ui ratings dialog \"Having fun?\" \"Rate us 5 stars!\" [\"Rate it!\", \"No Thanks\"] -> no");
+			Assert.Contains(NativeStandIn.LogLines(), l => l == "[game] ui ratings dialog \"Having fun?\" \"Rate us 5 stars!\" [\"Rate it!\", \"No Thanks\"] -> no");
 			Assert.False(Profile.ratings.everHitYes);
 			Assert.True(menu.rateButton.interactable);
 		}
@@ -231,7 +184,7 @@ namespace Game.Tests
 
 			MainMenuView menu = Boot();
 			menu.privacyButton.Click();
-			Assert.Contains(LogLines(), l => l.StartsWith("[game] ui web view http://www.studio-site.example/help/privacy-policy-3/ "));
+			Assert.Contains(NativeStandIn.LogLines(), l => l.StartsWith("[game] ui web view http://www.studio-site.example/help/privacy-policy-3/ "));
 		}
 
 		/// <summary>
@@ -243,13 +196,13 @@ namespace Game.Tests
 		{
 			if (FreshGame.Run(this)) return;
 
-			SetEnv(ConnectionType, "wifi", 1);
+			NativeStandIn.SetConnectionType("wifi");
 			MainMenuView menu = Boot();
 			ulong gold = Profile.currency.currency["Gold"];
 
 			menu.restoreButton.Click();
 			MessageDialogView dialog = Dialog<MessageDialogView>(menu);
-			Assert.Contains(LogLines(), l => l == "[game] iap restore purchases: nothing to restore");
+			Assert.Contains(NativeStandIn.LogLines(), l => l == "[game] iap restore purchases: nothing to restore");
 			Assert.Equal("Successfully restored 0 purchases.\n\n", dialog.messageLabel.text);
 			Assert.Equal(gold, Profile.currency.currency["Gold"]);
 
@@ -271,7 +224,7 @@ namespace Game.Tests
 
 			SaveProfilePastTheIntro(new[] { "Jungle-0-0" }, new string[0]);
 			MainMenuView menu = Boot();
-			StepUntil(() => LogLines().Any(l => l.StartsWith("[game] ui dialog \"In-App Purchases\"")), 300);
+			StepUntil(() => NativeStandIn.LogLines().Any(l => l.StartsWith("[game] ui dialog \"In-App Purchases\"")), 300);
 			menu.playButton.Click();
 			MapView map = Screen<MapView>();
 			Assert.Equal("MapMultiScene", CurrentView().currentMultiscene);
@@ -294,7 +247,7 @@ namespace Game.Tests
 			EngineLoop.SetKey(KeyCode.Escape, true);
 			Step();
 			Assert.True(EngineLoop.QuitRequested);
-			Assert.Single(LogLines(), l => l.StartsWith("[game] ui dialog \"In-App Purchases\""));
+			Assert.Single(NativeStandIn.LogLines(), l => l.StartsWith("[game] ui dialog \"In-App Purchases\""));
 			AssertNoErrors();
 		}
 
@@ -350,7 +303,7 @@ namespace Game.Tests
 			Assert.Equal(600UL, Profile.currency.currency["Gold"]);
 			Assert.Equal(1, Profile.dailyReward.daysSoFar);
 			Assert.Equal(ntp.Time.Value.ToLocalTime().Date, new DateTime(Profile.dailyReward.year, Profile.dailyReward.month, Profile.dailyReward.day));
-			Assert.Contains(LogLines(), l => l.StartsWith("[game] analytics event DAILY_REWARD {CURRENT_DAY=1,TOTAL_CONSEC=1,MISSED_A_DAY=false,Reward=100 Gold,"));
+			Assert.Contains(NativeStandIn.LogLines(), l => l.StartsWith("[game] analytics event DAILY_REWARD {CURRENT_DAY=1,TOTAL_CONSEC=1,MISSED_A_DAY=false,Reward=100 Gold,"));
 
 			view.claimButton.Click();
 			StepUntil(() => view == null && map.ModalsCount == 0, 300);
@@ -440,7 +393,7 @@ namespace Game.Tests
 		{
 			if (FreshGame.Run(this)) return;
 
-			SaveProfile(u => { u.ratings.farEnoughToRate = true; u.ratings.everHitYes = true; });
+			SavedProfile.Save(u => { u.ratings.farEnoughToRate = true; u.ratings.everHitYes = true; });
 			MainMenuView menu = Boot();
 			Assert.False(menu.rateButton.gameObject.activeSelf);
 		}
@@ -455,7 +408,7 @@ namespace Game.Tests
 			menu.restoreButton.Click();
 			MessageDialogView dialog = Dialog<MessageDialogView>(menu);
 			Assert.Equal("Failed to restore purchases.\n\n", dialog.messageLabel.text);
-			Assert.DoesNotContain(LogLines(), l => l.StartsWith("[game] iap restore"));
+			Assert.DoesNotContain(NativeStandIn.LogLines(), l => l.StartsWith("[game] iap restore"));
 		}
 
 		/// <summary>

@@ -1,8 +1,5 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Runtime.InteropServices;
 using Dalrovik.Guts.Loading;
 using Dalrovik.Guts.MultiScenes;
 using Dalrovik.Platform.Coroutines;
@@ -21,26 +18,8 @@ namespace Game.Tests
 	/// </summary>
 	public class PlatformServicesTests : EngineTest
 	{
-		// Test-only exports of the stand-in (stubs/native/game.c).
-		[DllImport("game")]
-		static extern void GameStandInSetLogFile(string path);
-
-		[DllImport("game")]
-		static extern void GameStandInIAPSetProducts(int count, string[] fields);
-
-		// The stand-in reads its settings with getenv, which only the C library's environment reaches.
-		[DllImport("libc", EntryPoint = "setenv")]
-		static extern int SetEnv(string name, string value, int overwrite);
-
-		[DllImport("libc", EntryPoint = "unsetenv")]
-		static extern int UnsetEnv(string name);
-
-		const string ConnectionType = "GAME_NET_CONNECTION_TYPE";
-
 		const string BattleJson = "{\"Battle\":{\"Zone\":\"Jungle\",\"Depth\":0,\"Node\":0,\"BattleText\":\"Test\",\"BattleType\":\"Survival\",\"BattleTypeValue\":0,"
 			+ "\"BattleVariable\":\"None\",\"BattleVariableValue\":0,\"RestrictionType\":\"None\",\"RestrictionTypeValue\":0,\"EnemySpeedMin\":1,\"Waves\":[]}}";
-
-		string m_logPath;
 
 		/// <summary>
 		/// Boots the game as the host does: a root GameObject with MultiSceneController and
@@ -77,27 +56,6 @@ namespace Game.Tests
 			root.allData = allData;
 			Loader.StartPrefab(go);
 			return root;
-		}
-
-		/// <summary>Sends the stand-in's log lines to a file of this test too (closed in Dispose).</summary>
-		void LogToFile()
-		{
-			m_logPath = Path.Combine(TempDir, "game.log");
-			GameStandInSetLogFile(m_logPath);
-		}
-
-		string[] LogLines()
-		{
-			return File.ReadAllLines(m_logPath);
-		}
-
-		public override void Dispose()
-		{
-			if (m_logPath != null)
-			{
-				GameStandInSetLogFile(null);
-			}
-			base.Dispose();
 		}
 
 		/// <summary>
@@ -151,53 +109,37 @@ namespace Game.Tests
 		public void MakePurchaseEndsUnpaidAndAwardsNothing()
 		{
 			if (FreshGame.Run(this)) return;
-			LogToFile();
-			GameStandInIAPSetProducts(1, new[] { "gold_small", "com.test.gold_small", "0.99", "0.99", "EUR", "0,99 €", "Gold", "A bag of gold" });
-			string previous = Environment.GetEnvironmentVariable(ConnectionType);
-			try
-			{
-				RootContext root = Boot(
-					new DefaultData.IAP.CurrencyIAP { id = "gold_small", type = CurrencyType.Gold, amount = 100, defaultPrice = "$0.99" },
-					new DefaultData.IAP.CurrencyIAP { id = "gold_big", type = CurrencyType.Gold, amount = 1000, defaultPrice = "$9.99" });
-				var iap = root.GetComponent<IAPController>();
-				var currency = root.GetComponent<CurrencyController>();
-				var coroutines = root.GetComponent<Coroutines>();
-				Step(2);
-				Assert.Equal("0,99 €", iap.GetPurchaseData("gold_small").defaultPrice);
+			NativeStandIn.LogToFile(TempDir);
+			NativeStandIn.SetIAPProducts(1, new[] { "gold_small", "com.test.gold_small", "0.99", "0.99", "EUR", "0,99 €", "Gold", "A bag of gold" });
+			RootContext root = Boot(
+				new DefaultData.IAP.CurrencyIAP { id = "gold_small", type = CurrencyType.Gold, amount = 100, defaultPrice = "$0.99" },
+				new DefaultData.IAP.CurrencyIAP { id = "gold_big", type = CurrencyType.Gold, amount = 1000, defaultPrice = "$9.99" });
+			var iap = root.GetComponent<IAPController>();
+			var currency = root.GetComponent<CurrencyController>();
+			var coroutines = root.GetComponent<Coroutines>();
+			Step(2);
+			Assert.Equal("0,99 €", iap.GetPurchaseData("gold_small").defaultPrice);
 
-				SetEnv(ConnectionType, "wifi", 1);
-				foreach (string id in new[] { "gold_small", "gold_big" })
-				{
-					IReturnRoutine<bool> purchase = iap.MakePurchase(id);
-					coroutines.Add(purchase);
-					StepUntil(() => purchase.Done, 10);
-					Assert.False(purchase.Return.Value);
-				}
-				Assert.Equal(0ul, currency.Currency.GetAmount(CurrencyType.Gold));
-				string[] log = LogLines();
-				Assert.Contains(log, l => l.StartsWith("[game] iap purchase gold_small: nobody pays"));
-				Assert.Contains(log, l => l.StartsWith("[game] analytics event IAP_CANCEL {PRODUCT_NAME=gold_small,APPROX_USD=0.99,"));
-				Assert.Contains(log, l => l.StartsWith("[game] analytics event IAP_FAILED {PRODUCT_NAME=gold_big,"));
-
-				SetEnv(ConnectionType, "none", 1);
-				IReturnRoutine<bool> offline = iap.MakePurchase("gold_small");
-				coroutines.Add(offline);
-				StepUntil(() => offline.Done, 10);
-				Assert.False(offline.Return.Value);
-				Assert.Single(LogLines(), l => l.StartsWith("[game] iap purchase gold_small"));
-			}
-			finally
+			NativeStandIn.SetConnectionType("wifi");
+			foreach (string id in new[] { "gold_small", "gold_big" })
 			{
-				GameStandInIAPSetProducts(0, null);
-				if (previous == null)
-				{
-					UnsetEnv(ConnectionType);
-				}
-				else
-				{
-					SetEnv(ConnectionType, previous, 1);
-				}
+				IReturnRoutine<bool> purchase = iap.MakePurchase(id);
+				coroutines.Add(purchase);
+				StepUntil(() => purchase.Done, 10);
+				Assert.False(purchase.Return.Value);
 			}
+			Assert.Equal(0ul, currency.Currency.GetAmount(CurrencyType.Gold));
+			string[] log = NativeStandIn.LogLines();
+			Assert.Contains(log, l => l.StartsWith("[game] iap purchase gold_small: nobody pays"));
+			Assert.Contains(log, l => l.StartsWith("[game] analytics event IAP_CANCEL {PRODUCT_NAME=gold_small,APPROX_USD=0.99,"));
+			Assert.Contains(log, l => l.StartsWith("[game] analytics event IAP_FAILED {PRODUCT_NAME=gold_big,"));
+
+			NativeStandIn.SetConnectionType("none");
+			IReturnRoutine<bool> offline = iap.MakePurchase("gold_small");
+			coroutines.Add(offline);
+			StepUntil(() => offline.Done, 10);
+			Assert.False(offline.Return.Value);
+			Assert.Single(NativeStandIn.LogLines(), l => l.StartsWith("[game] iap purchase gold_small"));
 		}
 
 		/// <summary>
@@ -236,12 +178,12 @@ namespace Game.Tests
 		public void AnalyticsControllerEventsReachTheStandIn()
 		{
 			if (FreshGame.Run(this)) return;
-			LogToFile();
+			NativeStandIn.LogToFile(TempDir);
 			Boot();
 			string uuid;
 			ServiceRegistry.GetService<IInformationService>().Query("hw.uuid", out uuid);
 
-			string[] log = LogLines();
+			string[] log = NativeStandIn.LogLines();
 			Assert.Contains("[game] analytics session start", log);
 			string appStart = Assert.Single(log, l => l.StartsWith("[game] analytics event APP_START {"));
 			Assert.Matches(@"\{SCREEN_SIZE=.+,PLAYER_LEVEL=1,UNIQUE_NODES_COMPLETED=0,TOTAL_BATTLES_STARTED=0,NUM_IAPS=0,UUID=(.+)\}$", appStart);

@@ -41,10 +41,9 @@ namespace Game.Tests
 			else
 			{
 				data = Host.GameData.Load();
-				foreach (string level in new[] { "Jungle", "HUD" })
-					EngineLoop.RegisterLevel(level, () => new GameObject(level));
+				RegisterEmptyLevels("Jungle", "HUD");
 			}
-			EngineLoop.RegisterLevel("MissionSummary", () => new GameObject("MissionSummary"));
+			RegisterEmptyLevels("MissionSummary");
 			data.items.OfType<DefaultData>().Single().mainMenuMultiScene = "LoadoutMultiScene";
 			LoadoutScenes.GiveDialogs(data);
 			m_root = Host.Program.Boot(data);

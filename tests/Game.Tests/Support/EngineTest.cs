@@ -10,7 +10,8 @@ namespace Game.Tests
 {
 	/// <summary>
 	/// Base of the tests that run on the engine stand-in: each test starts with a reset engine and
-	/// its own persistent and data folders, and ends with everything destroyed.
+	/// its own persistent and data folders, and ends with everything destroyed and the native
+	/// stand-in's test settings put back (<see cref="NativeStandIn.Reset"/>).
 	/// </summary>
 	public abstract class EngineTest : IDisposable
 	{
@@ -24,6 +25,17 @@ namespace Game.Tests
 			EngineLoop.DataPath = Path.Combine(TempDir, "data");
 			Directory.CreateDirectory(EngineLoop.PersistentDataPath);
 			Directory.CreateDirectory(EngineLoop.DataPath);
+		}
+
+		/// <summary>
+		/// Registers each level as an empty scene: a top-level object of its name.
+		/// </summary>
+		protected static void RegisterEmptyLevels(params string[] levels)
+		{
+			foreach (string level in levels)
+			{
+				EngineLoop.RegisterLevel(level, () => new GameObject(level));
+			}
 		}
 
 		/// <summary>
@@ -51,6 +63,7 @@ namespace Game.Tests
 
 		public virtual void Dispose()
 		{
+			NativeStandIn.Reset();
 			EngineLoop.Reset();
 			try
 			{

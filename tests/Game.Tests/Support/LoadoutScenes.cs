@@ -112,8 +112,9 @@ namespace Game.Tests
 		/// Gives the data's ModalData the dialogs these jobs show: storeView (StoreModalView with
 		/// filter buttons Energy, Gold, Medals and Cards, a "Tab" text they write to, the Cards
 		/// button's lock text, the won-card widgets, an IAPWidget "goldsmall", a Common
-		/// PurchaseCardPackWidget and a PurchaseCardSlotWidget), confirmationDialogView,
-		/// messageDialogView, throbberView, cardBack (CardBackView) and claimCardView.
+		/// PurchaseCardPackWidget and a PurchaseCardSlotWidget), confirmationDialogView, throbberView,
+		/// cardBack (CardBackView), and messageDialogView and claimCardView as
+		/// <see cref="MenuScenes"/> builds them.
 		/// </summary>
 		public static void GiveDialogs(DataSet data)
 		{
@@ -156,11 +157,7 @@ namespace Game.Tests
 			confirmation.messageLabel = AddText(confirmation.transform, "Message");
 			modals.confirmationDialogView = confirmation.gameObject;
 
-			var message = Child(prefabs, "MessageDialog").AddComponent<MessageDialogView>();
-			message.okButton = AddButton(message.transform, "Ok");
-			message.okButtonLabel = AddText(message.transform, "OkLabel");
-			message.messageLabel = AddText(message.transform, "Message");
-			modals.messageDialogView = message.gameObject;
+			modals.messageDialogView = MenuScenes.MessageDialogView(prefabs.gameObject).gameObject;
 
 			modals.throbberView = Child(prefabs, "Throbber").AddComponent<ThrobberView>().gameObject;
 
@@ -183,13 +180,7 @@ namespace Game.Tests
 			back.burnerThingsToDisable = new List<GameObject>();
 			modals.cardBack = back.gameObject;
 
-			var claim = Child(prefabs, "ClaimCard").AddComponent<ClaimCardView>();
-			claim.description = AddText(claim.transform, "Description");
-			claim.tomorrowText = AddText(claim.transform, "Tomorrow");
-			claim.cardImage = AddImage(claim.transform, "Card");
-			claim.claimButton = AddButton(claim.transform, "Claim");
-			claim.closeButton = AddButton(claim.transform, "Close");
-			modals.claimCardView = claim.gameObject;
+			modals.claimCardView = MenuScenes.ClaimCardView(prefabs.gameObject).gameObject;
 		}
 
 		/// <summary>A new inactive top-level object to hold prefab templates.</summary>
@@ -216,14 +207,12 @@ namespace Game.Tests
 
 		static Button AddButton(Transform parent, string name)
 		{
-			GameObject go = Child(parent, name);
-			go.AddComponent<Image>();
-			return go.AddComponent<Button>();
+			return MenuScenes.Button(parent, name);
 		}
 
 		static Text AddText(Transform parent, string name)
 		{
-			return Child(parent, name).AddComponent<Text>();
+			return MenuScenes.Text(parent, name);
 		}
 
 		static Image AddImage(Transform parent, string name)

@@ -113,10 +113,9 @@ namespace Game.Tests
 
 		/// <summary>
 		/// Gives ModalData the dialogs the menu flows show: comicView (ComicView with a close button
-		/// and an Animator, so it also closes by itself after its ComicPanelAnim state) and
-		/// messageDialogView (MessageDialogView with its OK button and labels), dailyRewardView (see
-		/// <see cref="DailyRewardView"/>) and claimCardView (ClaimCardView with its claim and close
-		/// buttons, card image, "tomorrow" text and a description "Your reward: ???").
+		/// and an Animator, so it also closes by itself after its ComicPanelAnim state),
+		/// messageDialogView, dailyRewardView and claimCardView (see <see cref="MessageDialogView"/>,
+		/// <see cref="DailyRewardView"/> and <see cref="ClaimCardView"/>).
 		/// </summary>
 		public static void GiveDialogs(ModalData modals, GameObject prefabs)
 		{
@@ -125,15 +124,28 @@ namespace Game.Tests
 			comic.AddComponent<ComicView>().closeButton = Button(comic.transform, "Close");
 			modals.comicView = comic;
 
+			modals.messageDialogView = MessageDialogView(prefabs).gameObject;
+			modals.dailyRewardView = DailyRewardView(prefabs).gameObject;
+			modals.claimCardView = ClaimCardView(prefabs).gameObject;
+		}
+
+		/// <summary>The message dialog: MessageDialogView with its OK button (and its label) and message label.</summary>
+		public static MessageDialogView MessageDialogView(GameObject prefabs)
+		{
 			GameObject message = Child(prefabs.transform, "MessageDialogView");
 			MessageDialogView dialog = message.AddComponent<MessageDialogView>();
 			dialog.okButton = Button(message.transform, "OK");
 			dialog.okButtonLabel = Text(dialog.okButton.transform, "Label");
 			dialog.messageLabel = Text(message.transform, "Message");
-			modals.messageDialogView = message;
+			return dialog;
+		}
 
-			modals.dailyRewardView = DailyRewardView(prefabs).gameObject;
-
+		/// <summary>
+		/// The card reward dialog: ClaimCardView with its claim and close buttons, card image,
+		/// "tomorrow" text and a description "Your reward: ???" (the view puts the reward's name in).
+		/// </summary>
+		public static ClaimCardView ClaimCardView(GameObject prefabs)
+		{
 			GameObject claim = Child(prefabs.transform, "ClaimCardView");
 			ClaimCardView card = claim.AddComponent<ClaimCardView>();
 			card.description = Text(claim.transform, "Description");
@@ -142,7 +154,7 @@ namespace Game.Tests
 			card.cardImage = Child(claim.transform, "Card").AddComponent<Image>();
 			card.claimButton = Button(claim.transform, "Claim");
 			card.closeButton = Button(claim.transform, "Close");
-			modals.claimCardView = claim;
+			return card;
 		}
 
 		/// <summary>
