@@ -28,15 +28,6 @@ public static class MasterAudio
 	/// <summary>True from PauseEverything to UnpauseEverything: every sound and the music are held.</summary>
 	public static bool IsEverythingPaused { get; private set; }
 
-	/// <summary>Names of the sound groups playing now.</summary>
-	public static IReadOnlyCollection<string> PlayingSounds
-	{
-		get
-		{
-			return new List<string>(s_playing.Keys);
-		}
-	}
-
 	/// <summary>
 	/// Plays the sound group; the result's ActingVariation is the play, or null when no group
 	/// was named.

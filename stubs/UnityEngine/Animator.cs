@@ -163,10 +163,8 @@ namespace UnityEngine
 		/// <summary>Advances every enabled Animator on an active object (once a frame, after Update).</summary>
 		internal static void TickAll()
 		{
-			List<Animator> animators = Lifetime.Animators;
-			if (animators.Count == 0)
-				return;
-			foreach (Animator animator in animators.ToArray())
+			// Tick runs no game code, so the list cannot change meanwhile.
+			foreach (Animator animator in Lifetime.Animators)
 			{
 				if (!animator.m_destroyed && animator.m_enabled && animator.m_gameObject.activeInHierarchy)
 					animator.Tick();

@@ -118,29 +118,21 @@ namespace UnityEngine
 		/// </summary>
 		public static void LoadLevel(string name)
 		{
-			Queue(name, false);
+			if (EngineLoop.InFrame)
+				s_pendingLoads.Add(new PendingLoad { name = name });
+			else
+				Load(name, false);
 		}
 
-		/// <summary>As LoadLevel, but nothing is destroyed and loadedLevelName stays.</summary>
-		public static void LoadLevelAdditive(string name)
-		{
-			Queue(name, true);
-		}
-
-		/// <summary>As LoadLevelAdditive, done at the end of the current or next frame; isDone is then true.</summary>
+		/// <summary>
+		/// As LoadLevel, but nothing is destroyed and loadedLevelName stays; done at the end of the
+		/// current or next frame, and isDone is then true.
+		/// </summary>
 		public static AsyncOperation LoadLevelAdditiveAsync(string name)
 		{
 			AsyncOperation operation = new AsyncOperation();
 			s_pendingLoads.Add(new PendingLoad { name = name, additive = true, operation = operation });
 			return operation;
-		}
-
-		static void Queue(string name, bool additive)
-		{
-			if (EngineLoop.InFrame)
-				s_pendingLoads.Add(new PendingLoad { name = name, additive = additive });
-			else
-				Load(name, additive);
 		}
 
 		static void Load(string name, bool additive)

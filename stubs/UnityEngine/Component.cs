@@ -83,17 +83,22 @@ namespace UnityEngine
 		/// </summary>
 		public T GetComponentInParent<T>()
 		{
-			Transform t = m_gameObject.m_transform;
-			while ((object)t != null)
+			return FindUpward<T>(true);
+		}
+
+		/// <summary>
+		/// The first component of type T on this GameObject or its nearest ancestor; activeOnly
+		/// passes over objects not active in the hierarchy.
+		/// </summary>
+		internal T FindUpward<T>(bool activeOnly)
+		{
+			for (Transform t = m_gameObject.m_transform; (object)t != null; t = t.m_parent)
 			{
-				GameObject go = t.m_gameObject;
-				if (go.activeInHierarchy)
-				{
-					T found = go.GetComponent<T>();
-					if (found != null)
-						return found;
-				}
-				t = t.m_parent;
+				if (activeOnly && !t.m_gameObject.activeInHierarchy)
+					continue;
+				T found = t.m_gameObject.GetComponent<T>();
+				if (found != null)
+					return found;
 			}
 			return default(T);
 		}
@@ -105,28 +110,10 @@ namespace UnityEngine
 		/// </summary>
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
 		{
-			if (!m_gameObject.activeInHierarchy)
-				return;
-			List<MonoBehaviour> receivers = new List<MonoBehaviour>();
-			CollectBehaviours(m_gameObject, receivers);
-			foreach (MonoBehaviour receiver in receivers)
+			foreach (MonoBehaviour receiver in m_gameObject.GetComponentsInChildren<MonoBehaviour>())
 			{
 				if (!receiver.m_destroyed)
 					Messages.SendByName(receiver, methodName, parameter);
-			}
-		}
-
-		static void CollectBehaviours(GameObject go, List<MonoBehaviour> result)
-		{
-			foreach (Component component in go.m_components)
-			{
-				if (component is MonoBehaviour behaviour && !component.m_destroyed)
-					result.Add(behaviour);
-			}
-			foreach (Transform child in go.m_transform.m_children)
-			{
-				if (child.m_gameObject.m_activeSelf)
-					CollectBehaviours(child.m_gameObject, result);
 			}
 		}
 

@@ -62,7 +62,8 @@ namespace UnityEngine
 		/// one); FixedUpdate (once a frame); the trigger messages; Update; engine coroutines and
 		/// Invoke calls; the animators; LateUpdate; the deferred destroys; and a level load asked for
 		/// during the frame. Update, FixedUpdate and LateUpdate reach only started, enabled
-		/// behaviours on objects active in the hierarchy. Each phase works on a snapshot, so objects
+		/// behaviours on objects active in the hierarchy. Start and the updates work on one snapshot
+		/// taken as the frame begins (nothing made later starts before the next frame), so objects
 		/// may be created or destroyed meanwhile.
 		/// </summary>
 		public static void Step()
@@ -74,13 +75,14 @@ namespace UnityEngine
 			{
 				Time.Advance(FrameStep);
 				Input.BeginFrame();
-				RunStarts();
-				RunPhase(Messages.FixedUpdate);
+				MonoBehaviour[] behaviours = Lifetime.Behaviours.ToArray();
+				RunStarts(behaviours);
+				RunPhase(behaviours, b => b.m_fixedUpdate);
 				Physics.Simulate();
-				RunPhase(Messages.Update);
+				RunPhase(behaviours, b => b.m_update);
 				EngineCoroutines.Tick();
 				Animator.TickAll();
-				RunPhase(Messages.LateUpdate);
+				RunPhase(behaviours, b => b.m_lateUpdate);
 				Lifetime.ProcessDestroys();
 				Application.ProcessPendingLoads();
 				Lifetime.ProcessDestroys();
@@ -93,9 +95,8 @@ namespace UnityEngine
 			}
 		}
 
-		static void RunStarts()
+		static void RunStarts(MonoBehaviour[] behaviours)
 		{
-			MonoBehaviour[] behaviours = Lifetime.Behaviours.ToArray();
 			foreach (MonoBehaviour behaviour in behaviours)
 			{
 				if (behaviour.m_started || !behaviour.m_awoken || behaviour.m_destroyed || !behaviour.m_enabled)
@@ -107,14 +108,11 @@ namespace UnityEngine
 			}
 		}
 
-		static void RunPhase(int message)
+		static void RunPhase(MonoBehaviour[] behaviours, Func<MonoBehaviour, Action> bound)
 		{
-			MonoBehaviour[] behaviours = Lifetime.Behaviours.ToArray();
 			foreach (MonoBehaviour behaviour in behaviours)
 			{
-				Action action = message == Messages.Update ? behaviour.m_update
-					: message == Messages.FixedUpdate ? behaviour.m_fixedUpdate
-					: behaviour.m_lateUpdate;
+				Action action = bound(behaviour);
 				if (action == null || !behaviour.m_started || behaviour.m_destroyed || !behaviour.m_enabled)
 					continue;
 				if (!behaviour.m_gameObject.activeInHierarchy)
@@ -128,7 +126,7 @@ namespace UnityEngine
 			MonoBehaviour[] behaviours = Lifetime.Behaviours.ToArray();
 			foreach (MonoBehaviour behaviour in behaviours)
 			{
-				if (!behaviour.m_awoken || behaviour.m_destroyed || !behaviour.m_enabled || !Messages.Has(behaviour, message))
+				if (!behaviour.m_awoken || behaviour.m_destroyed || !behaviour.m_enabled)
 					continue;
 				if (behaviour.m_gameObject.activeInHierarchy)
 					Messages.Send(behaviour, message, args);
@@ -155,7 +153,7 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Registers a level (what a scene file is in Unity) under name: build creates its objects.
-		/// Application.LoadLevel, LoadLevelAdditive and LoadLevelAdditiveAsync call it.
+		/// Application.LoadLevel and LoadLevelAdditiveAsync call it.
 		/// </summary>
 		public static void RegisterLevel(string name, Action build)
 		{

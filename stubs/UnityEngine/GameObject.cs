@@ -193,9 +193,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>As AddComponent&lt;T&gt;(), for a type known at run time.</summary>
-		public Component AddComponent(Type componentType)
+		public Component AddComponent(Type type)
 		{
-			Type type = componentType;
 			if (type == typeof(Transform))
 			{
 				Debug.LogError("Can't add component 'Transform' to " + name + " because such a component is already added to the game object!");

@@ -136,9 +136,9 @@ namespace UnityEngine
 					return value;
 				if (!IsUserSerializable(type))
 					return Skip;
-				object boxed = value;
-				CopySerializableFields(value, boxed, map, depth);
-				return boxed;
+				// value is a box of its own (read from a field, array or list), so it is filled in place.
+				CopySerializableFields(value, value, map, depth);
+				return value;
 			}
 			if (type.IsArray)
 			{

@@ -64,12 +64,6 @@ namespace UnityEngine
 			return methods;
 		}
 
-		/// <summary>True when the behaviour's type has that message.</summary>
-		internal static bool Has(MonoBehaviour target, int message)
-		{
-			return For(target.GetType())[message] != null;
-		}
-
 		/// <summary>The instance method of that name and parameter count, most derived first.</summary>
 		internal static MethodInfo FindByName(Type type, string name, int parameterCount)
 		{

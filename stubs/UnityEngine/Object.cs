@@ -73,24 +73,12 @@ namespace UnityEngine
 		/// with its children and components; references inside the copied tree point at the copies.
 		/// A ScriptableObject is copied field by field. The clone is named "name(Clone)".
 		/// </summary>
-		public static Object Instantiate(Object original)
-		{
-			return Cloner.Clone(original, false, Vector3.zero, Quaternion.identity);
-		}
-
-		/// <summary>As Instantiate(original), with the clone placed at position and rotation.</summary>
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Cloner.Clone(original, true, position, rotation);
-		}
-
-		/// <summary>As Instantiate(original), typed.</summary>
 		public static T Instantiate<T>(T original) where T : Object
 		{
 			return (T)Cloner.Clone(original, false, Vector3.zero, Quaternion.identity);
 		}
 
-		/// <summary>As Instantiate(original, position, rotation), typed.</summary>
+		/// <summary>As Instantiate(original), with the clone placed at position and rotation.</summary>
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
 			return (T)Cloner.Clone(original, true, position, rotation);

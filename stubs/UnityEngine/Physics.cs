@@ -64,16 +64,7 @@ namespace UnityEngine
 
 		internal Rigidbody AttachedRigidbody
 		{
-			get
-			{
-				for (Transform t = transform; (object)t != null; t = t.m_parent)
-				{
-					Rigidbody body = t.m_gameObject.GetComponent<Rigidbody>();
-					if ((object)body != null)
-						return body;
-				}
-				return null;
-			}
+			get { return FindUpward<Rigidbody>(false); }
 		}
 	}
 

@@ -63,7 +63,7 @@ namespace UnityEngine
 				if ((object)m_parent == null)
 					m_localPosition = value;
 				else
-					m_localPosition = m_parent.LocalToWorld.InverseAffine().MultiplyPoint3x4(value);
+					m_localPosition = m_parent.InverseTransformPoint(value);
 			}
 		}
 
@@ -228,9 +228,7 @@ namespace UnityEngine
 		/// <summary>Takes over another transform's local values, parent and children (used when a RectTransform replaces it).</summary>
 		internal void CopyFrom(Transform other)
 		{
-			m_localPosition = other.m_localPosition;
-			m_localRotation = other.m_localRotation;
-			m_localScale = other.m_localScale;
+			CopyLocal(other);
 			m_parent = other.m_parent;
 			if ((object)m_parent != null)
 				m_parent.m_children[m_parent.m_children.IndexOf(other)] = this;

@@ -24,16 +24,7 @@ namespace UnityEngine.UI
 		/// <summary>The nearest Canvas on this object or above it, or null.</summary>
 		public Canvas canvas
 		{
-			get
-			{
-				for (Transform t = transform; (object)t != null; t = t.m_parent)
-				{
-					Canvas found = t.m_gameObject.GetComponent<Canvas>();
-					if (found != null)
-						return found;
-				}
-				return null;
-			}
+			get { return FindUpward<Canvas>(false); }
 		}
 
 		/// <summary>The material used to draw this graphic (one per graphic, made on first use).</summary>
