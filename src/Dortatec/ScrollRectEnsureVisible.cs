@@ -1,3 +1,4 @@
+// Written for the port from its callers in src/; the first commit has no source for this class.
 using UnityEngine;
 
 namespace Dortatec

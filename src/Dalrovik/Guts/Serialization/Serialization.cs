@@ -1,7 +1,6 @@
 // Written for the port from its callers in src/; the first commit has no source for this class.
 using System.Globalization;
 using System.IO;
-using Newtonsoft.Json;
 
 namespace Dalrovik.Guts.Serialization
 {
@@ -22,19 +21,13 @@ namespace Dalrovik.Guts.Serialization
 		}
 
 		/// <summary>
-		/// Writes a value (a PTree, a list or a primitive) as JSON, indented when prettyPrint.
+		/// Writes a PTree as JSON, indented when prettyPrint, as PTree.ToJsonStream does.
 		/// </summary>
-		public static string Serialize(object value, bool prettyPrint)
+		public static string Serialize(PTree.PTree value, bool prettyPrint)
 		{
 			using (var writer = new StringWriter(CultureInfo.InvariantCulture))
 			{
-				using (var jsonWriter = new JsonTextWriterWithState(writer))
-				{
-					var serializer = new JsonSerializer();
-					jsonWriter.Serializer = serializer;
-					jsonWriter.Formatting = prettyPrint ? Formatting.Indented : Formatting.None;
-					serializer.Serialize(jsonWriter, value);
-				}
+				value.ToJsonStream(writer, prettyPrint);
 				return writer.ToString();
 			}
 		}
