@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using Dalrovik.Guts;
 using Dalrovik.Guts.Larva;
-using Dalrovik.Guts.Loading;
-using Dalrovik.Guts.MultiScenes;
 using Dortatec;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -17,7 +15,7 @@ namespace Game.Tests
 	/// and the battle levels of <see cref="BattleScene"/>; the player taps through the engine's
 	/// touches.
 	/// </summary>
-	public class BattleTests : EngineTest
+	public class BattleTests : GameTest
 	{
 		/// <summary>
 		/// Boots as the host does (the main menu and the summary scenes are empty levels), waits
@@ -31,7 +29,7 @@ namespace Game.Tests
 			RegisterEmptyLevels("MainMenu", "MissionSummary");
 
 			GameObject root = Host.Program.Boot(data);
-			StepUntil(() => GameObject.Find("/Root/" + MultiSceneController.RootPath + "/MainMenu") != null, 30);
+			StepUntilScene("MainMenu", 30);
 			Assert.True(root.GetComponent<LaunchMissionController>().LaunchCurrentMission());
 			StepUntil(() => Player() != null, 30);
 			return root;
@@ -44,7 +42,7 @@ namespace Game.Tests
 
 		internal static T InBattle<T>() where T : Component
 		{
-			GameObject multiSceneRoot = GameObject.Find("/Root/" + MultiSceneController.RootPath);
+			GameObject multiSceneRoot = OpenMultiScene();
 			return multiSceneRoot == null ? null : multiSceneRoot.GetComponentInChildren<T>();
 		}
 
@@ -63,7 +61,7 @@ namespace Game.Tests
 		/// <summary>The settings the mission summary was opened with, or null while it is not open.</summary>
 		static MissionSummaryView.Settings Summary()
 		{
-			GameObject multiSceneRoot = GameObject.Find("/Root/" + MultiSceneController.RootPath);
+			GameObject multiSceneRoot = OpenMultiScene();
 			if (multiSceneRoot == null)
 				return null;
 			return multiSceneRoot.GetComponent<Context>().GetValue(typeof(MissionSummaryView.Settings)) as MissionSummaryView.Settings;
@@ -97,10 +95,10 @@ namespace Game.Tests
 				Step();
 		}
 
-		/// <summary>Plays at every target until the summary opens, and returns its settings.</summary>
-		internal static MissionSummaryView.Settings Fight(int maxFrames = 6000)
+		/// <summary>Plays at every target until the summary opens (at most 6000 frames), and returns its settings.</summary>
+		internal static MissionSummaryView.Settings Fight()
 		{
-			for (int frame = 0; frame < maxFrames && Summary() == null; frame++)
+			for (int frame = 0; frame < 6000 && Summary() == null; frame++)
 				Play(target => true);
 			Assert.NotNull(Summary());
 			return Summary();
@@ -112,15 +110,6 @@ namespace Game.Tests
 			GetScoreStateMessage message = new GetScoreStateMessage();
 			InBattle<GameController>().SendMessage(message);
 			return message.State;
-		}
-
-		/// <summary>The profile as the game reads it back from its save file.</summary>
-		static Userdata Saved(GameObject root)
-		{
-			var reader = new GameObject("Reader").AddComponent<UserdataController>();
-			reader.Defaults = (UserdataController.Settings)root.GetComponent<RootContext>().GetValue(typeof(UserdataController.Settings));
-			Loader.StartPrefab(reader.gameObject);
-			return reader.TheUserdata;
 		}
 
 		/// <summary>
@@ -145,7 +134,7 @@ namespace Game.Tests
 			Assert.Equal(600f, summary.scoreState.gameScoreState.score);
 			Assert.Equal(11300, summary.scoreState.TotalScore);
 
-			Userdata saved = Saved(root);
+			Userdata saved = SavedProfile.Read(root);
 			Assert.Equal(summary.scoreState.TotalScore, saved.battles.battles["Jungle-0-0"].score);
 			Assert.False(saved.battles.battles["Jungle-0-1"].locked);
 			Assert.Equal("Jungle-0-1", saved.battles.currentBattle);
@@ -170,7 +159,7 @@ namespace Game.Tests
 
 			Assert.False(summary.won);
 			Assert.True(summary.scoreState.gameScoreState.hp <= 0);
-			Userdata saved = Saved(root);
+			Userdata saved = SavedProfile.Read(root);
 			Assert.Equal(0, saved.battles.battles["Jungle-0-0"].score);
 			Assert.False(saved.battles.battles.ContainsKey("Jungle-0-1"));
 			Assert.Equal("Jungle-0-0", saved.battles.currentBattle);
@@ -280,13 +269,6 @@ namespace Game.Tests
 			Assert.False(pauseController.Paused);
 		}
 
-		static void PressBack()
-		{
-			EngineLoop.SetKey(KeyCode.Escape, true);
-			Step();
-			EngineLoop.SetKey(KeyCode.Escape, false);
-		}
-
 		/// <summary>
 		/// Jobs 17, 19: quit in the pause view ends the battle as Quit through QuitFlow and
 		/// GameController.GameOver: the summary opens lost and nothing is granted.
@@ -394,7 +376,7 @@ namespace Game.Tests
 			Assert.Equal("Jungle-0-1", summary.battle.Key);
 			Assert.Equal(3u, summary.scoreState.battleRequirementsState.currentEnemiesKilled);
 			Assert.True(summary.scoreState.gameScoreState.hp > 0);
-			Assert.Equal(0, Saved(root).battles.battles["Jungle-0-1"].score);
+			Assert.Equal(0, SavedProfile.Read(root).battles.battles["Jungle-0-1"].score);
 		}
 
 		/// <summary>
@@ -452,7 +434,7 @@ namespace Game.Tests
 			MissionSummaryView.Settings summary = Fight();
 			Assert.True(summary.won);
 			Assert.Equal(1UL, currency.Currency.GetAmount(CurrencyType.EpicKey));
-			Assert.True(Saved(root).battles.battles["Jungle-0-0"].locked);
+			Assert.True(SavedProfile.Read(root).battles.battles["Jungle-0-0"].locked);
 		}
 	}
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -15,7 +14,7 @@ namespace Game.Tests
 	/// Job 1 (boot to the main menu), job 28 (the profile saved and read back) and job 32 (errors
 	/// in a dialog), through the host's own start: Host.Program.Boot with the data in data/.
 	/// </summary>
-	public class BootTests : EngineTest
+	public class BootTests : GameTest
 	{
 		/// <summary>
 		/// Registers the main menu's scene (named by MainMenuMultiScene in data/) as an empty root
@@ -26,11 +25,6 @@ namespace Game.Tests
 			RegisterEmptyLevels("MainMenu");
 			NativeStandIn.LogToFile(TempDir);
 			return Host.Program.Boot();
-		}
-
-		static GameObject MainMenuScene()
-		{
-			return GameObject.Find("/Root/" + MultiSceneController.RootPath + "/MainMenu");
 		}
 
 		/// <summary>
@@ -45,9 +39,7 @@ namespace Game.Tests
 			if (FreshGame.Run(this)) return;
 
 			GameObject root = Boot();
-			StepUntil(() => MainMenuScene() != null, 30);
-
-			GameObject multiSceneRoot = MainMenuScene().transform.parent.gameObject;
+			GameObject multiSceneRoot = StepUntilScene("MainMenu", 30).transform.parent.gameObject;
 			Assert.Same(root.transform, multiSceneRoot.transform.parent);
 			var view = multiSceneRoot.GetComponent<Context>().GetValue(typeof(ExtendedRootView.ViewSettings)) as ExtendedRootView.ViewSettings;
 			Assert.Equal("MainMenuMultiScene", view.currentMultiscene);
@@ -61,11 +53,9 @@ namespace Game.Tests
 			root.GetComponent<CurrencyController>().AddCurrency(new Currency(CurrencyType.Gold, 7));
 			EngineLoop.SendApplicationQuit();
 
-			var reader = new GameObject("Reader").AddComponent<UserdataController>();
-			reader.Defaults = (UserdataController.Settings)root.GetComponent<RootContext>().GetValue(typeof(UserdataController.Settings));
-			Loader.StartPrefab(reader.gameObject);
-			Assert.Equal(507UL, reader.TheUserdata.currency.currency["Gold"]);
-			Assert.Equal("Jungle-0-0", reader.TheUserdata.battles.currentBattle);
+			Userdata saved = SavedProfile.Read(root);
+			Assert.Equal(507UL, saved.currency.currency["Gold"]);
+			Assert.Equal("Jungle-0-0", saved.battles.currentBattle);
 		}
 
 		/// <summary>
@@ -78,7 +68,7 @@ namespace Game.Tests
 
 			NativeStandIn.SetConnectionType("wifi");
 			Boot();
-			StepUntil(() => MainMenuScene() != null, 30);
+			StepUntilScene("MainMenu", 30);
 
 			Assert.Contains(NativeStandIn.LogLines(), l => l.StartsWith("[game] ads interstitial startup_interstitial"));
 		}

@@ -5,7 +5,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using Dalrovik.Guts.Loading;
-using Dalrovik.Guts.MultiScenes;
 using Dalrovik.Platform.Core;
 using Dortatec;
 using UnityEngine;
@@ -18,7 +17,7 @@ namespace Game.Tests
 	/// experience levels and ranks, the card collection, battle progress, the daily reward rule,
 	/// and the player moving along a battle scene's level spline.
 	/// </summary>
-	public class ControllerTests : EngineTest
+	public class ControllerTests : GameTest
 	{
 		const double EnergySeconds = 15 * 60;
 
@@ -558,7 +557,7 @@ namespace Game.Tests
 			});
 			RegisterEmptyLevels("HUD");
 			GameObject root = Boot();
-			StepUntil(() => GameObject.Find("/Root/" + MultiSceneController.RootPath + "/MainMenu") != null, 30);
+			StepUntilScene("MainMenu", 30);
 
 			Assert.True(root.GetComponent<LaunchMissionController>().LaunchCurrentMission());
 			StepUntil(() => scene != null && scene.transform.parent != null && scene.GetComponentInChildren<LevelSpline>().spline != null, 60);

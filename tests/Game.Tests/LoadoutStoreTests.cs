@@ -1,7 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using Dalrovik.Guts;
 using Dortatec;
 using UnityEngine;
 using UnityEngine.UI;
@@ -14,25 +12,18 @@ namespace Game.Tests
 	/// store (filters, IAP, card packs, card slots, not enough currency) and the cards screen (sort,
 	/// upgrade, sell), each from its button; then the rules they rest on.
 	/// </summary>
-	public class LoadoutStoreTests : EngineTest
+	public class LoadoutStoreTests : GameTest
 	{
-		GameObject m_root;
-
 		/// <summary>
-		/// Registers the loadout and cards levels, gives ModalData its dialogs, lets adjust change
-		/// the data, and boots into multiScene (DefaultData.mainMenuMultiScene names it) until its
-		/// view is up.
+		/// Lets adjust change the data, boots into multiScene (<see cref="LoadoutScenes.Boot"/>)
+		/// and steps until its view is up.
 		/// </summary>
 		void Boot(string multiScene, Action<DataSet> adjust = null)
 		{
-			LoadoutScenes.RegisterLoadout();
-			LoadoutScenes.RegisterCards();
 			DataSet data = Host.GameData.Load();
-			data.items.OfType<DefaultData>().Single().mainMenuMultiScene = multiScene;
-			LoadoutScenes.GiveDialogs(data);
 			if (adjust != null)
 				adjust(data);
-			m_root = Host.Program.Boot(data);
+			m_root = LoadoutScenes.Boot(data, multiScene);
 			StepUntil(() => Get<ExtendedRootView>() != null, 60);
 		}
 
@@ -46,49 +37,12 @@ namespace Game.Tests
 			return m_root.GetComponent<T>();
 		}
 
-		Userdata TheUserdata
-		{
-			get { return Controller<UserdataController>().TheUserdata; }
-		}
-
-		ulong Amount(CurrencyType type)
-		{
-			return Controller<CurrencyController>().Currency.GetAmount(type);
-		}
-
 		/// <summary>Adds the named card to the collection (a pack forced to it).</summary>
 		CardController.Card GiveCard(string name)
 		{
 			CardController cards = Controller<CardController>();
 			cards.CardPackForceCard = Controller<DataController>().Get<CardData>(name);
 			return cards.OpenCardPack(null, false);
-		}
-
-		/// <summary>
-		/// Steps until a T is up and no modal of its root view is moving (while one is, the UI
-		/// camera is off and RootView drops new modals: no tap reaches the screen).
-		/// </summary>
-		T Shown<T>() where T : Component
-		{
-			T view = null;
-			StepUntil(() =>
-			{
-				view = Get<T>();
-				RootView root = view == null ? null : view.GetComponentInParent<RootView>();
-				return view != null && (root == null || !root.Transitioning);
-			}, 60);
-			return view;
-		}
-
-		/// <summary>Steps until no T is left (a closed modal is destroyed after its animation).</summary>
-		void Gone<T>() where T : Component
-		{
-			StepUntil(() => Get<T>() == null, 120);
-		}
-
-		static void Click(Component button)
-		{
-			button.GetComponent<Button>().Click();
 		}
 
 		/// <summary>Opens the store from the loadout's Gold currency button.</summary>

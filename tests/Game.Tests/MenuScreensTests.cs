@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using Dalrovik.Guts;
 using Dalrovik.Guts.Larva;
-using Dalrovik.Guts.MultiScenes;
 using Dortatec;
 using UnityEngine;
 using Xunit;
@@ -15,10 +14,8 @@ namespace Game.Tests
 	/// buttons, moving between screens and back, the map's choice of battle and depth, and the
 	/// daily reward; each from its button or key, through the views, flows and controllers.
 	/// </summary>
-	public class MenuScreensTests : EngineTest
+	public class MenuScreensTests : GameTest
 	{
-		GameObject m_root;
-
 		/// <summary>
 		/// Registers the menu levels (the loadout and the battle as empty scenes), gives ModalData
 		/// the menu dialogs, sends the stand-in's lines to a file and boots as the host does; then
@@ -75,19 +72,9 @@ namespace Game.Tests
 			return found;
 		}
 
-		GameObject OpenMultiScene()
-		{
-			return GameObject.Find("/Root/" + MultiSceneController.RootPath);
-		}
-
 		ExtendedRootView.ViewSettings CurrentView()
 		{
 			return OpenMultiScene().GetComponent<Context>().GetValue(typeof(ExtendedRootView.ViewSettings)) as ExtendedRootView.ViewSettings;
-		}
-
-		Userdata Profile
-		{
-			get { return m_root.GetComponent<UserdataController>().TheUserdata; }
 		}
 
 		/// <summary>Steps until the view shows one modal of type T (started and animated in).</summary>
@@ -124,11 +111,11 @@ namespace Game.Tests
 			MainMenuView menu = Boot();
 			menu.playButton.Click();
 			ComicView comic = Dialog<ComicView>(menu);
-			Assert.False(Profile.tutorial.introShown);
+			Assert.False(TheUserdata.tutorial.introShown);
 
 			comic.closeButton.Click();
 			GameController game = Screen<GameController>();
-			Assert.True(Profile.tutorial.introShown);
+			Assert.True(TheUserdata.tutorial.introShown);
 			Assert.Equal("Jungle-0-0", game.Defaults.battle.Key);
 			Assert.Equal("JungleBattleMultiScene", game.Defaults.battle.multiScene.name);
 			AssertNoErrors();
@@ -152,8 +139,8 @@ namespace Game.Tests
 			menu.SFXSlider.value = 0.5f;
 			Assert.Equal(0.25f, MasterAudio.PlaylistMasterVolume);
 			Assert.Equal(0.5f, MasterAudio.MasterVolumeLevel);
-			Assert.Equal(0.25f, Profile.audio.musicVolume);
-			Assert.Equal(0.5f, Profile.audio.soundVolume);
+			Assert.Equal(0.25f, TheUserdata.audio.musicVolume);
+			Assert.Equal(0.5f, TheUserdata.audio.soundVolume);
 		}
 
 		/// <summary>
@@ -172,7 +159,7 @@ namespace Game.Tests
 			menu.rateButton.Click();
 			Step(2);
 			Assert.Contains(NativeStandIn.LogLines(), l => l == "[game] ui ratings dialog \"Having fun?\" \"Rate us 5 stars!\" [\"Rate it!\", \"No Thanks\"] -> no");
-			Assert.False(Profile.ratings.everHitYes);
+			Assert.False(TheUserdata.ratings.everHitYes);
 			Assert.True(menu.rateButton.interactable);
 		}
 
@@ -198,13 +185,13 @@ namespace Game.Tests
 
 			NativeStandIn.SetConnectionType("wifi");
 			MainMenuView menu = Boot();
-			ulong gold = Profile.currency.currency["Gold"];
+			ulong gold = TheUserdata.currency.currency["Gold"];
 
 			menu.restoreButton.Click();
 			MessageDialogView dialog = Dialog<MessageDialogView>(menu);
 			Assert.Contains(NativeStandIn.LogLines(), l => l == "[game] iap restore purchases: nothing to restore");
 			Assert.Equal("Successfully restored 0 purchases.\n\n", dialog.messageLabel.text);
-			Assert.Equal(gold, Profile.currency.currency["Gold"]);
+			Assert.Equal(gold, TheUserdata.currency.currency["Gold"]);
 
 			dialog.okButton.Click();
 			StepUntil(() => menu.ModalsCount == 0 && dialog == null, 300);
@@ -237,15 +224,12 @@ namespace Game.Tests
 
 			menu.playButton.Click();
 			Screen<MapView>();
-			EngineLoop.SetKey(KeyCode.Escape, true);
-			Step();
-			EngineLoop.SetKey(KeyCode.Escape, false);
+			PressBack();
 			Screen<MainMenuView>();
 			Assert.Equal("MainMenuMultiScene", CurrentView().currentMultiscene);
 			Assert.False(EngineLoop.QuitRequested);
 
-			EngineLoop.SetKey(KeyCode.Escape, true);
-			Step();
+			PressBack();
 			Assert.True(EngineLoop.QuitRequested);
 			Assert.Single(NativeStandIn.LogLines(), l => l.StartsWith("[game] ui dialog \"In-App Purchases\""));
 			AssertNoErrors();
@@ -266,12 +250,12 @@ namespace Game.Tests
 			Assert.Equal("Defeat 3 enemies", map.missionGoalLabel.text);
 
 			map.battleButtons[0].buttons[1].button.Click();
-			Assert.Equal("Jungle-0-1", Profile.battles.currentBattle);
+			Assert.Equal("Jungle-0-1", TheUserdata.battles.currentBattle);
 			Assert.Equal("Jungle-0-1", map.BattleController.CurrentBattle.Key);
 			Assert.Equal("Defeat 6 enemies", map.missionGoalLabel.text);
 
 			map.enterMissionButton.Click();
-			StepUntil(() => GameObject.Find("/Root/" + MultiSceneController.RootPath + "/Loadout") != null, 300);
+			StepUntilScene("Loadout", 300);
 			Assert.Equal("LoadoutMultiScene", CurrentView().currentMultiscene);
 			Assert.Equal(new[] { "MapMultiScene", "MainMenuMultiScene" }, CurrentView().multisceneStack.ToArray());
 			AssertNoErrors();
@@ -300,9 +284,9 @@ namespace Game.Tests
 			Assert.Equal(new[] { "Current" }.Concat(Enumerable.Repeat("Unclaimed", 6)), Rows(view).Select(r => r.name.Replace("(Clone)", "")));
 			Assert.Equal(new[] { "TODAY", "DAY 2", "DAY 7" }, new[] { 0, 1, 6 }.Select(i => Rows(view)[i].dayLabel.text));
 			Assert.Equal("x100", Rows(view)[0].rewardCountText.text);
-			Assert.Equal(600UL, Profile.currency.currency["Gold"]);
-			Assert.Equal(1, Profile.dailyReward.daysSoFar);
-			Assert.Equal(ntp.Time.Value.ToLocalTime().Date, new DateTime(Profile.dailyReward.year, Profile.dailyReward.month, Profile.dailyReward.day));
+			Assert.Equal(600UL, TheUserdata.currency.currency["Gold"]);
+			Assert.Equal(1, TheUserdata.dailyReward.daysSoFar);
+			Assert.Equal(ntp.Time.Value.ToLocalTime().Date, new DateTime(TheUserdata.dailyReward.year, TheUserdata.dailyReward.month, TheUserdata.dailyReward.day));
 			Assert.Contains(NativeStandIn.LogLines(), l => l.StartsWith("[game] analytics event DAILY_REWARD {CURRENT_DAY=1,TOTAL_CONSEC=1,MISSED_A_DAY=false,Reward=100 Gold,"));
 
 			view.claimButton.Click();
@@ -331,7 +315,7 @@ namespace Game.Tests
 			map.dailyRewardButton.Click();
 			MessageDialogView dialog = Dialog<MessageDialogView>(map);
 			Assert.Equal("An internet connection is required to collect daily rewards.", dialog.messageLabel.text);
-			Assert.Equal(0, Profile.dailyReward.daysSoFar);
+			Assert.Equal(0, TheUserdata.dailyReward.daysSoFar);
 			AssertNoErrors();
 		}
 
@@ -355,7 +339,7 @@ namespace Game.Tests
 			DailyRewardView view = Dialog<DailyRewardView>(map);
 			Assert.Equal(new[] { "Claimed", "Claimed", "Claimed", "Claimed", "Current", "Unclaimed", "Unclaimed" }, Rows(view).Select(r => r.name.Replace("(Clone)", "")));
 			Assert.Equal("CARD", Rows(view)[4].rewardTypeText.text);
-			Assert.Equal(1UL, Profile.currency.currency["CommonToken"]);
+			Assert.Equal(1UL, TheUserdata.currency.currency["CommonToken"]);
 
 			view.claimButton.Click();
 			ClaimCardView card = null;
@@ -380,7 +364,7 @@ namespace Game.Tests
 			menu.playButton.Click();
 			Dialog<ComicView>(menu);
 			GameController game = Screen<GameController>();
-			Assert.True(Profile.tutorial.introShown);
+			Assert.True(TheUserdata.tutorial.introShown);
 			Assert.Equal("Jungle-0-0", game.Defaults.battle.Key);
 		}
 
@@ -426,15 +410,12 @@ namespace Game.Tests
 			map.dailyRewardButton.Click();
 			MessageDialogView dialog = Dialog<MessageDialogView>(map);
 
-			EngineLoop.SetKey(KeyCode.Escape, true);
-			Step();
-			EngineLoop.SetKey(KeyCode.Escape, false);
+			PressBack();
 			StepUntil(() => dialog == null && map.ModalsCount == 0, 300);
 			Assert.NotNull(map);
 			Assert.Equal("MapMultiScene", CurrentView().currentMultiscene);
 
-			EngineLoop.SetKey(KeyCode.Escape, true);
-			Step();
+			PressBack();
 			Screen<MainMenuView>();
 			AssertNoErrors();
 		}
@@ -478,21 +459,21 @@ namespace Game.Tests
 			MapView map = Screen<MapView>();
 
 			map.mapDepthDecreaseButton.Click();
-			Assert.Equal("Jungle-0-0", Profile.battles.currentBattle);
+			Assert.Equal("Jungle-0-0", TheUserdata.battles.currentBattle);
 
 			map.mapDepthIncreaseButton.Click();
-			Assert.Equal("Jungle-1-4", Profile.battles.currentBattle);
-			Assert.Equal(1, Profile.battles.zones["Jungle"].depth);
+			Assert.Equal("Jungle-1-4", TheUserdata.battles.currentBattle);
+			Assert.Equal(1, TheUserdata.battles.zones["Jungle"].depth);
 			Assert.Equal("LEVEL 2", map.zoneDepthLabel.text);
 			Assert.Equal("Hero level 3", map.missionRequirementsLabel.text);
 			Assert.Same(map.BattleController.CurrentBattle, map.battleButtons[0].buttons[0].Battle);
 
 			map.mapDepthIncreaseButton.Click();
-			Assert.Equal(1, Profile.battles.zones["Jungle"].depth);
+			Assert.Equal(1, TheUserdata.battles.zones["Jungle"].depth);
 
 			map.mapDepthDecreaseButton.Click();
-			Assert.Equal("Jungle-0-0", Profile.battles.currentBattle);
-			Assert.Equal(0, Profile.battles.zones["Jungle"].depth);
+			Assert.Equal("Jungle-0-0", TheUserdata.battles.currentBattle);
+			Assert.Equal(0, TheUserdata.battles.zones["Jungle"].depth);
 			Assert.Equal("LEVEL 1", map.zoneDepthLabel.text);
 			AssertNoErrors();
 		}
@@ -511,7 +492,7 @@ namespace Game.Tests
 			MapView map = Screen<MapView>();
 			MessageDialogView dialog = Dialog<MessageDialogView>(map);
 			Assert.Equal("There are new battles available at the JUNGLE.", dialog.messageLabel.text);
-			Assert.True(Profile.battles.zones["Jungle"].seen);
+			Assert.True(TheUserdata.battles.zones["Jungle"].seen);
 
 			dialog.okButton.Click();
 			StepUntil(() => map.ModalsCount == 0, 300);

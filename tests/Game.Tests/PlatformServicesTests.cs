@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Dalrovik.Guts.Loading;
-using Dalrovik.Guts.MultiScenes;
 using Dalrovik.Platform.Coroutines;
 using Dalrovik.Platform.Core;
 using Dalrovik.Platform.Notification;
@@ -22,9 +20,8 @@ namespace Game.Tests
 			+ "\"BattleVariable\":\"None\",\"BattleVariableValue\":0,\"RestrictionType\":\"None\",\"RestrictionTypeValue\":0,\"EnemySpeedMin\":1,\"Waves\":[]}}";
 
 		/// <summary>
-		/// Boots the game as the host does: a root GameObject with MultiSceneController and
-		/// RootContext, allData holding the DefaultData and the one zone and daily reward data the
-		/// controllers read while starting, started by Loader.StartPrefab.
+		/// Boots the game as the host does (Host.Program.Boot), with allData holding the DefaultData
+		/// and the one zone and daily reward data the controllers read while starting.
 		/// </summary>
 		static RootContext Boot(params DefaultData.IAP.CurrencyIAP[] iaps)
 		{
@@ -50,12 +47,7 @@ namespace Game.Tests
 			allData.name = "AllData";
 			allData.items.AddRange(new Data[] { defaults, zone, dailyReward });
 
-			var go = new GameObject("Root");
-			go.AddComponent<MultiSceneController>();
-			RootContext root = go.AddComponent<RootContext>();
-			root.allData = allData;
-			Loader.StartPrefab(go);
-			return root;
+			return Host.Program.Boot(allData).GetComponent<RootContext>();
 		}
 
 		/// <summary>

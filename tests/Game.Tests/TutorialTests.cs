@@ -1,7 +1,5 @@
 using System.Linq;
-using Dalrovik.Guts;
 using Dortatec;
-using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
@@ -13,10 +11,8 @@ namespace Game.Tests
 	/// the loadout of the second (Jungle-0-1) and in its battle, and the store's Cards tab locked
 	/// until that tutorial gives its free token.
 	/// </summary>
-	public class TutorialTests : EngineTest
+	public class TutorialTests : GameTest
 	{
-		GameObject m_root;
-
 		/// <summary>
 		/// A profile past the first battle, with the second (the WeaponAttack tutorial's) current.
 		/// </summary>
@@ -28,14 +24,11 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Boots into the loadout (its level, the cards level and the dialogs of
-		/// <see cref="LoadoutScenes"/>; the battle levels are the given data's, or empty without
-		/// it) and steps until the loadout is up.
+		/// Boots into the loadout (<see cref="LoadoutScenes.Boot"/>; the battle levels are the given
+		/// data's, or empty without it) and steps until the loadout is up.
 		/// </summary>
 		LoadoutView BootIntoTheLoadout(DataSet data = null)
 		{
-			LoadoutScenes.RegisterLoadout();
-			LoadoutScenes.RegisterCards();
 			if (data != null)
 				BattleScene.Register(data);
 			else
@@ -44,43 +37,8 @@ namespace Game.Tests
 				RegisterEmptyLevels("Jungle", "HUD");
 			}
 			RegisterEmptyLevels("MissionSummary");
-			data.items.OfType<DefaultData>().Single().mainMenuMultiScene = "LoadoutMultiScene";
-			LoadoutScenes.GiveDialogs(data);
-			m_root = Host.Program.Boot(data);
+			m_root = LoadoutScenes.Boot(data, "LoadoutMultiScene");
 			return Shown<LoadoutView>();
-		}
-
-		Userdata TheUserdata
-		{
-			get { return m_root.GetComponent<UserdataController>().TheUserdata; }
-		}
-
-		ulong Amount(CurrencyType type)
-		{
-			return m_root.GetComponent<CurrencyController>().Currency.GetAmount(type);
-		}
-
-		/// <summary>Steps until a T is up and its root view is not moving a modal, and returns it.</summary>
-		T Shown<T>() where T : Component
-		{
-			T view = null;
-			StepUntil(() =>
-			{
-				view = m_root.GetComponentInChildren<T>();
-				RootView root = view == null ? null : view.GetComponentInParent<RootView>();
-				return view != null && (root == null || !root.Transitioning);
-			}, 120);
-			return view;
-		}
-
-		void Gone<T>() where T : Component
-		{
-			StepUntil(() => m_root.GetComponentInChildren<T>() == null, 120);
-		}
-
-		static void Click(Component button)
-		{
-			button.GetComponent<Button>().Click();
 		}
 
 		/// <summary>

@@ -8,10 +8,11 @@ using UnityEngine.UI;
 namespace Game.Tests
 {
 	/// <summary>
-	/// Builds what the loadout, cards and store jobs need from the engine's assets: the "Loadout"
-	/// and "Cards" scenes (registered as levels) and the dialog prefabs ModalData names. Each view
-	/// gets only the fields its code reads; sprites stay null. Prefabs are templates under an
-	/// inactive top-level holder, as assets outside the scene.
+	/// Builds what the loadout, cards and store jobs need from the engine's assets, and boots into
+	/// them (<see cref="Boot"/>): the "Loadout" and "Cards" scenes (registered as levels) and the
+	/// dialog prefabs ModalData names. Each view gets only the fields its code reads; sprites stay
+	/// null. Prefabs are templates under an inactive top-level holder (MenuScenes.Prefabs), as
+	/// assets outside the scene.
 	/// </summary>
 	public static class LoadoutScenes
 	{
@@ -31,16 +32,30 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// Registers the "Loadout" and "Cards" levels, gives the data's ModalData the dialogs of
+		/// <see cref="GiveDialogs"/>, makes multiScene the one the boot opens
+		/// (DefaultData.mainMenuMultiScene) and boots as the host does; returns the root.
+		/// </summary>
+		public static GameObject Boot(DataSet data, string multiScene)
+		{
+			RegisterLoadout();
+			RegisterCards();
+			data.items.OfType<DefaultData>().Single().mainMenuMultiScene = multiScene;
+			GiveDialogs(data);
+			return Host.Program.Boot(data);
+		}
+
+		/// <summary>
 		/// Registers the "Loadout" level: LoadoutView with its slots (one ability, one skill), the
 		/// card tray, the hearts (one child per heart), the level, rank, launch and back buttons, the
 		/// cards button (to CardsMultiScene), the tutorial's card arrow (hidden) and a currency panel
 		/// with a Gold and a Medals button.
 		/// </summary>
-		public static void RegisterLoadout()
+		static void RegisterLoadout()
 		{
 			EngineLoop.RegisterLevel("Loadout", () =>
 			{
-				Transform prefabs = Prefabs();
+				Transform prefabs = MenuScenes.Prefabs().transform;
 				var scene = new GameObject("Loadout");
 				var view = scene.AddComponent<LoadoutView>();
 				Transform t = scene.transform;
@@ -86,11 +101,11 @@ namespace Game.Tests
 		/// Registers the "Cards" level: CardsView with its back button, sort buttons (All, Ability,
 		/// Skill), the card prefabs, the empty slot and the buy slot (a PurchaseCardSlotWidget).
 		/// </summary>
-		public static void RegisterCards()
+		static void RegisterCards()
 		{
 			EngineLoop.RegisterLevel("Cards", () =>
 			{
-				Transform prefabs = Prefabs();
+				Transform prefabs = MenuScenes.Prefabs().transform;
 				var scene = new GameObject("Cards");
 				var view = scene.AddComponent<CardsView>();
 				AddModalParts(view, prefabs);
@@ -116,10 +131,10 @@ namespace Game.Tests
 		/// cardBack (CardBackView), and messageDialogView and claimCardView as
 		/// <see cref="MenuScenes"/> builds them.
 		/// </summary>
-		public static void GiveDialogs(DataSet data)
+		static void GiveDialogs(DataSet data)
 		{
 			ModalData modals = data.items.OfType<ModalData>().Single();
-			Transform prefabs = Prefabs();
+			Transform prefabs = MenuScenes.Prefabs().transform;
 
 			var store = Child(prefabs, "Store").AddComponent<StoreModalView>();
 			Text tab = AddText(store.transform, "Tab");
@@ -181,14 +196,6 @@ namespace Game.Tests
 			modals.cardBack = back.gameObject;
 
 			modals.claimCardView = MenuScenes.ClaimCardView(prefabs.gameObject).gameObject;
-		}
-
-		/// <summary>A new inactive top-level object to hold prefab templates.</summary>
-		static Transform Prefabs()
-		{
-			var holder = new GameObject("Prefabs");
-			holder.SetActive(false);
-			return holder.transform;
 		}
 
 		/// <summary>What RootView.ShowModal needs: a UI camera among the view's children and the overlay prefab.</summary>

@@ -8,7 +8,8 @@ namespace Game.Tests
 {
 	/// <summary>
 	/// A saved profile for the next boot to read, as the game writes it: UserdataController with
-	/// the encryptor keys RootContext gives it, in EngineLoop.PersistentDataPath.
+	/// the encryptor keys RootContext gives it, in EngineLoop.PersistentDataPath; and a saved
+	/// profile read back as the game reads it.
 	/// </summary>
 	public static class SavedProfile
 	{
@@ -22,6 +23,18 @@ namespace Game.Tests
 			change(writer.TheUserdata);
 			writer.Save();
 			UnityEngine.Object.DestroyImmediate(writer.gameObject);
+		}
+
+		/// <summary>
+		/// The profile as the game reads it back from its save file, with the settings the booted
+		/// root gives its UserdataController.
+		/// </summary>
+		public static Userdata Read(GameObject root)
+		{
+			UserdataController reader = new GameObject("Reader").AddComponent<UserdataController>();
+			reader.Defaults = (UserdataController.Settings)root.GetComponent<RootContext>().GetValue(typeof(UserdataController.Settings));
+			Loader.StartPrefab(reader.gameObject);
+			return reader.TheUserdata;
 		}
 	}
 }
