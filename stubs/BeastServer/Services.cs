@@ -27,8 +27,6 @@ namespace BeastServer
 	/// </summary>
 	internal class Services
 	{
-		private const int MaxPage = 25;
-
 		private readonly Dictionary<string, Func<TProtocol, TBase>> m_handlers = new Dictionary<string, Func<TProtocol, TBase>>();
 		private readonly List<Account> m_accounts = new List<Account>();
 		private readonly Dictionary<string, string> m_logins = new Dictionary<string, string>();
@@ -63,7 +61,7 @@ namespace BeastServer
 				List<Profile> found = m_profiles.FindAll(p => template == null || p.ObjectReferences.Exists(r => r.ServiceName == template.ServiceName && r.Tag == template.Tag && (string.IsNullOrEmpty(template.Id) || r.Id == template.Id)));
 				ListProfilesResponse page = new ListProfilesResponse();
 				byte[] next;
-				page.Profiles = Page(found, a.Request.PageCursor, a.Request.Limit, out next);
+				page.Profiles = Page(found, a.Request.PageCursor, a.Request.Limit, profilesConstants.MaxProfilesPerListRequest, out next);
 				page.NextPageCursor = next;
 				return new ProfileService.ScanProfiles_result { Success = page };
 			});
@@ -141,7 +139,7 @@ namespace BeastServer
 				found.Sort((x, y) => x.Rank.CompareTo(y.Rank));
 				MatchmakingResponse page = new MatchmakingResponse();
 				byte[] next;
-				page.Matches = Page(found, request.ResultsCursor, request.Limit, out next);
+				page.Matches = Page(found, request.ResultsCursor, request.Limit, matchmakingConstants.MatchmakingRequestMaxLimit, out next);
 				page.NextResultsCursor = next;
 				return new MatchmakingService.FindMatches_result { Success = page };
 			});
@@ -430,12 +428,13 @@ namespace BeastServer
 		}
 
 		/// <summary>
-		/// One page of items; the cursor is the next item's index as text, null after the last page.
+		/// One page of at most limit (1 to max) items; the cursor is the next item's index as text,
+		/// null after the last page.
 		/// </summary>
-		private static List<T> Page<T>(List<T> items, byte[] cursor, int limit, out byte[] next)
+		private static List<T> Page<T>(List<T> items, byte[] cursor, int limit, int max, out byte[] next)
 		{
 			int start = cursor == null ? 0 : int.Parse(Encoding.UTF8.GetString(cursor));
-			int count = Math.Max(0, Math.Min(Math.Min(Math.Max(limit, 1), MaxPage), items.Count - start));
+			int count = Math.Max(0, Math.Min(Math.Min(Math.Max(limit, 1), max), items.Count - start));
 			next = start + count < items.Count ? Encoding.UTF8.GetBytes((start + count).ToString()) : null;
 			return items.GetRange(start, count);
 		}

@@ -27,18 +27,12 @@ namespace Dalrovik.Guts.Beast.Games
   public class GameService
   {
     /// <summary>
-    /// Begin_X writes the call message to oprot and returns what the transport's BeginFlush
-    /// returns; End_X ends that flush, then reads the reply message from iprot.
+    /// A Begin_X/End_X pair for each call X; the message framing is ServiceClient's.
     /// </summary>
-    public class Client
+    public class Client : ServiceClient
     {
-      private TProtocol iprot_;
-      private TProtocol oprot_;
-
-      public Client(TProtocol iprot, TProtocol oprot)
+      public Client(TProtocol iprot, TProtocol oprot) : base(iprot, oprot)
       {
-        iprot_ = iprot;
-        oprot_ = oprot;
       }
 
       public System.IAsyncResult Begin_GetLinkedGames(System.AsyncCallback callback, object state, List<AccountRef> accountRefs, Version clientVersion, List<string> includeObjects)
@@ -151,34 +145,6 @@ namespace Dalrovik.Guts.Beast.Games
         if (result.Success != null)
           return result.Success;
         throw new TApplicationException(TApplicationException.ExceptionType.MissingResult, "CreateOrUpdateMatchmaking failed: unknown result");
-      }
-
-      /// <summary>
-      /// Writes the call message (strict header, seqid 0) and starts the flush.
-      /// </summary>
-      private System.IAsyncResult Send(string name, TBase args, System.AsyncCallback callback, object state)
-      {
-        oprot_.WriteMessageBegin(new TMessage(name, TMessageType.Call, 0));
-        args.Write(oprot_);
-        oprot_.WriteMessageEnd();
-        return oprot_.Transport.BeginFlush(callback, state);
-      }
-
-      /// <summary>
-      /// Ends the flush and reads the reply into result; an Exception message is thrown as a
-      /// TApplicationException. The reply's name and seqid are not checked.
-      /// </summary>
-      private void Receive(System.IAsyncResult asyncResult, TBase result)
-      {
-        oprot_.Transport.EndFlush(asyncResult);
-        TMessage msg = iprot_.ReadMessageBegin();
-        if (msg.Type == TMessageType.Exception) {
-          TApplicationException x = TApplicationException.Read(iprot_);
-          iprot_.ReadMessageEnd();
-          throw x;
-        }
-        result.Read(iprot_);
-        iprot_.ReadMessageEnd();
       }
     }
 
