@@ -24,6 +24,12 @@ namespace Host
 		public const string MissionSummaryMultiScene = "MissionSummaryMultiScene";
 
 		/// <summary>
+		/// The time server the boot gives RealtimeController before its first request; null (the
+		/// host's own runs) keeps the game's default.
+		/// </summary>
+		public static string TimeServer;
+
+		/// <summary>
 		/// Builds the first scene's objects and starts the root: an EventSystem, and a GameObject "Root" with
 		/// RootContext (allData = data, default: GameData.Load(); missionSummaryMultiScene =
 		/// <see cref="MissionSummaryMultiScene"/>) and MultiSceneController, started with
@@ -39,6 +45,8 @@ namespace Host
 			context.allData = data;
 			context.missionSummaryMultiScene = MissionSummaryMultiScene;
 			root.AddComponent<MultiSceneController>();
+			if (TimeServer != null)
+				root.AddComponent<RealtimeController>().NTPServer = TimeServer;
 
 			// The first scene's EventSystem: the UI and the battle's touch input ask for it.
 			new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();

@@ -594,6 +594,21 @@ namespace Dortatec
 
     public void UnlockAllCards()
     {
+      if( DataController == null )
+      {
+        return;
+      }
+
+      List<CardData> all = new List<CardData>();
+      DataController.GetByType<CardData>( ref all );
+
+      foreach( CardData cardData in all )
+      {
+        if( m_cards.Find( c => c.cardData != null && c.cardData.Guid == cardData.Guid ) == null )
+        {
+          AddCard( cardData );
+        }
+      }
     }
   }
 }

@@ -99,7 +99,7 @@ namespace UnityEngine
 			if (type == LogType.Log)
 				Console.Out.WriteLine(condition);
 			else
-				Console.Error.WriteLine(condition);
+				Console.Error.WriteLine(type == LogType.Exception ? condition + "\n" + stackTrace : condition);
 			LogCallback callback = s_logCallback;
 			if (callback != null)
 				callback(condition, stackTrace, type);
@@ -208,7 +208,7 @@ namespace UnityEngine
 		/// <summary>Logs an exception (stderr) with type Exception.</summary>
 		internal static void LogException(Exception exception)
 		{
-			Application.Log(exception.GetType().FullName + ": " + exception.Message + "\n" + exception.StackTrace, exception.StackTrace ?? "", LogType.Exception);
+			Application.Log(exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "", LogType.Exception);
 		}
 
 		static string Text(object message)

@@ -151,11 +151,9 @@ namespace UnityEngine
 				parent = null;
 			if (ReferenceEquals(parent, m_parent))
 				return;
+			// Refused without a message, as the engine does.
 			if ((object)parent != null && parent.IsChildOf(this))
-			{
-				Debug.LogError("Cannot make " + name + " a child of its own descendant " + parent.name);
 				return;
-			}
 			Vector3 worldPosition = position;
 			Quaternion worldRotation = rotation;
 			Vector3 worldScale = lossyScale;

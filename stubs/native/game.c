@@ -10,9 +10,9 @@
  * What it answers:
  * - Information: net.connection_type (environment variable GAME_NET_CONNECTION_TYPE, "none" when
  *   unset or empty), net.connected (true unless the type is "none"), hw.uuid (GAME_HW_UUID, else
- *   an id generated once per process), application.launch_count (1: no path reaches this
- *   library to count launches in), hw.time.seconds_since_reboot (monotonic clock). Every other
- *   key is unbound.
+ *   an id generated once per process), application.launch_count (the starts of this library,
+ *   counted in the file game-launch-count in the working directory: 1 on the first start there),
+ *   hw.time.seconds_since_reboot (monotonic clock). Every other key is unbound.
  * - IAP: a store that nobody pays: billing available, no products unless a test sets them with
  *   GameStandInIAPSetProducts, nothing purchased, nothing to restore; a purchase ends
  *   ProductNotFound or UserCancelled.
@@ -21,8 +21,9 @@
  *   once. Analytics, Kochava: each event is written to stderr, one line each. Facebook and the
  *   social caches: not logged in, empty lists.
  *
- * Two calls that the device library does not have, for tests: GameStandInIAPSetProducts and
- * GameStandInSetLogFile (every line written to stderr is also appended to that file).
+ * Three calls that the device library does not have, for tests: GameStandInIAPSetProducts,
+ * GameStandInSetLogFile (every line written to stderr is also appended to that file) and
+ * GameStandInSetLaunchCount (the count answered instead of the counted one; 0: the counted one).
  */
 #define _POSIX_C_SOURCE 200809L
 
@@ -352,11 +353,37 @@ static int is(const char *key, const char *name)
 	return key != NULL && strcmp(key, name) == 0;
 }
 
+static int32_t g_launchCount = 0;
+static int32_t g_testLaunchCount = 0;
+
+/* Runs when the library is loaded: one more start in the count file. */
+__attribute__((constructor)) static void count_launch(void)
+{
+	FILE *f = fopen("game-launch-count", "r");
+
+	if (f == NULL || fscanf(f, "%d", &g_launchCount) != 1)
+		g_launchCount = 0;
+	if (f != NULL)
+		fclose(f);
+	g_launchCount++;
+	f = fopen("game-launch-count", "w");
+	if (f != NULL)
+	{
+		fprintf(f, "%d\n", g_launchCount);
+		fclose(f);
+	}
+}
+
+void GameStandInSetLaunchCount(int32_t count)
+{
+	g_testLaunchCount = count;
+}
+
 int32_t BFInformationQueryInt(const char *key, int32_t *data)
 {
 	if (is(key, "application.launch_count"))
 	{
-		*data = 1;
+		*data = g_testLaunchCount != 0 ? g_testLaunchCount : g_launchCount;
 		return 1;
 	}
 	*data = 0;

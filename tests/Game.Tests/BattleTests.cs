@@ -118,16 +118,19 @@ namespace Game.Tests
 		/// saved with its score, the next node unlocked and selected, the battle's 50 gold and 100
 		/// XP granted, and the mission summary opened with the battle, the win and the score: 600
 		/// for three one-hit kills at combo 1, 2 and 3, plus the mission bonus (1000 + 500 for depth
-		/// 0 + 1200 for level 0) and the no-damage (5000) and no-miss (3000) bonuses.
+		/// 0 + 1200 for level 0) and the no-damage (5000) and no-miss (3000) bonuses. No error
+		/// dialog opens on the way.
 		/// </summary>
 		[Fact]
 		public void ABattleFoughtWithTapsIsWonAndOpensTheSummary()
 		{
 			if (FreshGame.Run(this)) return;
 
+			NativeStandIn.LogToFile(TempDir);
 			GameObject root = Launch();
 			MissionSummaryView.Settings summary = Fight();
 
+			Assert.DoesNotContain(NativeStandIn.LogLines(), l => l.StartsWith("[game] ui dialog"));
 			Assert.True(summary.won);
 			Assert.Equal("Jungle-0-0", summary.battle.Key);
 			Assert.Equal(3u, summary.scoreState.battleRequirementsState.currentEnemiesKilled);

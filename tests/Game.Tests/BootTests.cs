@@ -73,9 +73,18 @@ namespace Game.Tests
 			Assert.Contains(NativeStandIn.LogLines(), l => l.StartsWith("[game] ads interstitial startup_interstitial"));
 		}
 
+		class Thrower : MonoBehaviour
+		{
+			void Update()
+			{
+				throw new System.InvalidOperationException("thrown in Update");
+			}
+		}
+
 		/// <summary>
 		/// RootContext shows a logged error in a native dialog, at most one every 10 seconds of
-		/// real time; other log types show none.
+		/// real time; other log types show none. An exception thrown by a behaviour shows as
+		/// "Type: message" with its stack trace once.
 		/// </summary>
 		[Fact]
 		public void ErrorsLoggedAfterBootShowADialogAtMostEveryTenSeconds()
@@ -89,11 +98,16 @@ namespace Game.Tests
 			EngineLoop.FrameStep = 10.5f;
 			Step();
 			Debug.LogError("third error");
+			Step();
+			new GameObject("Thrower").AddComponent<Thrower>();
+			Step();
 
 			string[] dialogs = NativeStandIn.LogLines().Where(l => l.StartsWith("[game] ui dialog")).ToArray();
-			Assert.Equal(2, dialogs.Length);
+			Assert.Equal(3, dialogs.Length);
 			Assert.StartsWith("[game] ui dialog \"Error\" \"first error", dialogs[0]);
 			Assert.StartsWith("[game] ui dialog \"Error\" \"third error", dialogs[1]);
+			Assert.StartsWith("[game] ui dialog \"Exception\" \"InvalidOperationException: thrown in Update\\n", dialogs[2]);
+			Assert.Single(System.Text.RegularExpressions.Regex.Matches(dialogs[2], "Thrower.Update"));
 		}
 
 		/// <summary>

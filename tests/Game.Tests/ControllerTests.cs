@@ -357,12 +357,37 @@ namespace Game.Tests
 			Assert.False(cards.IsCardEquipped(first));
 		}
 
+		/// <summary>
+		/// Unlocking all cards (the debug menu's button) adds, at level 0 and saved, one card of
+		/// each kind in the data that the player does not hold; a card held stays as it was.
+		/// </summary>
+		[Fact]
+		public void UnlockingAllCardsAddsEachKindNotHeld()
+		{
+			if (FreshGame.Run(this)) return;
+
+			GameObject root = Boot();
+			var cards = root.GetComponent<CardController>();
+			CardController.Card held = cards.OpenCardPack(null, false);
+			cards.LevelUpCard(held);
+
+			cards.UnlockAllCards();
+
+			var kinds = new List<CardData>();
+			root.GetComponent<DataController>().GetByType<CardData>(ref kinds);
+			Dictionary<string, Userdata.Card> saved = root.GetComponent<UserdataController>().TheUserdata.cards.cards;
+			Assert.Equal(kinds.Select(k => k.Guid).OrderBy(g => g), saved.Values.Select(c => c.cardDataGuid).OrderBy(g => g));
+			Assert.Equal(1, saved[held.guid].level);
+			Assert.All(saved.Where(c => c.Key != held.guid), c => Assert.Equal(0, c.Value.level));
+		}
+
 		// ---- Battle progress (jobs 8, 19) ----
 
 		/// <summary>
 		/// A fresh profile opens Jungle-0-0 alone. Winning it, as GameController reports a win,
 		/// keeps its score, unlocks and selects the node its OnCompletion names, saves all of it,
-		/// and pays the battle's reward into the ledger.
+		/// and pays the battle's reward into the ledger. Each next win opens the next node, and the
+		/// fifth moves the zone to depth 1 and its battle.
 		/// </summary>
 		[Fact]
 		public void WinningABattleUnlocksAndSelectsTheNextNode()
@@ -372,20 +397,27 @@ namespace Game.Tests
 			GameObject root = Boot();
 			var battles = root.GetComponent<BattleController>();
 			List<BattleController.Battle> jungle = battles.Battles;
-			Assert.Equal(new[] { "Jungle-0-0", "Jungle-0-1", "Jungle-0-2" }, jungle.Select(b => b.Key));
+			Assert.Equal(new[] { "Jungle-0-0", "Jungle-0-1", "Jungle-0-2", "Jungle-0-3", "Jungle-0-4", "Jungle-1-0" }, jungle.Select(b => b.Key));
 			Assert.Same(jungle[0], battles.CurrentBattle);
-			Assert.Equal(new[] { false, true, true }, jungle.Select(b => b.locked));
+			Assert.Equal(new[] { false, true, true, true, true, true }, jungle.Select(b => b.locked));
 
 			Assert.True(battles.CompleteBattle(Completion(root, jungle[0], 1200, new Currency(CurrencyType.Gold, 50))));
 
 			Assert.True(jungle[0].completed);
-			Assert.Equal(new[] { false, false, true }, jungle.Select(b => b.locked));
+			Assert.Equal(new[] { false, false, true, true, true, true }, jungle.Select(b => b.locked));
 			Assert.Same(jungle[1], battles.CurrentBattle);
 			Userdata.Battles saved = root.GetComponent<UserdataController>().TheUserdata.battles;
 			Assert.Equal(1200, saved.battles["Jungle-0-0"].score);
 			Assert.False(saved.battles["Jungle-0-1"].locked);
 			Assert.Equal("Jungle-0-1", saved.currentBattle);
 			Assert.Equal(550UL, root.GetComponent<CurrencyController>().Currency.GetAmount(CurrencyType.Gold));
+
+			for (int i = 1; i < 5; i++)
+				battles.CompleteBattle(Completion(root, jungle[i], 100, new Currency()));
+			Assert.False(jungle[5].locked);
+			Assert.Same(jungle[5], battles.CurrentBattle);
+			Assert.Equal(1, saved.zones["Jungle"].depth);
+			Assert.Equal(1, saved.zones["Jungle"].furthestDepth);
 		}
 
 		/// <summary>A lower score on a rerun leaves the best score saved.</summary>
@@ -406,9 +438,10 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// An Epic-key reward locks its battle again: on the zone's last battle (no OnCompletion)
-		/// the selection goes back to the furthest open node, the locked battle cannot be selected,
-		/// and winning the battle that unlocks it leaves it locked.
+		/// An Epic-key reward locks its battle again: on the zone's last battle (Jungle-1-0, no
+		/// OnCompletion) the selection finds no open node at its depth; back at depth 0 the furthest
+		/// open node is selected, the locked battle cannot be selected, and winning the battle that
+		/// unlocks it leaves it locked.
 		/// </summary>
 		[Fact]
 		public void AnEpicKeyRewardRelocksItsBattleForGood()
@@ -418,19 +451,20 @@ namespace Game.Tests
 			GameObject root = Boot();
 			var battles = root.GetComponent<BattleController>();
 			List<BattleController.Battle> jungle = battles.Battles;
-			battles.CompleteBattle(Completion(root, jungle[0], 100, new Currency()));
-			battles.CompleteBattle(Completion(root, jungle[1], 100, new Currency()));
-			Assert.Same(jungle[2], battles.CurrentBattle);
+			for (int i = 0; i < 5; i++)
+				battles.CompleteBattle(Completion(root, jungle[i], 100, new Currency()));
+			Assert.Same(jungle[5], battles.CurrentBattle);
 
-			battles.CompleteBattle(Completion(root, jungle[2], 100, new Currency(CurrencyType.EpicKey, 1)));
-			Assert.True(jungle[2].locked);
-			Assert.Same(jungle[1], battles.CurrentBattle);
+			battles.CompleteBattle(Completion(root, jungle[5], 100, new Currency(CurrencyType.EpicKey, 1)));
+			Assert.True(jungle[5].locked);
+			Assert.True(battles.ChangeDepthForZone(Dortatec.Battle.Zone.Jungle, -1));
+			Assert.Same(jungle[4], battles.CurrentBattle);
 
-			battles.CurrentBattle = jungle[2];
-			battles.CompleteBattle(Completion(root, jungle[1], 100, new Currency()));
+			battles.CurrentBattle = jungle[5];
+			battles.CompleteBattle(Completion(root, jungle[4], 100, new Currency()));
 
-			Assert.True(jungle[2].locked);
-			Assert.True(root.GetComponent<UserdataController>().TheUserdata.battles.battles["Jungle-0-2"].locked);
+			Assert.True(jungle[5].locked);
+			Assert.True(root.GetComponent<UserdataController>().TheUserdata.battles.battles["Jungle-1-0"].locked);
 			Assert.Equal(1UL, root.GetComponent<CurrencyController>().Currency.GetAmount(CurrencyType.EpicKey));
 		}
 

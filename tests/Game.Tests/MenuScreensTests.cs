@@ -53,14 +53,10 @@ namespace Game.Tests
 			});
 		}
 
-		/// <summary>
-		/// Adds to the Jungle a battle at depth 1 (Data/Jungle_02_05.json, node 4, hero level 3
-		/// required) with the given node.
-		/// </summary>
-		static void AddDeeperBattle(DataSet data, int node)
+		/// <summary>Adds to the Jungle a battle at depth 1 (Data/Jungle_02_05.json: node 4, hero level 3 required).</summary>
+		static void AddDeeperBattle(DataSet data)
 		{
-			string text = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "Jungle_02_05.json"));
-			TextAsset battle = new TextAsset(text.Replace("\"Node\": 4,", "\"Node\": " + node + ","));
+			TextAsset battle = new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "Jungle_02_05.json")));
 			data.items.OfType<ZoneData>().Single().battles.Add(new ZoneData.BattleMetaData(battle));
 		}
 
@@ -210,6 +206,7 @@ namespace Game.Tests
 			if (FreshGame.Run(this)) return;
 
 			SaveProfilePastTheIntro(new[] { "Jungle-0-0" }, new string[0]);
+			NativeStandIn.SetLaunchCount(1);
 			MainMenuView menu = Boot();
 			StepUntil(() => NativeStandIn.LogLines().Any(l => l.StartsWith("[game] ui dialog \"In-App Purchases\"")), 300);
 			menu.playButton.Click();
@@ -233,6 +230,18 @@ namespace Game.Tests
 			Assert.True(EngineLoop.QuitRequested);
 			Assert.Single(NativeStandIn.LogLines(), l => l.StartsWith("[game] ui dialog \"In-App Purchases\""));
 			AssertNoErrors();
+		}
+
+		/// <summary>On a later launch (the device counts 2) the main menu shows no purchase notice.</summary>
+		[Fact]
+		public void ALaterLaunchShowsNoPurchaseNotice()
+		{
+			if (FreshGame.Run(this)) return;
+
+			NativeStandIn.SetLaunchCount(2);
+			Boot();
+			Step(300);
+			Assert.DoesNotContain(NativeStandIn.LogLines(), l => l.StartsWith("[game] ui dialog \"In-App Purchases\""));
 		}
 
 		/// <summary>
@@ -455,7 +464,7 @@ namespace Game.Tests
 			if (FreshGame.Run(this)) return;
 
 			SaveProfilePastTheIntro(new[] { "Jungle-0-0", "Jungle-1-4" }, new[] { "Jungle-0-0" }, u => u.battles.zones["Jungle"].furthestDepth = 1);
-			Boot(data => AddDeeperBattle(data, 4)).playButton.Click();
+			Boot(AddDeeperBattle).playButton.Click();
 			MapView map = Screen<MapView>();
 
 			map.mapDepthDecreaseButton.Click();
@@ -466,7 +475,7 @@ namespace Game.Tests
 			Assert.Equal(1, TheUserdata.battles.zones["Jungle"].depth);
 			Assert.Equal("LEVEL 2", map.zoneDepthLabel.text);
 			Assert.Equal("Hero level 3", map.missionRequirementsLabel.text);
-			Assert.Same(map.BattleController.CurrentBattle, map.battleButtons[0].buttons[0].Battle);
+			Assert.Same(map.BattleController.CurrentBattle, map.battleButtons[0].buttons[1].Battle);
 
 			map.mapDepthIncreaseButton.Click();
 			Assert.Equal(1, TheUserdata.battles.zones["Jungle"].depth);
@@ -511,7 +520,7 @@ namespace Game.Tests
 			if (FreshGame.Run(this)) return;
 
 			SaveProfilePastTheIntro(new[] { "Jungle-1-0", "Jungle-0-0" }, new[] { "Jungle-0-0" }, u => u.battles.zones["Jungle"] = new Userdata.Zone { depth = 1, furthestDepth = 1, seen = true });
-			Boot(data => AddDeeperBattle(data, 0)).playButton.Click();
+			Boot().playButton.Click();
 			MapView map = Screen<MapView>();
 			MessageDialogView dialog = Dialog<MessageDialogView>(map);
 			Assert.Equal("You have moved deeper into the jungle. Keep going!", dialog.messageLabel.text);

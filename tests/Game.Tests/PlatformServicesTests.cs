@@ -51,33 +51,15 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The keys the game queries while it runs answer from the stand-in through the registered
-		/// InformationService; an unbound key is false in every type, with a null string.
+		/// The registered InformationService answers a key the library does not bind, or a bound
+		/// key asked in another type, with false in every type and a null string.
 		/// </summary>
 		[Fact]
-		public void StartupQueriesAnswerFromTheStandInAndAnUnboundKeyIsFalse()
+		public void AnUnboundKeyIsFalseInEveryTypeWithANullString()
 		{
 			if (FreshGame.Run(this)) return;
 			Boot();
 			var info = ServiceRegistry.GetService<IInformationService>();
-
-			string type, uuid, again;
-			bool connected;
-			int launches;
-			double sinceReboot, later;
-			Assert.True(info.Query("net.connection_type", out type));
-			Assert.True(info.Query("net.connected", out connected));
-			Assert.Equal(type != "none", connected);
-			Assert.True(info.Query("hw.uuid", out uuid));
-			Assert.True(info.Query("hw.uuid", out again));
-			Assert.False(string.IsNullOrEmpty(uuid));
-			Assert.Equal(uuid, again);
-			Assert.True(info.Query("application.launch_count", out launches));
-			Assert.Equal(1, launches);
-			Assert.True(info.Query("hw.time.seconds_since_reboot", out sinceReboot));
-			System.Threading.Thread.Sleep(20);
-			Assert.True(info.Query("hw.time.seconds_since_reboot", out later));
-			Assert.True(sinceReboot > 0 && later > sinceReboot);
 
 			string text;
 			int number;

@@ -20,6 +20,7 @@ namespace Game.Tests
 		protected EngineTest()
 		{
 			EngineLoop.Reset();
+			Host.Program.TimeServer = "127.0.0.1";
 			TempDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 			EngineLoop.PersistentDataPath = Path.Combine(TempDir, "persistent");
 			EngineLoop.DataPath = Path.Combine(TempDir, "data");

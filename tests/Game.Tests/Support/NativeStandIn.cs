@@ -6,8 +6,8 @@ namespace Game.Tests
 {
 	/// <summary>
 	/// What the tests set in the native stand-in (stubs/native/game.c, libgame.so) beside the
-	/// device library's calls: a file its stderr lines also go to, the store's products, and the
-	/// connection type it reads. <see cref="Reset"/> (run by EngineTest after each test) puts them
+	/// device library's calls: a file its stderr lines also go to, the store's products, the
+	/// launch count it answers, and the connection type it reads. <see cref="Reset"/> (run by EngineTest after each test) puts them
 	/// back.
 	/// </summary>
 	public static class NativeStandIn
@@ -18,6 +18,9 @@ namespace Game.Tests
 
 		[DllImport("game")]
 		static extern void GameStandInIAPSetProducts(int count, string[] fields);
+
+		[DllImport("game")]
+		static extern void GameStandInSetLaunchCount(int count);
 
 		// The stand-in reads net.connection_type with getenv, which only the C library's environment reaches.
 		[DllImport("libc", EntryPoint = "setenv")]
@@ -30,6 +33,7 @@ namespace Game.Tests
 
 		static string s_logPath;
 		static bool s_products;
+		static bool s_launchCount;
 		static bool s_connectionType;
 		static string s_startConnectionType;
 
@@ -53,6 +57,13 @@ namespace Game.Tests
 			GameStandInIAPSetProducts(count, fields);
 		}
 
+		/// <summary>Sets the application.launch_count the stand-in answers (1: the first launch).</summary>
+		public static void SetLaunchCount(int count)
+		{
+			s_launchCount = true;
+			GameStandInSetLaunchCount(count);
+		}
+
 		/// <summary>Sets the net.connection_type the stand-in answers ("wifi", "none", …).</summary>
 		public static void SetConnectionType(string type)
 		{
@@ -63,7 +74,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Closes the log file, empties the store and gives the connection type back the value it had
+		/// Closes the log file, empties the store, answers the counted launches again and gives the connection type back the value it had
 		/// before; only what a test set.
 		/// </summary>
 		public static void Reset()
@@ -72,12 +83,15 @@ namespace Game.Tests
 				GameStandInSetLogFile(null);
 			if (s_products)
 				GameStandInIAPSetProducts(0, null);
+			if (s_launchCount)
+				GameStandInSetLaunchCount(0);
 			if (s_connectionType && s_startConnectionType == null)
 				UnsetEnv(ConnectionType);
 			else if (s_connectionType)
 				SetEnv(ConnectionType, s_startConnectionType, 1);
 			s_logPath = null;
 			s_products = false;
+			s_launchCount = false;
 			s_connectionType = false;
 		}
 	}

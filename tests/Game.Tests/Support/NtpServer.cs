@@ -40,7 +40,9 @@ namespace Game.Tests
 			realtime.NTPServer = "127.0.0.1";
 			realtime.NTPPort = ((IPEndPoint)m_udp.Client.LocalEndPoint).Port;
 			EngineLoop.SendApplicationPause(false);
-			Assert.True(SpinWait.SpinUntil(() => realtime.HasServerTime, 5000), "no server time");
+			// The boot's request (to port 123, where nothing answers) may still hold the socket
+			// for a moment: ask again until a request reaches this responder.
+			Assert.True(SpinWait.SpinUntil(() => { realtime.TryNTPRequest(); return realtime.HasServerTime; }, 5000), "no server time");
 		}
 
 		async Task Serve()
