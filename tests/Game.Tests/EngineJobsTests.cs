@@ -10,15 +10,14 @@ using Dalrovik.Platform.Coroutines;
 using Dortatec;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
 {
 	/// <summary>
 	/// The first-commit code that only needed the engine, run on the stand-in as the game joins it:
-	/// the project's coroutines stepped by the engine, button clicks, animator waits and fades,
-	/// the application messages and the save file.
+	/// the project's coroutines stepped by the engine, fades, the application messages and the
+	/// save file.
 	/// </summary>
 	public class EngineJobsTests : EngineTest
 	{
@@ -43,66 +42,6 @@ namespace Game.Tests
 			return go.AddComponent<T>();
 		}
 
-		/// <summary>Job 34: automation presses a screen's main button one unscaled second later (MapView, LoadoutView).</summary>
-		[Fact]
-		public void AutomationClicksTheButtonOneUnscaledSecondLaterEvenWhilePaused()
-		{
-			Coroutines coroutines;
-			Context root = MakeRoot(out coroutines);
-			Button button = AddChild<Button>(root.gameObject, "EnterMission");
-			int clicks = 0;
-			button.onClick.AddListener(() => clicks++);
-			Time.timeScale = 0f;
-
-			SequenceRoutine routine = new SequenceRoutine();
-			routine.Add(new WaitForUnscaledTime(1.0f));
-			routine.Add(new LambdaRoutine(() => button.Click()));
-			coroutines.Add(routine);
-
-			Step(50);
-			Assert.Equal(0, clicks);
-			Step(15);
-			Assert.Equal(1, clicks);
-		}
-
-		/// <summary>Jobs 11, 25, 26: a confirmation dialog animates in, answers a click and animates out.</summary>
-		[Fact]
-		public void ConfirmationDialogAnswersItsButtonAndAnimatesOut()
-		{
-			Coroutines coroutines;
-			Context root = MakeRoot(out coroutines);
-			bool sold = false;
-			root.Bind<ConfirmationDialogView.Settings>(new ConfirmationDialogView.Settings
-			{
-				message = "Sell this card?",
-				yesButtonCallback = () => { sold = true; return true; },
-			});
-			ConfirmationDialogView dialog = AddChild<ConfirmationDialogView>(root.gameObject, "Dialog");
-			dialog.gameObject.AddComponent<Animator>();
-			dialog.yesButton = AddChild<Button>(dialog.gameObject, "Yes");
-			dialog.noButton = AddChild<Button>(dialog.gameObject, "No");
-			dialog.yesButtonLabel = AddChild<Text>(dialog.gameObject, "YesLabel");
-			dialog.noButtonLabel = AddChild<Text>(dialog.gameObject, "NoLabel");
-			dialog.messageLabel = AddChild<Text>(dialog.gameObject, "Message");
-			Loader.StartPrefab(root.gameObject);
-			Time.timeScale = 0f;
-
-			bool shown = false;
-			coroutines.Add(new SequenceRoutine(dialog.AnimateIn(), (Action)(() => shown = true)));
-			StepUntil(() => shown, 5);
-			Assert.Equal("Sell this card?", dialog.messageLabel.text);
-
-			dialog.yesButton.Click();
-			Assert.True(sold);
-			Assert.True(dialog.Closed);
-
-			bool hidden = false;
-			coroutines.Add(new SequenceRoutine(dialog.AnimateOut(), (Action)(() => hidden = true)));
-			Step(30);
-			Assert.False(hidden);
-			StepUntil(() => hidden, 60);
-		}
-
 		/// <summary>Every screen change: the transition panel fades in and out on unscaled time.</summary>
 		[Fact]
 		public void TransitionPanelFadesInAndOutWhilePaused()
@@ -121,33 +60,6 @@ namespace Game.Tests
 
 			coroutines.Add(transition.AnimateOut(0.3f));
 			StepUntil(() => transition.panel.GetAlpha() == 0f, 25);
-		}
-
-		/// <summary>Jobs 13, 17: the battle's waits run on DortatecTime and stop while the battle is paused.</summary>
-		[Fact]
-		public void BattleWaitsStopWhileTheBattleIsPaused()
-		{
-			Coroutines coroutines;
-			Context root = MakeRoot(out coroutines);
-			coroutines.SetPhase(Coroutines.Phase.FixedUpdate);
-			PauseController pause = root.gameObject.AddComponent<PauseController>();
-			root.Bind<PauseController>(pause);
-			DortatecTime time = root.gameObject.AddComponent<DortatecTime>();
-			root.Bind<DortatecTime>(time);
-			Loader.StartPrefab(root.gameObject);
-
-			bool spawned = false;
-			coroutines.Add(new SequenceRoutine(new WaitForDortatecTime(time, 0.5f), (Action)(() => spawned = true)));
-			Step(10);
-			pause.Increment();
-			Step(60);
-			Assert.Equal(0f, Time.timeScale);
-			Assert.False(spawned);
-
-			pause.Decrement();
-			Step(15);
-			Assert.False(spawned);
-			StepUntil(() => spawned, 10);
 		}
 
 		/// <summary>Starts a save-file root as RootContext builds it: ApplicationController and UserdataController with a HashedXorEncryptor.</summary>

@@ -87,10 +87,10 @@ namespace Game.Tests
 			return view.content.GetComponentsInChildren<DailyRewardWidget>();
 		}
 
-		/// <summary>RootContext shows every logged error or exception in a native "Error" dialog.</summary>
+		/// <summary>RootContext shows every logged error or exception in a native "Error" or "Exception" dialog.</summary>
 		void AssertNoErrors()
 		{
-			Assert.DoesNotContain(NativeStandIn.LogLines(), l => l.StartsWith("[game] ui dialog \"Error\""));
+			Assert.DoesNotContain(NativeStandIn.LogLines(), l => l.StartsWith("[game] ui dialog \"Error\"") || l.StartsWith("[game] ui dialog \"Exception\""));
 		}
 
 		// ---- one test per job ----
