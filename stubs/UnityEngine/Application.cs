@@ -222,28 +222,19 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>The screen size (set by the host with EngineLoop.SetScreenSize).</summary>
+	/// <summary>The screen size: 1280 x 720.</summary>
 	public static class Screen
 	{
-		static int s_width = 1280;
-		static int s_height = 720;
-
 		/// <summary>Width in pixels.</summary>
 		public static int width
 		{
-			get { return s_width; }
+			get { return 1280; }
 		}
 
 		/// <summary>Height in pixels.</summary>
 		public static int height
 		{
-			get { return s_height; }
-		}
-
-		internal static void Set(int width, int height)
-		{
-			s_width = width;
-			s_height = height;
+			get { return 720; }
 		}
 	}
 

@@ -9,13 +9,11 @@ namespace UnityEngine
 	/// The host's side of the engine stand-in: what the Unity player does around the game's
 	/// scripts. A host (or a test) builds its objects, then calls <see cref="Step"/> once per frame
 	/// until <see cref="QuitRequested"/>; it sends the application messages, registers levels (there
-	/// are no scene files), and sets input state, paths and the screen size.
+	/// are no scene files), and sets input state and paths.
 	/// </summary>
 	public static class EngineLoop
 	{
 		const float DefaultFrameStep = 1f / 60f;
-		const int DefaultScreenWidth = 1280;
-		const int DefaultScreenHeight = 720;
 
 		static readonly Dictionary<string, Action> s_levels = new Dictionary<string, Action>();
 		static bool s_inFrame;
@@ -47,9 +45,6 @@ namespace UnityEngine
 			get { return s_dataPath ?? Path.Combine(Directory.GetCurrentDirectory(), "data"); }
 			set { s_dataPath = value; }
 		}
-
-		/// <summary>What EventSystem.IsPointerOverGameObject answers (default false).</summary>
-		public static bool PointerOverGameObject { get; set; }
 
 		internal static bool InFrame
 		{
@@ -175,33 +170,18 @@ namespace UnityEngine
 			Input.SetKey(key, down);
 		}
 
-		/// <summary>
-		/// Sets Input.mousePosition and the state of mouse button 0 (GetMouseButton(0));
-		/// GetMouseButtonDown(0) and GetMouseButtonUp(0) are true during the next frame after a change.
-		/// </summary>
-		public static void SetMouse(Vector3 position, bool button0)
-		{
-			Input.SetMouse(position, button0);
-		}
-
 		/// <summary>Sets the touches Input.touches reports until the next call (phases are the caller's).</summary>
 		public static void SetTouches(params Touch[] touches)
 		{
 			Input.SetTouches(touches);
 		}
 
-		/// <summary>Sets Screen.width and Screen.height (default 1280 x 720).</summary>
-		public static void SetScreenSize(int width, int height)
-		{
-			Screen.Set(width, height);
-		}
-
 		/// <summary>
 		/// For test isolation: destroys every live GameObject at once (running OnDestroy), and clears
 		/// engine coroutines, Invoke calls, registered levels, the log callback, the loaded level
-		/// name, input state, the pointer-over-UI answer, the quit flag and PlayerPrefs' memory
+		/// name, input state, the quit flag and PlayerPrefs' memory
 		/// (read again from its file at next use); resets Time (frameCount 0, time 0, timeScale 1),
-		/// FrameStep, the screen size, and seeds Random with 0. The paths are kept.
+		/// FrameStep, and seeds Random with 0. The paths are kept.
 		/// </summary>
 		public static void Reset()
 		{
@@ -211,12 +191,10 @@ namespace UnityEngine
 			s_levels.Clear();
 			Application.Reset();
 			Input.Reset();
-			PointerOverGameObject = false;
 			QuitRequested = false;
 			PlayerPrefs.Unload();
 			Time.Reset();
 			FrameStep = DefaultFrameStep;
-			Screen.Set(DefaultScreenWidth, DefaultScreenHeight);
 			Random.Seed(0);
 		}
 	}

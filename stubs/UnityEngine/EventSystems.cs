@@ -34,8 +34,8 @@ namespace UnityEngine.EventSystems
 	}
 
 	/// <summary>
-	/// The scene's UI event system. The first one to awake becomes current, as in Unity; its
-	/// IsPointerOverGameObject answers EngineLoop.PointerOverGameObject.
+	/// The scene's UI event system. The first one to awake becomes current, as in Unity; no
+	/// pointer is ever over a UI object here.
 	/// </summary>
 	public class EventSystem : MonoBehaviour
 	{
@@ -47,10 +47,10 @@ namespace UnityEngine.EventSystems
 			get { return s_current == null ? null : s_current; }
 		}
 
-		/// <summary>Whether the pointer (a finger id) is over a UI object: EngineLoop.PointerOverGameObject.</summary>
+		/// <summary>Whether the pointer (a finger id) is over a UI object: never here.</summary>
 		public bool IsPointerOverGameObject(int pointerId)
 		{
-			return EngineLoop.PointerOverGameObject;
+			return false;
 		}
 
 		internal override void OnEngineAwake()

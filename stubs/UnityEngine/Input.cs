@@ -53,20 +53,14 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Keyboard, mouse and touch state, set by the host or a test through EngineLoop.SetKey,
-	/// SetMouse and SetTouches. The Down/Up edges hold for the one frame after the change.
+	/// Keyboard and touch state, set by the host or a test through EngineLoop.SetKey and
+	/// SetTouches; there is no mouse. A key's Down edge holds for the one frame after the press.
 	/// </summary>
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> s_held = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> s_pendingDown = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> s_down = new HashSet<KeyCode>();
-		static bool s_mouseHeld;
-		static bool s_mousePendingDown;
-		static bool s_mousePendingUp;
-		static bool s_mouseDown;
-		static bool s_mouseUp;
-		static Vector3 s_mousePosition;
 		static Touch[] s_touches = new Touch[0];
 		static bool s_multiTouchEnabled = true;
 
@@ -82,28 +76,28 @@ namespace UnityEngine
 			return s_down.Contains(key);
 		}
 
-		/// <summary>True while the mouse button is held (only button 0 exists here).</summary>
+		/// <summary>Whether the mouse button is held: never, there is no mouse.</summary>
 		public static bool GetMouseButton(int button)
 		{
-			return button == 0 && s_mouseHeld;
+			return false;
 		}
 
-		/// <summary>True during the frame after the mouse button was pressed.</summary>
+		/// <summary>Whether the mouse button was pressed this frame: never.</summary>
 		public static bool GetMouseButtonDown(int button)
 		{
-			return button == 0 && s_mouseDown;
+			return false;
 		}
 
-		/// <summary>True during the frame after the mouse button was released.</summary>
+		/// <summary>Whether the mouse button was released this frame: never.</summary>
 		public static bool GetMouseButtonUp(int button)
 		{
-			return button == 0 && s_mouseUp;
+			return false;
 		}
 
-		/// <summary>Mouse position in screen pixels.</summary>
+		/// <summary>Mouse position in screen pixels: always zero.</summary>
 		public static Vector3 mousePosition
 		{
-			get { return s_mousePosition; }
+			get { return Vector3.zero; }
 		}
 
 		/// <summary>The current touches (only the first one while multiTouchEnabled is false).</summary>
@@ -144,16 +138,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void SetMouse(Vector3 position, bool button0)
-		{
-			s_mousePosition = position;
-			if (button0 && !s_mouseHeld)
-				s_mousePendingDown = true;
-			if (!button0 && s_mouseHeld)
-				s_mousePendingUp = true;
-			s_mouseHeld = button0;
-		}
-
 		internal static void SetTouches(Touch[] touches)
 		{
 			s_touches = touches == null ? new Touch[0] : (Touch[])touches.Clone();
@@ -164,17 +148,11 @@ namespace UnityEngine
 			s_down.Clear();
 			s_down.UnionWith(s_pendingDown);
 			s_pendingDown.Clear();
-			s_mouseDown = s_mousePendingDown;
-			s_mouseUp = s_mousePendingUp;
-			s_mousePendingDown = false;
-			s_mousePendingUp = false;
 		}
 
 		internal static void EndFrame()
 		{
 			s_down.Clear();
-			s_mouseDown = false;
-			s_mouseUp = false;
 		}
 
 		internal static void Reset()
@@ -182,12 +160,6 @@ namespace UnityEngine
 			s_held.Clear();
 			s_pendingDown.Clear();
 			s_down.Clear();
-			s_mouseHeld = false;
-			s_mousePendingDown = false;
-			s_mousePendingUp = false;
-			s_mouseDown = false;
-			s_mouseUp = false;
-			s_mousePosition = Vector3.zero;
 			s_touches = new Touch[0];
 			s_multiTouchEnabled = true;
 		}
