@@ -1,5 +1,4 @@
-// Written for the port: the message framing that the six service clients (in place of the missing
-// Thrift-generated ones) share.
+// The message framing that the six service clients share.
 using Thrift;
 using Thrift.Protocol;
 

@@ -1,4 +1,3 @@
-// Written for the port from its callers in src/; the first commit has no source for this class.
 using System;
 
 namespace Dalrovik.Guts.Messages

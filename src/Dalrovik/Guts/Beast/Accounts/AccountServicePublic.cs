@@ -1,4 +1,3 @@
-// Written for the port in place of the missing Thrift-generated client (there is no IDL).
 // Wire choices (service name "accounts"; method names as below):
 //   Login(1: LoginRequest request) -> AuthResponse
 //   Authenticate(1: AuthenticateRequest request) -> AuthResponse

@@ -1,4 +1,3 @@
-// Written for the port in place of the missing Thrift-generated client (there is no IDL).
 // Wire choices (core service, the envelope every POST carries):
 //   DispatchToServices(1: ServiceRequests requests) -> ServiceResponses, throws (1: ServiceError err)
 // ServiceRequest.serviceName is the service id ("accounts", "profiles", "games", "match") and the payload

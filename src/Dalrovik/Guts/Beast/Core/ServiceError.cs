@@ -1,5 +1,4 @@
-// Written for the port in place of the missing Thrift-generated code (there is no IDL); its field
-// ids are listed with the service in Core/CoreServicePublic.cs.
+// Its field ids are listed with the service in Core/CoreServicePublic.cs.
 using System.Text;
 using Thrift;
 using Thrift.Protocol;

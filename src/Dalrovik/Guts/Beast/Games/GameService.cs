@@ -1,4 +1,3 @@
-// Written for the port in place of the missing Thrift-generated client (there is no IDL).
 // Wire choices (service name "games"; method names as below):
 //   GetLinkedGames(1: list<AccountRef> accountRefs, 2: Version clientVersion, 3: list<string> includeObjects) -> list<Game>
 //   GetGame(1: Version clientVersion, 2: GameRef game, 3: list<string> includeObjects) -> Game

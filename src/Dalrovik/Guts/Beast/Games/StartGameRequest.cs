@@ -1,5 +1,4 @@
-// Written for the port in place of the missing Thrift-generated code (there is no IDL); its field
-// ids are listed with the service in Games/GameService.cs.
+// Its field ids are listed with the service in Games/GameService.cs.
 using System.Collections.Generic;
 using System.Text;
 using Thrift;

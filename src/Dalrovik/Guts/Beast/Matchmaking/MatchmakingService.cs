@@ -1,4 +1,3 @@
-// Written for the port in place of the missing Thrift-generated client (there is no IDL).
 // Wire choices (service name "match"; method names as below):
 //   EnterMatchmakingAuthorized(1: list<AccountRefLoggedIn> auth, 2: PlayerRef player) -> void
 //   LeaveMatchmakingAuthorized(1: list<AccountRefLoggedIn> auth, 2: PlayerRef player) -> void

@@ -1,4 +1,3 @@
-// Written for the port in place of the missing Thrift-generated client (there is no IDL).
 // Wire choices (service name "profiles", the same as ProfileServicePublic; method name as below):
 //   ScanProfiles(1: ListProfilesRequest request) -> ListProfilesResponse
 // Struct field ids: see ProfileServicePublic.cs.

@@ -1,4 +1,3 @@
-// Written for the port in place of the missing Thrift-generated client (there is no IDL).
 // Wire choices (service name "profiles"; method names as below):
 //   Authenticate(1: list<AccountRefLoggedIn> auth, 2: ProfileRef profile, 3: string authToken) -> SessionResponse
 //   GetLinkedProfiles(1: list<AccountRef> accountRefs) -> list<Profile>
