@@ -146,6 +146,36 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// Jobs 8, 19: the fifth Jungle battle of depth 0 (from data/), won, opens the depth-1
+		/// battle and moves the zone there; the mission summary, shown in its scene, offers the
+		/// rating once (the stand-in answers No).
+		/// </summary>
+		[Fact]
+		public void WinningTheFifthJungleBattleOffersTheRatingAndOpensTheNextDepth()
+		{
+			if (FreshGame.Run(this)) return;
+
+			SavedProfile.Save(u =>
+			{
+				u.battles.battles["Jungle-0-4"] = new Userdata.Battle { locked = false };
+				u.battles.currentBattle = "Jungle-0-4";
+			});
+			NativeStandIn.LogToFile(TempDir);
+			GameObject root = Launch(DataWithoutTutorials());
+			EngineLoop.RegisterLevel("MissionSummary", () => MenuScenes.MissionSummary(MenuScenes.Prefabs()));
+			Assert.True(Fight().won);
+			StepUntil(() => InBattle<MissionSummaryView>() != null, 30);
+			Step(5);
+
+			Assert.Single(NativeStandIn.LogLines(), l => l.StartsWith("[game] ui ratings dialog \"Having fun?\""));
+			Userdata saved = root.GetComponent<UserdataController>().TheUserdata;
+			Assert.True(saved.ratings.farEnoughToRate);
+			Assert.False(saved.battles.battles["Jungle-1-0"].locked);
+			Assert.Equal("Jungle-1-0", saved.battles.currentBattle);
+			Assert.Equal(1, saved.battles.zones["Jungle"].furthestDepth);
+		}
+
+		/// <summary>
 		/// Jobs 13, 19: a player who never taps takes the Grunts' hits until the hearts run out
 		/// (the BasicAttack tutorial is taken out of DefaultData: it would freeze time until the
 		/// player attacks); the continue offer gets no dialog (ModalData holds none), so the battle

@@ -8,7 +8,7 @@ namespace Game.Tests
 {
 	/// <summary>
 	/// What the menu screens' scene files and the dialogs' prefabs hold, built as objects (the
-	/// engine assets are not written): the levels "MainMenu" and "Map", and the ComicView,
+	/// engine assets are not written): the levels "MainMenu", "MissionSummary" and "Map", and the ComicView,
 	/// MessageDialogView, DailyRewardView and ClaimCardView prefabs for ModalData. Only what the
 	/// code reads is built; art stays null. Prefabs are templates under an inactive top-level
 	/// holder (see <see cref="Prefabs"/>), so they neither wake nor start, and their clones come
@@ -53,6 +53,55 @@ namespace Game.Tests
 			view.animator = scene.AddComponent<Animator>();
 			view.mapMultiScene = MapMultiScene;
 			return view;
+		}
+
+		/// <summary>
+		/// The mission summary level: "MissionSummary" holding MissionSummaryView with both panels
+		/// (continue button, score and reward labels, the accomplished panel's score holders), the
+		/// particles and the star, mapMultiScene = MapMultiScene; set up as a root view.
+		/// </summary>
+		public static MissionSummaryView MissionSummary(GameObject prefabs)
+		{
+			GameObject scene = new GameObject("MissionSummary");
+			MissionSummaryView view = scene.AddComponent<MissionSummaryView>();
+			RootViewParts(view, prefabs);
+			Transform t = scene.transform;
+			var won = new MissionSummaryView.MissionAccomplishedWidgets();
+			Panel(won, t, "Accomplished");
+			won.xpRewardLabel = Text(won.panel.transform, "Xp");
+			won.scoreLabel = ScoreHolder(won.panel.transform, "Score");
+			won.cardBonusLabel = ScoreHolder(won.panel.transform, "CardBonus");
+			won.noDamageTakenBonusLabel = ScoreHolder(won.panel.transform, "NoDamage");
+			won.noMissesBonusLabel = ScoreHolder(won.panel.transform, "NoMisses");
+			won.timeRemainingBonusLabel = ScoreHolder(won.panel.transform, "TimeRemaining");
+			var lost = new MissionSummaryView.MissionFailedWidgets();
+			Panel(lost, t, "Failed");
+			lost.targetScoreLabel = Text(lost.panel.transform, "Target");
+			lost.targetValueLabel = Text(lost.panel.transform, "TargetValue");
+			lost.feedbackLabel = Text(lost.panel.transform, "Feedback");
+			view.missionAccomplishedWidgets = won;
+			view.missionFailedWidgets = lost;
+			view.missionAccomplishedParticles = Child(t, "Particles");
+			view.scoreSwipeStar = Child(t, "Star");
+			view.currencyWidgets = new List<CurrencyWidget>();
+			view.mapMultiScene = MapMultiScene;
+			return view;
+		}
+
+		static void Panel(MissionSummaryView.MissionWidgets widgets, Transform parent, string name)
+		{
+			widgets.panel = Child(parent, name);
+			widgets.continueButton = Button(widgets.panel.transform, "Continue");
+			widgets.totalScoreLabel = Text(widgets.panel.transform, "TotalScore");
+			widgets.goldRewardLabel = Text(widgets.panel.transform, "Gold");
+			widgets.medalsRewardLabel = Text(widgets.panel.transform, "Medals");
+		}
+
+		static MissionSummaryView.ScoreHolder ScoreHolder(Transform parent, string name)
+		{
+			var holder = new MissionSummaryView.ScoreHolder { holder = Child(parent, name) };
+			holder.scoreLabel = Text(holder.holder.transform, "Label");
+			return holder;
 		}
 
 		/// <summary>
