@@ -256,12 +256,11 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// The Transform of a UI object. anchoredPosition and sizeDelta are stored; rect is centred on
-	/// the pivot (0.5, 0.5) with the size sizeDelta.
+	/// The Transform of a UI object. Anchors and pivot are at the centre (0.5, 0.5), so anchoredPosition
+	/// is the x and y of localPosition; sizeDelta is stored, and rect is centred on the pivot with that size.
 	/// </summary>
 	public sealed class RectTransform : Transform
 	{
-		Vector2 m_anchoredPosition;
 		Vector2 m_sizeDelta = new Vector2(100f, 100f);
 
 		internal RectTransform()
@@ -271,8 +270,8 @@ namespace UnityEngine
 		/// <summary>Position of the pivot relative to the anchors.</summary>
 		public Vector2 anchoredPosition
 		{
-			get { return m_anchoredPosition; }
-			set { m_anchoredPosition = value; }
+			get { return new Vector2(localPosition.x, localPosition.y); }
+			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
 		}
 
 		/// <summary>Size of the rectangle.</summary>
@@ -290,7 +289,6 @@ namespace UnityEngine
 
 		internal void CopyRect(RectTransform other)
 		{
-			m_anchoredPosition = other.m_anchoredPosition;
 			m_sizeDelta = other.m_sizeDelta;
 		}
 	}
