@@ -24,8 +24,11 @@ namespace Dalrovik.Guts.Beast
 
             // GameObjects is optional on the wire and null when absent; objects are applied in
             // server order.
-            foreach (var serverObject in gameData.GameObjects)
-                game.UpdateObject(serverObject);
+            if (gameData.GameObjects != null)
+            {
+                foreach (var serverObject in gameData.GameObjects)
+                    game.UpdateObject(serverObject);
+            }
         }
     }
 }
