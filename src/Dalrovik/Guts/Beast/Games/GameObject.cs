@@ -117,7 +117,7 @@ namespace Dalrovik.Guts.Beast.Games
       if (ReferenceEquals(this, other))
         return true;
       return System.Object.Equals(Name, other.Name)
-        && System.Object.Equals(EncodedPTree, other.EncodedPTree);
+        && Thrift.Collections.TCollections.Equals(EncodedPTree, other.EncodedPTree);
     }
 
     /// <summary>
@@ -127,7 +127,7 @@ namespace Dalrovik.Guts.Beast.Games
       int hashcode = 0;
       unchecked {
         hashcode = (hashcode * 397) ^ (Name.GetHashCode());
-        hashcode = (hashcode * 397) ^ (EncodedPTree.GetHashCode());
+        hashcode = (hashcode * 397) ^ (Thrift.Collections.TCollections.GetHashCode(EncodedPTree));
       }
       return hashcode;
     }
