@@ -100,7 +100,7 @@ namespace Dalrovik.Guts.Beast.Games {
       if (other == null) return false;
       if (ReferenceEquals(this, other)) return true;
       return System.Object.Equals(KeyPath, other.KeyPath)
-        && System.Object.Equals(Data, other.Data);
+        && TCollections.Equals(Data, other.Data);
     }
 
     /// <summary>
@@ -111,7 +111,7 @@ namespace Dalrovik.Guts.Beast.Games {
       int hashcode = 0;
       unchecked {
         hashcode = (hashcode * 397) ^ (KeyPath.GetHashCode());
-        hashcode = (hashcode * 397) ^ (Data.GetHashCode());
+        hashcode = (hashcode * 397) ^ (TCollections.GetHashCode(Data));
       }
       return hashcode;
     }
