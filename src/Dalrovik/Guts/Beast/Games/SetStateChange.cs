@@ -123,7 +123,7 @@ namespace Dalrovik.Guts.Beast.Games
         return true;
       return Object.Equals(ObjectName, other.ObjectName) 
         && Object.Equals(KeyPath, other.KeyPath) 
-        && Object.Equals(Data, other.Data);
+        && TCollections.Equals(Data, other.Data);
     }
 
     public override int GetHashCode() {
@@ -131,7 +131,7 @@ namespace Dalrovik.Guts.Beast.Games
       unchecked {
         hashcode = hashcode * 397 ^ (ObjectName.GetHashCode());
         hashcode = hashcode * 397 ^ (KeyPath.GetHashCode());
-        hashcode = hashcode * 397 ^ (Data.GetHashCode());
+        hashcode = hashcode * 397 ^ (TCollections.GetHashCode(Data));
       }
       return hashcode;
     }
