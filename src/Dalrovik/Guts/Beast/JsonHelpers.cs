@@ -24,7 +24,7 @@ namespace Dalrovik.Guts.Beast {
 				Serializer = serial
 			})
 			{
-				obj = (T) serial.Deserialize(jtr, typeof (object));
+				obj = (T) serial.Deserialize(jtr, typeof (T));
 			}
 
 			return obj;
