@@ -237,7 +237,7 @@ namespace Dalrovik.Guts.Beast.Profiles
         && System.Object.Equals(LastModified, other.LastModified)
         && System.Object.Equals(DisplayName, other.DisplayName)
         && System.Object.Equals(LocaleInfo, other.LocaleInfo)
-        && System.Object.Equals(ObjectReferences, other.ObjectReferences);
+        && Thrift.Collections.TCollections.Equals(ObjectReferences, other.ObjectReferences);
     }
 
     /// <summary>
@@ -253,7 +253,7 @@ namespace Dalrovik.Guts.Beast.Profiles
         hashcode = (hashcode * 397) ^ (LastModified.GetHashCode());
         hashcode = (hashcode * 397) ^ (DisplayName.GetHashCode());
         hashcode = (hashcode * 397) ^ (LocaleInfo.GetHashCode());
-        hashcode = (hashcode * 397) ^ ((ObjectReferences == null) ? 0 : (ObjectReferences.GetHashCode()));
+        hashcode = (hashcode * 397) ^ (Thrift.Collections.TCollections.GetHashCode(ObjectReferences));
       }
       return hashcode;
     }
