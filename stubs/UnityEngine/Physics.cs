@@ -172,6 +172,19 @@ namespace UnityEngine
 			s_layers[layerName] = next;
 			return next;
 		}
+
+		/// <summary>The bit mask of the named layers; a name without a layer adds no bit.</summary>
+		public static int GetMask(params string[] layerNames)
+		{
+			int mask = 0;
+			foreach (string layerName in layerNames)
+			{
+				int layer = NameToLayer(layerName);
+				if (layer != -1)
+					mask |= 1 << layer;
+			}
+			return mask;
+		}
 	}
 
 	/// <summary>Physics queries and the trigger messages (see the rule at the top of this file).</summary>

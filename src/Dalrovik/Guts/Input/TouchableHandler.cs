@@ -34,11 +34,10 @@ namespace Dalrovik.Guts.Input {
 		//
 		// Collision
 		//
-		private int mask            = LayerMask.NameToLayer("Touchable");	
+		private int mask            = LayerMask.GetMask("Touchable");	
 
 		/// <summary>
-		/// Holds a layer index from NameToLayer, yet it is passed where GetRayIntersection expects
-		/// a layer mask bit field.
+		/// Holds a layer mask bit field, as GetRayIntersection expects.
 		/// </summary>
 		public int Mask { get { return mask; } set { mask = value; } }
 
