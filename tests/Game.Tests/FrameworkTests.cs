@@ -62,6 +62,31 @@ namespace Game.Tests
 			Assert.Empty(log);
 		}
 
+		public class FailingListener
+		{
+			[Message]
+			public void OnPing(PingMessage message) { throw new System.InvalidOperationException("handler failed"); }
+		}
+
+		/// <summary>
+		/// A handler that throws ends its send with the exception, and the bus still clears at once
+		/// afterwards: no listener hears a later message.
+		/// </summary>
+		[Fact]
+		public void AfterAHandlerThrowsTheBusStillClears()
+		{
+			var log = new List<string>();
+			var bus = new MessageBus();
+			bus.Add(new FailingListener());
+			bus.Add(new LateListener { log = log });
+
+			Assert.ThrowsAny<System.Exception>(() => bus.SendMessage(new PingMessage()));
+			bus.Clear();
+			log.Clear();
+			bus.SendMessage(new PingMessage());
+			Assert.Empty(log);
+		}
+
 		[Fact]
 		public void InjectionFillsEachPropertyFromTheNearestContextThatBindsItsType()
 		{

@@ -179,26 +179,31 @@ namespace Dalrovik.Guts.Messages
 			object[] parameters = new object[] { message };
 			// This works on a snapshot, so listeners added or removed during dispatch do not
 			// change who gets this message.
-			for (int i = start; i < start+count; i++)
+			try
 			{
-				Dispatchee dispatchee = dispatchees[i];
+				for (int i = start; i < start+count; i++)
+				{
+					Dispatchee dispatchee = dispatchees[i];
 
-				if (dispatchee.tracked == null)
-					continue;
+					if (dispatchee.tracked == null)
+						continue;
 
-				// The cast is needed to use Unity's overloaded ==, which reports destroyed objects
-				// as null.
-				if ((dispatchee.tracked is UnityEngine.Object) &&
-				     (UnityEngine.Object)dispatchee.tracked == null)
-					continue;
+					// The cast is needed to use Unity's overloaded ==, which reports destroyed objects
+					// as null.
+					if ((dispatchee.tracked is UnityEngine.Object) &&
+					     (UnityEngine.Object)dispatchee.tracked == null)
+						continue;
 
-				dispatchee.method.method.Invoke(dispatchee.tracked, parameters);
+					dispatchee.method.method.Invoke(dispatchee.tracked, parameters);
+				}
 			}
-
-			// Release the dispatchees used by this dispatch session
-			ndispatchees -= count;
-			if (pendingClear)
-				Clear();
+			finally
+			{
+				// Release the dispatchees used by this dispatch session
+				ndispatchees -= count;
+				if (pendingClear)
+					Clear();
+			}
 		}
 
 		private class Dispatchee
