@@ -76,7 +76,10 @@ namespace Dalrovik.Platform.Social
 				byte[] data = new byte[photoDataLength];
 				// Marshal.Copy throws if photoDataLength is negative. A length of zero yields an
 				// empty Photo.Data.
-				Marshal.Copy(photoData, data, 0, photoDataLength);
+				if (photoData != IntPtr.Zero)
+				{
+					Marshal.Copy(photoData, data, 0, photoDataLength);
+				}
 				
 				var photo = new Photo(friendId, providerId, data);
 				
