@@ -66,6 +66,10 @@ namespace Dortatec
             {
                 // Attacks are tapped at once, with a duration equal to the threshold so they still
                 // count as taps.
+                if(HasTrackedInput)
+                {
+                    PushTrackedInputOntoQueue();
+                }
                 m_currentTrackedInput = new InputData(InputDirection.Left, m_tapThresholdTime);
                 PushTrackedInputOntoQueue();
                 return true;
@@ -74,6 +78,10 @@ namespace Dortatec
             // Check if the enemy is in range to the right
             if(EnemyController.EnemyInRangeRight())
             {
+                if(HasTrackedInput)
+                {
+                    PushTrackedInputOntoQueue();
+                }
                 m_currentTrackedInput = new InputData(InputDirection.Right, m_tapThresholdTime);
                 PushTrackedInputOntoQueue();
                 return true;
