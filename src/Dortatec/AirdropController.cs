@@ -140,7 +140,7 @@ namespace Dortatec
 	        	Dortatec.Battle.RangeValue lessThanNeutral = new Dortatec.Battle.RangeValue(spawnRange.Min, -m_defaults.spawnNeutralZone);
 	        	Dortatec.Battle.RangeValue moreThanNeutral = new Dortatec.Battle.RangeValue(m_defaults.spawnNeutralZone, spawnRange.Max);
 
-	        	halfNeutral =  new Dortatec.Battle.RangeValue(lessThanNeutral.Value, moreThanNeutral.Value).Value;
+	        	halfNeutral = Random.value < 0.5f ? lessThanNeutral.Value : moreThanNeutral.Value;
 	        }
 	        else
 	        {
