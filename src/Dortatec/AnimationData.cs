@@ -238,6 +238,11 @@ namespace Dortatec {
 
 					holdPoseTime			= old.holdPoseTime;
 
+					idleVariant				= old.idleVariant;
+
+					onStartSoundEffectName	= old.onStartSoundEffectName;
+					onHitSoundEffectName	= old.onHitSoundEffectName;
+
 					recoveryIdle			= old.recoveryIdle;
 					attackThreshold			= old.attackThreshold;
 					chainDecay				= old.chainDecay;
