@@ -1,5 +1,6 @@
 using Dalrovik.Guts.PTree;
 using System;
+using System.Globalization;
 using UnityEngine;
 
 namespace Dortatec.Battle
@@ -58,11 +59,11 @@ namespace Dortatec.Battle
 				string[] minMax = stringValue.Split(',');
 				if (minMax.Length > 0)
 				{
-					// float.Parse uses the current culture and throws on malformed text.
-					Min = float.Parse(minMax[0]);
+					// float.Parse uses the invariant culture and throws on malformed text.
+					Min = float.Parse(minMax[0], CultureInfo.InvariantCulture);
 					if (minMax.Length > 1)
 					{
-						Max = float.Parse(minMax[1]);
+						Max = float.Parse(minMax[1], CultureInfo.InvariantCulture);
 					}
 					foundValue = true;
 				}
