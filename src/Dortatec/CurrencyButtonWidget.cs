@@ -97,10 +97,9 @@ public class CurrencyButtonWidget : MessageBehaviour {
 			currencyIcon.gameObject.SetActive(false);
 		}
 
-		// This only ever disables the button; nothing here re-enables it once the condition passes
-		// again.
-		if (m_button && DisableButtonIfConditionNotMet && Condition != null && !Condition.Invoke(false)) {
-			m_button.interactable = false;
+		// The button is disabled while the condition fails and re-enabled once it passes again.
+		if (m_button && DisableButtonIfConditionNotMet && Condition != null) {
+			m_button.interactable = Condition.Invoke(false);
 		}
 	}
 
