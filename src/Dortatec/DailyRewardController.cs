@@ -108,7 +108,12 @@ public class DailyRewardController : MessageBehaviour {
 		// return null... we unpacked this awrd already.
 		if( daysElapsed == 0 ) {
 			return null;
-		} else if( daysElapsed != 0 ) {
+		} else if( daysElapsed > 1 ) {
+			// a day was skipped since the last claim, so the streak starts over.
+			missed = m_userdata.totalConsecutive > 0;
+			m_userdata.daysSoFar = 1;
+			m_userdata.totalConsecutive = 1;
+		} else {
 			// have never reset to zero.
 			m_userdata.daysSoFar++;
 			m_userdata.totalConsecutive++;

@@ -474,7 +474,8 @@ namespace Game.Tests
 		/// With the time from an NTP answer (a server day other than the device's), the reward
 		/// shows only once the required battles are won; committing it pays the first day's entry,
 		/// counts the day and keeps the server's date, so the same day shows and pays nothing
-		/// more. A day later it shows again, and after the last day the count starts over.
+		/// more. A day later it shows again, and after the last day or a skipped day the count
+		/// starts over.
 		/// </summary>
 		[Fact]
 		public void TheDailyRewardIsGivenOncePerServerDayAfterTheRequiredBattles()
@@ -514,6 +515,15 @@ namespace Game.Tests
 			Assert.Equal(1, daily.DaysSoFar);
 			Assert.Equal(2, saved.totalConsecutive);
 			Assert.Equal(700UL, currency.Currency.GetAmount(CurrencyType.Gold));
+
+			// A day skipped since the last claim starts the streak over.
+			DateTime skipped = serverDay.AddDays(-2);
+			saved.year = skipped.Year;
+			saved.month = skipped.Month;
+			saved.day = skipped.Day;
+			daily.CommitAward();
+			Assert.Equal(1, daily.DaysSoFar);
+			Assert.Equal(1, saved.totalConsecutive);
 		}
 
 		/// <summary>
