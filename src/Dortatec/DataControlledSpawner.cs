@@ -90,8 +90,8 @@ namespace Dortatec
 
 		private float m_minPlayerProficiencyModifier = 1.0f;
 		/// <summary>
-		/// Left at zero unless DefaultData supplies a value, in which case OnEnemyDeathMessage
-		/// clamps the modifier to zero.
+		/// Left at zero unless DefaultData supplies a value; zero means OnEnemyDeathMessage
+		/// applies no cap.
 		/// </summary>
 		private float m_maxPlayerProficiencyModifier;
 		private float m_playerProficiencyModifier;
@@ -179,7 +179,7 @@ namespace Dortatec
 		{
 			// Each kill raises the modifier by one step, capped at the maximum.
 			m_playerProficiencyModifier += m_playerProficiencyStep;
-			if (m_playerProficiencyModifier > m_maxPlayerProficiencyModifier)
+			if (m_maxPlayerProficiencyModifier > 0 && m_playerProficiencyModifier > m_maxPlayerProficiencyModifier)
 			{
 				m_playerProficiencyModifier = m_maxPlayerProficiencyModifier;
 			}
