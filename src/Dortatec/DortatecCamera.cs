@@ -211,6 +211,10 @@ namespace Dortatec
 			else
 			{
 				// Moving again cancels any hold so the next stop starts a new hold.
+				if (m_runHoldTime != null && m_runTime != null && m_runTime.Value >= m_defaults.runZoom.waitThreshold)
+				{
+					m_runTime = m_defaults.runZoom.waitThreshold + (m_runZoomPercent * m_defaults.runZoom.pushTime);
+				}
 				m_runHoldTime = null;
 				if (m_runTime == null)
 				{
