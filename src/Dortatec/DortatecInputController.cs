@@ -367,9 +367,8 @@ namespace Dortatec
         #region Helpers
         private bool GetInput(InputDirection direction, InputState state)
         {
-            // Only finger 0 is read. Its absence yields a default Touch at the screen origin,
-            // which maps to Left.
-            if(Input.touchCount > 0)
+            // Only finger 0 is read. Its absence is handled like having no touches at all.
+            if(Touches.Any(t => t.fingerId == 0))
             {
                 var touch = Touches.FirstOrDefault(t => t.fingerId == 0);
 
@@ -393,8 +392,8 @@ namespace Dortatec
             }
             else
             {
-                // With no touches, any requested release counts as happened, so a tracked press
-                // ends as soon as the finger lifts.
+                // With no finger 0 touch, any requested release counts as happened, so a tracked
+                // press ends as soon as the finger lifts.
                 if(state == InputState.Release)
                 {
                     return true;

@@ -176,6 +176,24 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// Job 13: only finger 0 steers; another finger alone on the right half of the screen is
+		/// no press, so nothing is tracked that would send the player left.
+		/// </summary>
+		[Fact]
+		public void AnotherFingerAloneOnTheScreenIsNoPress()
+		{
+			if (FreshGame.Run(this)) return;
+
+			Launch(DataWithoutTutorials());
+			DortatecInputController input = InBattle<DortatecInputController>();
+			Vector2 right = new Vector2(Screen.width * 0.75f, Screen.height * 0.5f);
+			EngineLoop.SetTouches(new Touch { fingerId = 1, position = right, phase = TouchPhase.Stationary });
+			Step();
+
+			Assert.False(input.HasTrackedInput);
+		}
+
+		/// <summary>
 		/// Jobs 13, 19: a player who never taps takes the Grunts' hits until the hearts run out
 		/// (the BasicAttack tutorial is taken out of DefaultData: it would freeze time until the
 		/// player attacks); the continue offer gets no dialog (ModalData holds none), so the battle
