@@ -71,6 +71,7 @@ namespace Dortatec
 			{
 				// The shader flag holds 1 for on and 0 for off, so only an exact 1 counts as
 				// enabled.
+				if (m_material == null) return false;
 				return m_material.GetFloat("_RimEnabled") == 1f;
 			}
 			set
@@ -88,6 +89,7 @@ namespace Dortatec
 			{
 				// Takes a snapshot of the current rim settings so the hit flash can restore them
 				// afterwards.
+				if (m_material == null) return new RimLightData();
 				return new RimLightData
 				{
 					color = m_material.GetColor("_RimColor"),
