@@ -64,6 +64,7 @@ namespace Dortatec
                     string energyString = String.Format("{0}:{1:D2}", minutes, seconds);
 
                     energyCountdownText.text = energyString;
+                    energyCountdownText.gameObject.SetActive(true);
 
                     if (m_energyCountdownRoutine == null)
                     {
@@ -72,8 +73,8 @@ namespace Dortatec
                 }
                 else
                 {
-                    // Once hidden, nothing in this class activates the text again, even if energy
-                    // later drops below max.
+                    // Hidden while no countdown is needed; shown again once energy drops below
+                    // max.
                     energyCountdownText.gameObject.SetActive(false);
 
                     // Stops ticking when no countdown is needed; a new routine starts the next
