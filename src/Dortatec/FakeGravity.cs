@@ -46,7 +46,7 @@ namespace Dortatec
                     continue;
                 }
 
-                r.AddForce(Physics.gravity);
+                r.AddForce(Physics.gravity, ForceMode.Acceleration);
             }
         }
     }

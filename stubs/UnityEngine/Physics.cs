@@ -19,6 +19,8 @@ namespace UnityEngine
 	{
 		/// <summary>An instant change of momentum.</summary>
 		Impulse = 1,
+		/// <summary>A change of velocity over the physics step, whatever the mass.</summary>
+		Acceleration = 5,
 	}
 
 	/// <summary>Smoothing of a rigidbody's motion.</summary>
@@ -123,7 +125,7 @@ namespace UnityEngine
 		/// <summary>Adds the force as mode says (mass 1) to the stored velocity.</summary>
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
-			m_velocity = m_velocity + force;
+			m_velocity = m_velocity + (mode == ForceMode.Acceleration ? force * Time.fixedDeltaTime : force);
 		}
 	}
 
