@@ -27,9 +27,9 @@ namespace Dortatec
                 Visit(child);
             }
             Graphic graphic = go.GetComponent<Graphic>();
-            // Every visited object must have a Graphic; one without throws a
-            // NullReferenceException here.
-            graphic.color = new Color(graphic.color.r, graphic.color.g, graphic.color.b, alpha);
+            // Objects without a Graphic are skipped.
+            if (graphic != null)
+                graphic.color = new Color(graphic.color.r, graphic.color.g, graphic.color.b, alpha);
         }
     }
 
@@ -59,7 +59,7 @@ namespace Dortatec
             Canvas[] canvases = go.GetComponents<Canvas>();
             foreach (Canvas canvas in canvases)
             {
-                if (canvas.renderMode == RenderMode.WorldSpace && canvas.camera == null)
+                if (canvas.renderMode == RenderMode.WorldSpace && canvas.worldCamera == null)
                 {
                     canvas.worldCamera = Camera;
                 }
