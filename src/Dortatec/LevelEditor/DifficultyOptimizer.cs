@@ -215,7 +215,7 @@ namespace Dortatec.LevelEditor {
 			previousSum = newBest;
 		}
 
-		// Commit Best Guess: Only when process ends
+		// Commit Best Guess: before the ranges shrink and when the process ends
 		private void CommitBestGuess() {
 			for(int i = 0; i < testValues.Length; i++) {
 				testValues[i] = tempValues[i];
@@ -426,6 +426,7 @@ namespace Dortatec.LevelEditor {
 				}
 				// If we failled X amount of times, shrink our bounds and try again
 				if(searchStepCount > stepCount) {
+					CommitBestGuess();
 					ShrinkAllRanges();
 					searchStepCount = 0;
 				}
