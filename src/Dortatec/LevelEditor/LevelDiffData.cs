@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 namespace Dortatec.LevelEditor {
@@ -20,17 +21,17 @@ namespace Dortatec.LevelEditor {
         public LevelDiffData(string csvLevelData) {
             string[] param = csvLevelData.Split(","[0]);
 
-            // float.Parse uses the current culture, so a locale with a comma decimal separator
-            // will misread these values.
-            lowSpawnRateFactor  = float.Parse(param[0]);
-            highSpawnRateFactor = float.Parse(param[1]);
-            lowSpeedFactor      = float.Parse(param[2]);
-            highSpeedFactor     = float.Parse(param[3]);
-            multiHitFactor      = float.Parse(param[4]);
-            hitCountFactor      = float.Parse(param[5]);
-            enemyCountFactor    = float.Parse(param[6]);
-            estDifficulty       = float.Parse(param[7]);
-            diffOffset          = float.Parse(param[8]);
+            // Values are parsed with the invariant culture, so the dot decimal separator is
+            // read the same under any locale.
+            lowSpawnRateFactor  = float.Parse(param[0], CultureInfo.InvariantCulture);
+            highSpawnRateFactor = float.Parse(param[1], CultureInfo.InvariantCulture);
+            lowSpeedFactor      = float.Parse(param[2], CultureInfo.InvariantCulture);
+            highSpeedFactor     = float.Parse(param[3], CultureInfo.InvariantCulture);
+            multiHitFactor      = float.Parse(param[4], CultureInfo.InvariantCulture);
+            hitCountFactor      = float.Parse(param[5], CultureInfo.InvariantCulture);
+            enemyCountFactor    = float.Parse(param[6], CultureInfo.InvariantCulture);
+            estDifficulty       = float.Parse(param[7], CultureInfo.InvariantCulture);
+            diffOffset          = float.Parse(param[8], CultureInfo.InvariantCulture);
         }
     }
 }
