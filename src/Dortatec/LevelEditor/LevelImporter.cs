@@ -27,9 +27,10 @@ namespace Dortatec.LevelEditor {
 		public void ImportLevelData() {
 			Debug.Log("Importing Level Data...");
 			myLevelData.Clear();
-			// Every newline-separated row becomes a LevelData, including a trailing empty row.
+			// Every non-empty newline-separated row becomes a LevelData.
 			string[] levelRows = levelDataFile.ToString().Split("\n" [0]);
 			foreach(string row in levelRows) {
+				if(row.Trim().Length == 0) continue;
 				myLevelData.Add(new LevelData(row));
 			}
 			Debug.Log("Finished Importing " + myLevelData.Count + " Levels.");
