@@ -505,6 +505,8 @@ namespace Dortatec
                 return;
 
             BattleController.Battle currentBattle = BattleController.CurrentBattle;
+            if( currentBattle == null )
+                return;
             BattleButtons battleZone = battleButtons.Find(x => x.zone == currentBattle.zone.zone);
             if( battleZone == null )
             {
@@ -528,7 +530,7 @@ namespace Dortatec
 
         void CheckZoneDepth()
         {
-            if( BattleController == null )
+            if( BattleController == null || BattleController.CurrentBattle == null )
             {
                 return;
             }
