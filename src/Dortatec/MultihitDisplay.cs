@@ -54,6 +54,7 @@ namespace Dortatec
 			{
 				// A single hit or none needs no counter. Only this component is removed, not its
 				// game object.
+				m_started = false;
 				Destroy (this);
 				return;
 			}
