@@ -150,7 +150,7 @@ namespace Dortatec
 		
 		private float GetDistanceToTarget()
 		{
-			float remainingDistance = 0.0f;
+			float remainingDistance = m_variant.attackDistance;
 			if (IsMiss)
 			{
 				remainingDistance = Mathf.Abs(m_missAttackPositionOnSpline - m_playerFollower.GetPositionOnSpline());
