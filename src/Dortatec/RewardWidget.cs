@@ -34,7 +34,7 @@ namespace Dortatec
             set
             {
                 // Assigning an equal currency skips the refresh.
-                if( value.Equals(m_currency) )
+                if( object.Equals(value, m_currency) )
                 {
                     return;
                 }
