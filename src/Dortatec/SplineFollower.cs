@@ -232,7 +232,7 @@ namespace Dortatec
 	    /// </summary>
 	    public void SetPositionOnSpline(float position)
 	    {
-	        MoveGeneric(position - GetPositionOnSpline());
+	        MoveGeneric(m_levelSpline.startOnLeft ? position - GetPositionOnSpline() : GetPositionOnSpline() - position);
 	    }
 
 	    /// <summary>
