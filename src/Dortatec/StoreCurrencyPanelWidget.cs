@@ -80,6 +80,7 @@ namespace Dortatec
                     // update string
                     string str = string.Format("{0}:{1:D2}", minutes, seconds);
                     energyCountdownText.text = str;
+                    energyCountdownText.gameObject.SetActive(true);
 
                     // Starts the coroutine only once; later refreshes just update the text.
                     if (m_energyCountdownRoutine == null)
@@ -91,8 +92,7 @@ namespace Dortatec
                 }
                 else
                 {
-                    // Hiding the text here is never undone in this method, so it stays hidden if a
-                    // countdown is needed again.
+                    // Hides the text; it is shown again once a countdown is needed.
                     energyCountdownText.gameObject.SetActive(false);
 
                     // Kills the routine once no countdown is needed so it stops polling.
