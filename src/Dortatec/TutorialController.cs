@@ -142,7 +142,7 @@ namespace Dortatec
           UserdataController.TheUserdata != null &&
           UserdataController.TheUserdata.battles != null )
       {
-        m_userdata = UserdataController.TheUserdata.tutorial;
+        m_userdata = UserdataController.TheUserdata.tutorial ?? new Userdata.Tutorial();
       }
       else
       {
