@@ -28,7 +28,7 @@ namespace Dortatec
 		/// <summary>
 		/// Minimum spacing is a fifth of the screen width, e.g. 192 on a 960-wide screen.
 		/// </summary>
-		float minPointDistance = Screen.width / 5.0f;
+		float minPointDistance;
 
 		float lerpTime = 1;
 		int currNodeIndex = 1;
@@ -43,6 +43,8 @@ namespace Dortatec
 			               (2 * widthFrac * mapRect.rect.width)) / numXSectors;
 			sectorHeight = (mapRect.rect.height - 
 			                (2 * heightFrac * mapRect.rect.height)) / numYSectors;
+
+			minPointDistance = Screen.width / 5.0f;
 
 			PlaceNodesRandomly();
 		}
@@ -72,9 +74,8 @@ namespace Dortatec
 			List<int> indicesUsed = new List<int>();
 			for(int index = 0; index < nodes.Length; index++)
 			{
-				// Selection sort on x, with 1000 as the starting minimum; a point at x of 1000 or
-				// more never wins and index 0 is used instead.
-				float smallestX = 1000;
+				// Selection sort on x, starting from the largest float so any unused point can win.
+				float smallestX = float.MaxValue;
 				int ptIndex = 0;
 				for(int i = 0; i < nodes.Length; i++)
 				{
