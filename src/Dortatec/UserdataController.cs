@@ -30,6 +30,8 @@ namespace Dortatec {
 
     private Userdata userdata;
 
+    private bool loadFailed;
+
     public Userdata TheUserdata
     {
         get
@@ -96,6 +98,9 @@ namespace Dortatec {
       }
       catch (Exception e) {
          Debug.Log(e.Message);
+         // A file that is there but could not be read is kept: nothing is saved over it this
+         // session. Data this client can never read is replaced, as before.
+         loadFailed = e is IOException && File.Exists(UserdataPath);
       }
       if (userdata == null) {
         userdata = new Userdata();
@@ -104,6 +109,9 @@ namespace Dortatec {
     }
 
     public void Save() {
+      if (loadFailed) {
+        return;
+      }
       try {
 
         StoredUserdata storedUserdata = new StoredUserdata();
@@ -133,6 +141,8 @@ namespace Dortatec {
     {
         //this will clear data from file and will thus be loaded with default data once reached
         File.Delete(UserdataPath);
+        loadFailed = false;
+        userdata = new Userdata();
     }
   }
 
