@@ -12,6 +12,6 @@ public class UIScreenHelper : MonoBehaviour
 		// is kept from the current position.
 		temp.position = Camera.main.ScreenToWorldPoint (new Vector3 ((float)Screen.width * location.x, 
 		                                                             (float)Screen.height * location.y, 
-		                                                             temp.position.z));
+		                                                             temp.position.z - Camera.main.transform.position.z));
 	}
 }
