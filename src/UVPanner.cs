@@ -7,9 +7,18 @@ public class UVPanner : MonoBehaviour {
 	public float scrollSpeed;
 	private Image i;
 	private float offset = 0;
+	private Material instanceMaterial;
 	// Use this for initialization
 	void Start() {
 		i = GetComponent<Image>();
+		instanceMaterial = new Material(i.material);
+		i.material = instanceMaterial;
+	}
+
+	void OnDestroy() {
+		if (instanceMaterial != null) {
+			Destroy(instanceMaterial);
+		}
 	}
 
 	void Update() {

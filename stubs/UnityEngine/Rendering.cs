@@ -32,6 +32,15 @@ namespace UnityEngine
 		{
 		}
 
+		/// <summary>A new material holding a copy of the source's values.</summary>
+		public Material(Material source)
+		{
+			m_floats = new Dictionary<string, float>(source.m_floats);
+			m_colors = new Dictionary<string, Color>(source.m_colors);
+			m_offsets = new Dictionary<string, Vector2>(source.m_offsets);
+			m_renderQueue = source.m_renderQueue;
+		}
+
 		/// <summary>Draw order (default 2000, geometry).</summary>
 		public int renderQueue
 		{

@@ -27,7 +27,7 @@ namespace UnityEngine.UI
 			get { return FindUpward<Canvas>(false); }
 		}
 
-		/// <summary>The material used to draw this graphic (one per graphic, made on first use).</summary>
+		/// <summary>The material used to draw this graphic (one per graphic, made on first use, or the one set).</summary>
 		public Material material
 		{
 			get
@@ -36,6 +36,7 @@ namespace UnityEngine.UI
 					m_material = new Material();
 				return m_material;
 			}
+			set { m_material = value; }
 		}
 
 		/// <summary>Does nothing: there are no image sizes to take.</summary>
