@@ -236,15 +236,13 @@ namespace Dalrovik.Guts.Beast.Accounts {
       if (ReferenceEquals(this, other)) {
         return true;
       }
-      // Compares lists by reference, so two accounts with equal but separate reference lists are
-      // not equal.
       return System.Object.Equals(Ref, other.Ref)
         && System.Object.Equals(Created, other.Created)
         && System.Object.Equals(LastModified, other.LastModified)
         && System.Object.Equals(DisplayName, other.DisplayName)
         && System.Object.Equals(DeviceInfo, other.DeviceInfo)
         && System.Object.Equals(LocaleInfo, other.LocaleInfo)
-        && ((ObjectReferences == null && other.ObjectReferences == null) || (ObjectReferences != null && other.ObjectReferences != null && System.Object.Equals(ObjectReferences, other.ObjectReferences)));
+        && ((ObjectReferences == null && other.ObjectReferences == null) || (ObjectReferences != null && other.ObjectReferences != null && TCollections.Equals(ObjectReferences, other.ObjectReferences)));
     }
 
     public override int GetHashCode() {
@@ -259,7 +257,7 @@ namespace Dalrovik.Guts.Beast.Accounts {
         hashcode = hashcode * 397 ^ DisplayName.GetHashCode();
         hashcode = hashcode * 397 ^ DeviceInfo.GetHashCode();
         hashcode = hashcode * 397 ^ LocaleInfo.GetHashCode();
-        hashcode = hashcode * 397 ^ (ObjectReferences == null ? 0 : ObjectReferences.GetHashCode());
+        hashcode = hashcode * 397 ^ (ObjectReferences == null ? 0 : TCollections.GetHashCode(ObjectReferences));
         return hashcode;
       }
     }

@@ -170,7 +170,7 @@ namespace Dalrovik.Guts.Beast.Core
       return System.Object.Equals(ServiceName, other.ServiceName)
         && System.Object.Equals(Tag, other.Tag)
         && System.Object.Equals(Id, other.Id)
-        && System.Object.Equals(Payload, other.Payload);
+        && Thrift.Collections.TCollections.Equals(Payload, other.Payload);
     }
 
     /// <summary>
@@ -182,7 +182,7 @@ namespace Dalrovik.Guts.Beast.Core
         hashcode = (hashcode * 397) ^ (ServiceName.GetHashCode());
         hashcode = (hashcode * 397) ^ (Tag.GetHashCode());
         hashcode = (hashcode * 397) ^ (Id.GetHashCode());
-        hashcode = (hashcode * 397) ^ ((Payload == null) ? 0 : (Payload.GetHashCode()));
+        hashcode = (hashcode * 397) ^ ((Payload == null) ? 0 : (Thrift.Collections.TCollections.GetHashCode(Payload)));
       }
       return hashcode;
     }

@@ -137,7 +137,7 @@ namespace Dalrovik.Guts.Beast.Games
         return true;
       return Object.Equals(Name, other.Name) 
         && Object.Equals(Id, other.Id) 
-        && Object.Equals(Changes, other.Changes);
+        && TCollections.Equals(Changes, other.Changes);
     }
 
     public override int GetHashCode() {
@@ -145,7 +145,7 @@ namespace Dalrovik.Guts.Beast.Games
       unchecked {
         hashcode = hashcode * 397 ^ (Name.GetHashCode());
         hashcode = hashcode * 397 ^ (Id.GetHashCode());
-        hashcode = hashcode * 397 ^ ((Changes == null) ? 0 : Changes.GetHashCode());
+        hashcode = hashcode * 397 ^ ((Changes == null) ? 0 : TCollections.GetHashCode(Changes));
       }
       return hashcode;
     }

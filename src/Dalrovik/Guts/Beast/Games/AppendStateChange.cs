@@ -121,7 +121,7 @@ namespace Dalrovik.Guts.Beast.Games {
       if (ReferenceEquals(this, other)) return true;
       return System.Object.Equals(ObjectName, other.ObjectName)
         && System.Object.Equals(KeyPath, other.KeyPath)
-        && System.Object.Equals(Data, other.Data);
+        && TCollections.Equals(Data, other.Data);
     }
 
     /// <summary>
@@ -132,7 +132,7 @@ namespace Dalrovik.Guts.Beast.Games {
       unchecked {
         hashcode = (hashcode * 397) ^ (ObjectName.GetHashCode());
         hashcode = (hashcode * 397) ^ (KeyPath.GetHashCode());
-        hashcode = (hashcode * 397) ^ (Data.GetHashCode());
+        hashcode = (hashcode * 397) ^ (TCollections.GetHashCode(Data));
       }
       return hashcode;
     }

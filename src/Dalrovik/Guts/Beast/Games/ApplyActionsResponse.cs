@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Text;
+using Thrift.Collections;
 using Thrift.Protocol;
 
 namespace Dalrovik.Guts.Beast.Games {
@@ -150,10 +151,9 @@ namespace Dalrovik.Guts.Beast.Games {
       if (ReferenceEquals(this, other)) {
         return true;
       }
-      // Lists compare by reference, so equal contents in separate lists are unequal.
       return System.Object.Equals(LastActionId, other.LastActionId)
-        && System.Object.Equals(AlreadyAppliedActions, other.AlreadyAppliedActions)
-        && System.Object.Equals(ClientStateChanges, other.ClientStateChanges);
+        && TCollections.Equals(AlreadyAppliedActions, other.AlreadyAppliedActions)
+        && TCollections.Equals(ClientStateChanges, other.ClientStateChanges);
     }
 
     public override int GetHashCode() {
@@ -161,8 +161,8 @@ namespace Dalrovik.Guts.Beast.Games {
         int hashcode = 0;
         // Throws if LastActionId is null; a null list contributes 0.
         hashcode = hashcode * 397 ^ LastActionId.GetHashCode();
-        hashcode = hashcode * 397 ^ (AlreadyAppliedActions == null ? 0 : AlreadyAppliedActions.GetHashCode());
-        hashcode = hashcode * 397 ^ (ClientStateChanges == null ? 0 : ClientStateChanges.GetHashCode());
+        hashcode = hashcode * 397 ^ (AlreadyAppliedActions == null ? 0 : TCollections.GetHashCode(AlreadyAppliedActions));
+        hashcode = hashcode * 397 ^ (ClientStateChanges == null ? 0 : TCollections.GetHashCode(ClientStateChanges));
         return hashcode;
       }
     }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Linq;
 using Thrift;
+using Thrift.Collections;
 using Thrift.Protocol;
 using Thrift.Transport;
 using Dalrovik.Guts.Beast.Profiles;
@@ -276,14 +277,12 @@ namespace Dalrovik.Guts.Beast.Games
               return false;
             if (ReferenceEquals(this, other))
               return true;
-            // Lists are compared with Object.Equals, which for List is reference equality, so two
-            // games with equal contents but separate lists differ.
             return System.Object.Equals(Ref, other.Ref) && 
                 System.Object.Equals(ProfileRef, other.ProfileRef) && 
                 System.Object.Equals(LastActionId, other.LastActionId) && 
-                System.Object.Equals(GameObjects, other.GameObjects) && 
+                TCollections.Equals(GameObjects, other.GameObjects) && 
                 System.Object.Equals(ClientVersion, other.ClientVersion) && 
-                System.Object.Equals(ObjectReferences, other.ObjectReferences) && 
+                TCollections.Equals(ObjectReferences, other.ObjectReferences) && 
                 System.Object.Equals(DisplayName, other.DisplayName) && 
                 System.Object.Equals(LastPlayed, other.LastPlayed);
         }
@@ -295,10 +294,9 @@ namespace Dalrovik.Guts.Beast.Games
             hashcode = (hashcode * 397) ^ Ref.GetHashCode();
             hashcode = (hashcode * 397) ^ ProfileRef.GetHashCode();
             hashcode = (hashcode * 397) ^ (LastActionId == null ? 0 : LastActionId.GetHashCode());
-            hashcode = (hashcode * 397) ^ (GameObjects == null ? 0 : GameObjects.GetHashCode());
+            hashcode = (hashcode * 397) ^ TCollections.GetHashCode(GameObjects);
             hashcode = (hashcode * 397) ^ ClientVersion.GetHashCode();
-            // List hash codes are per instance, matching the reference comparison in Equals.
-            hashcode = (hashcode * 397) ^ ObjectReferences.GetHashCode();
+            hashcode = (hashcode * 397) ^ TCollections.GetHashCode(ObjectReferences);
             hashcode = (hashcode * 397) ^ DisplayName.GetHashCode();
             hashcode = (hashcode * 397) ^ LastPlayed.GetHashCode();
             return hashcode;

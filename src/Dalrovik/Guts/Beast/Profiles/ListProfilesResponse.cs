@@ -139,15 +139,15 @@ namespace Dalrovik.Guts.Beast.Profiles
         return true;
       // TCollections.Equals compares the profile lists element by element, using Profile.Equals.
       return TCollections.Equals(Profiles, other.Profiles)
-        && System.Object.Equals(NextPageCursor, other.NextPageCursor);
+        && TCollections.Equals(NextPageCursor, other.NextPageCursor);
     }
 
     public override int GetHashCode() {
       int hashcode = 0;
       unchecked {
-        // Profiles goes through TCollections. A null cursor contributes 0.
+        // Both go through TCollections. A null cursor contributes 0.
         hashcode = (hashcode * 397) ^ TCollections.GetHashCode(Profiles);
-        hashcode = (hashcode * 397) ^ ((NextPageCursor == null) ? 0 : (NextPageCursor.GetHashCode()));
+        hashcode = (hashcode * 397) ^ ((NextPageCursor == null) ? 0 : (TCollections.GetHashCode(NextPageCursor)));
       }
       return hashcode;
     }
