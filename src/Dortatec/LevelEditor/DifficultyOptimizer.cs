@@ -84,10 +84,10 @@ namespace Dortatec.LevelEditor {
 		private void ImportLevelData() {
 			Debug.Log("Importing Level Data...");
 			myLevelDiffData.Clear();
-			// Every line becomes a level, so a trailing newline leaves an empty row that fails to
-			// parse in LevelDiffData.
+			// Every non-empty line becomes a level.
 			string[] levelRows = levelDiffData.ToString().Split("\n" [0]);
 			foreach(string row in levelRows) {
+				if(row.Trim().Length == 0) continue;
 				myLevelDiffData.Add(new LevelDiffData(row));
 			}
 			// numLevels divides the error totals in the logs and the export, so zero levels turns

@@ -6,6 +6,7 @@
 
 using UnityEngine;
 using System;
+using System.Globalization;
 
 namespace Dortatec.LevelEditor {
 	/// <summary>
@@ -64,36 +65,36 @@ namespace Dortatec.LevelEditor {
 			// The whole formula file is one comma list of at least 25 values, in the order read
 			// below.
 			string[] param = formulaInfo.ToString().Split(","[0]);
-			enemyCountBounds.x =	float.Parse(param[0]);
-			enemyCountBounds.y =	float.Parse(param[1]);
-			spawnRateBounds.x =		float.Parse(param[2]);
-			spawnRateBounds.y =		float.Parse(param[3]);
-			enemySpeedBounds.x =	float.Parse(param[4]);
-			enemySpeedBounds.y =	float.Parse(param[5]);
+			enemyCountBounds.x =	float.Parse(param[0], CultureInfo.InvariantCulture);
+			enemyCountBounds.y =	float.Parse(param[1], CultureInfo.InvariantCulture);
+			spawnRateBounds.x =		float.Parse(param[2], CultureInfo.InvariantCulture);
+			spawnRateBounds.y =		float.Parse(param[3], CultureInfo.InvariantCulture);
+			enemySpeedBounds.x =	float.Parse(param[4], CultureInfo.InvariantCulture);
+			enemySpeedBounds.y =	float.Parse(param[5], CultureInfo.InvariantCulture);
 			
-			enemySpeedIncrease.x =	float.Parse(param[6]);
-			enemySpeedIncrease.y =	float.Parse(param[7]);
+			enemySpeedIncrease.x =	float.Parse(param[6], CultureInfo.InvariantCulture);
+			enemySpeedIncrease.y =	float.Parse(param[7], CultureInfo.InvariantCulture);
 			
-			enemyStartSpeed =		float.Parse(param[8]);
-			enemyEndSpeed =			float.Parse(param[9]);
+			enemyStartSpeed =		float.Parse(param[8], CultureInfo.InvariantCulture);
+			enemyEndSpeed =			float.Parse(param[9], CultureInfo.InvariantCulture);
 			
-			enemy1Diff =			float.Parse(param[10]);
-			enemy2Diff =			float.Parse(param[11]);
-			enemy3Diff =			float.Parse(param[12]);
-			enemy4Diff =			float.Parse(param[13]);
-			enemy5Diff =			float.Parse(param[14]);
-			rocketDiff =			float.Parse(param[15]);
+			enemy1Diff =			float.Parse(param[10], CultureInfo.InvariantCulture);
+			enemy2Diff =			float.Parse(param[11], CultureInfo.InvariantCulture);
+			enemy3Diff =			float.Parse(param[12], CultureInfo.InvariantCulture);
+			enemy4Diff =			float.Parse(param[13], CultureInfo.InvariantCulture);
+			enemy5Diff =			float.Parse(param[14], CultureInfo.InvariantCulture);
+			rocketDiff =			float.Parse(param[15], CultureInfo.InvariantCulture);
 			
-			missionNormalDiff =		float.Parse(param[16]);
-			missionExtractionDiff =	float.Parse(param[17]);
-			missionCollectDiff =	float.Parse(param[18]);
-			missionBossDiff =		float.Parse(param[19]);
-			missionSurvivalDiff =	float.Parse(param[20]);
+			missionNormalDiff =		float.Parse(param[16], CultureInfo.InvariantCulture);
+			missionExtractionDiff =	float.Parse(param[17], CultureInfo.InvariantCulture);
+			missionCollectDiff =	float.Parse(param[18], CultureInfo.InvariantCulture);
+			missionBossDiff =		float.Parse(param[19], CultureInfo.InvariantCulture);
+			missionSurvivalDiff =	float.Parse(param[20], CultureInfo.InvariantCulture);
 			
-			enemyCoeff =			float.Parse(param[21]);
-			speedCoeff =			float.Parse(param[22]);
-			spawnRateCoeff =		float.Parse(param[23]);
-			minValue =				float.Parse(param[24]);
+			enemyCoeff =			float.Parse(param[21], CultureInfo.InvariantCulture);
+			speedCoeff =			float.Parse(param[22], CultureInfo.InvariantCulture);
+			spawnRateCoeff =		float.Parse(param[23], CultureInfo.InvariantCulture);
+			minValue =				float.Parse(param[24], CultureInfo.InvariantCulture);
 			
 			// Calculate other values
 			minSpawnDiff =			1/spawnRateBounds.x;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.IO;
 
@@ -923,12 +924,12 @@ namespace Dortatec.LevelEditor
 			levelCode = levelDataArray[ 0 ];
 			battleType = levelDataArray[ 1 ];
 
-			// float.Parse uses the current culture, so the decimal separator in the sheet has to
-			// match it.
-			spawnRateBounds.x = float.Parse( levelDataArray[ 2 ] );
-			spawnRateBounds.y = float.Parse( levelDataArray[ 3 ] );
-			enemySpeed = float.Parse( levelDataArray[ 4 ] );
-			speedMod = float.Parse( levelDataArray[ 5 ] );
+			// The sheet's decimals are read with the invariant culture, as its columns are
+			// comma-separated.
+			spawnRateBounds.x = float.Parse( levelDataArray[ 2 ], CultureInfo.InvariantCulture );
+			spawnRateBounds.y = float.Parse( levelDataArray[ 3 ], CultureInfo.InvariantCulture );
+			enemySpeed = float.Parse( levelDataArray[ 4 ], CultureInfo.InvariantCulture );
+			speedMod = float.Parse( levelDataArray[ 5 ], CultureInfo.InvariantCulture );
 
 			enemyCounts[ 0 ] = Int32.Parse( levelDataArray[ 6 ] );
 			enemyCounts[ 1 ] = Int32.Parse( levelDataArray[ 7 ] );

@@ -20,7 +20,11 @@ namespace Dalrovik.Platform.Extensions
 			// bytesLength must be non-negative and within the native buffer. No terminator is
 			// looked for, so zero bytes inside the range decode as '\0' characters.
 			byte[] stringBytes = new byte[ bytesLength ];
-			Marshal.Copy( bytesPtr, stringBytes, 0, bytesLength );
+			// A null pointer, as a failed native call gives with length 0, copies nothing.
+			if ( bytesPtr != IntPtr.Zero )
+			{
+				Marshal.Copy( bytesPtr, stringBytes, 0, bytesLength );
+			}
 			return Encoding.UTF8.GetString( stringBytes );
 		}
 	}
