@@ -2,7 +2,7 @@
  * Stand-in for the device's native library "game" (libgame.so); not the real one.
  *
  * It exports the 102 entry points that src/Dalrovik/Platform calls through [DllImport("game")],
- * with the C types the .NET marshaller passes (gaps/outside-code.md section 4). Every callback is
+ * with the C types the .NET marshaller passes. Every callback is
  * answered inside the call, exactly once, with non-NULL data pointers: the managed delegates are
  * temporaries and the holders of the synchronous calls are freed as soon as the call returns.
  * Codes are the values of each service's managed ...ResponseCode enum.

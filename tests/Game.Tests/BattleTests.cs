@@ -10,7 +10,7 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// Jobs 12 to 19 (shared/gaps/jobs.md): a battle from its launch through
+	/// A battle from its launch through
 	/// LaunchMissionController to the mission summary, on the booted game with the data in data/
 	/// and the battle levels of <see cref="BattleScene"/>; the player taps through the engine's
 	/// touches.
@@ -113,7 +113,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Jobs 12, 13, 19: the first battle (3 Grunts, with its BasicAttack tutorial) launched from
+		/// The first battle (3 Grunts, with its BasicAttack tutorial) launched from
 		/// LaunchMissionController and fought with taps ends in a win: the node is completed and
 		/// saved with its score, the next node unlocked and selected, the battle's 50 gold and 100
 		/// XP granted, and the mission summary opened with the battle, the win and the score: 600
@@ -146,7 +146,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Jobs 8, 19: the fifth Jungle battle of depth 0 (from data/), won, opens the depth-1
+		/// The fifth Jungle battle of depth 0 (from data/), won, opens the depth-1
 		/// battle and moves the zone there; the mission summary, shown in its scene, offers the
 		/// rating once (the stand-in answers No).
 		/// </summary>
@@ -176,7 +176,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Job 13: only finger 0 steers; another finger alone on the right half of the screen is
+		/// Only finger 0 steers; another finger alone on the right half of the screen is
 		/// no press, so nothing is tracked that would send the player left.
 		/// </summary>
 		[Fact]
@@ -194,7 +194,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Jobs 13, 19: a player who never taps takes the Grunts' hits until the hearts run out
+		/// A player who never taps takes the Grunts' hits until the hearts run out
 		/// (the BasicAttack tutorial is taken out of DefaultData: it would freeze time until the
 		/// player attacks); the continue offer gets no dialog (ModalData holds none), so the battle
 		/// ends in a loss: the summary opens lost, and no node, score, currency or XP is granted.
@@ -219,7 +219,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Job 16: HUDView.Begin shows the mission objective (ModalData.missionObjectiveView) with
+		/// HUDView.Begin shows the mission objective (ModalData.missionObjectiveView) with
 		/// the battle's text; the battle is paused while it is open (no enemy spawns), and its
 		/// resume button closes it and lets the battle run.
 		/// </summary>
@@ -246,7 +246,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Jobs 12, 17: the HUD's pause button opens PauseView; while it is open PauseController
+		/// The HUD's pause button opens PauseView; while it is open PauseController
 		/// holds the battle and DortatecTime stops (time scale 0, no delta), so a running enemy
 		/// stands still; resume closes the view and the enemy moves on.
 		/// </summary>
@@ -283,7 +283,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Job 17's other starts: the back key works the pause button (and then the pause view's
+		/// The pause's other starts: the back key works the pause button (and then the pause view's
 		/// resume button); losing the application focus pauses the battle at once, without a menu,
 		/// and regaining it opens the pause view, which keeps the battle paused until resume.
 		/// </summary>
@@ -321,7 +321,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Jobs 17, 19: quit in the pause view ends the battle as Quit through QuitFlow and
+		/// Quit in the pause view ends the battle as Quit through QuitFlow and
 		/// GameController.GameOver: the summary opens lost and nothing is granted.
 		/// </summary>
 		[Fact]
@@ -349,7 +349,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Job 18: when the hearts run out, GameController asks HUDView for the continue flow and
+		/// When the hearts run out, GameController asks HUDView for the continue flow and
 		/// ContinueDialogView opens ("1 of 3"). Below DefaultData.player.freeContinueCutoffLevel the
 		/// continue is free and says so; clicking it revives the player with full hearts. After the
 		/// cutoff is lowered, the second death's continue costs 10 medals, paid on the click, and
@@ -389,7 +389,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Job 19's other win conditions (the first two battle files rewritten): a Survival battle
+		/// The other win conditions (the first two battle files rewritten): a Survival battle
 		/// of 6 s shows its clock on the HUD and is won when the time is up, with enemies still to
 		/// come; the next battle, three Grunts with a 5 s Time limit, is lost when its wave ends
 		/// after the limit, and grants nothing.
@@ -431,7 +431,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Job 18: a continue dialog left alone counts down and cancels itself, so the battle is
+		/// A continue dialog left alone counts down and cancels itself, so the battle is
 		/// lost.
 		/// </summary>
 		[Fact]
@@ -449,7 +449,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Job 15: an epic key air drop (added to the first battle's file, dropped at once beside
+		/// An epic key air drop (added to the first battle's file, dropped at once beside
 		/// the player) is collected by a tap and shown on the HUD; the key is a pending reward, so a
 		/// battle then lost pays nothing. The battle launched again, with the key collected and the battle won, pays
 		/// the key, and the key re-locks the battle.

@@ -11,8 +11,8 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// Job 1 (boot to the main menu), job 28 (the profile saved and read back) and job 32 (errors
-	/// in a dialog), through the host's own start: Host.Program.Boot with the data in data/.
+	/// Boot to the main menu, the profile saved and read back, and errors in a dialog, through the
+	/// host's own start: Host.Program.Boot with the data in data/.
 	/// </summary>
 	public class BootTests : GameTest
 	{
@@ -111,7 +111,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Job 38: TestGameContext plays the battle of its battle file from the same data, and the
+		/// TestGameContext plays the battle of its battle file from the same data, and the
 		/// GameController of the battle multi-scene starts with that battle.
 		/// </summary>
 		[Fact]

@@ -13,7 +13,7 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// The game's controllers on the booted root (issue 6): the currency ledger and energy,
+	/// The game's controllers on the booted root: the currency ledger and energy,
 	/// experience levels and ranks, the card collection, battle progress, the daily reward rule,
 	/// and the player moving along a battle scene's level spline.
 	/// </summary>
@@ -56,7 +56,7 @@ namespace Game.Tests
 			return completion;
 		}
 
-		// ---- Currency ledger (job 27) ----
+		// ---- Currency ledger ----
 
 		/// <summary>
 		/// A fresh profile starts with DefaultData's initial currency; adding raises the balance and
@@ -171,7 +171,7 @@ namespace Game.Tests
 			Assert.Equal(5UL, root.GetComponent<CurrencyController>().Currency.GetAmount(CurrencyType.Energy));
 		}
 
-		// ---- Experience levels and ranks (job 11) ----
+		// ---- Experience levels and ranks ----
 
 		/// <summary>
 		/// The data with experience tables whose rank caps lie within the levels: levels 0-4 at 0,
@@ -262,7 +262,7 @@ namespace Game.Tests
 			Assert.Equal(1000, experience.Xp);
 		}
 
-		// ---- Card collection (jobs 10, 24, 25, 26) ----
+		// ---- Card collection ----
 
 		/// <summary>
 		/// A common pack, paid as the store pays it, adds a non-burner card of a rarity the pack's
@@ -381,7 +381,7 @@ namespace Game.Tests
 			Assert.All(saved.Where(c => c.Key != held.guid), c => Assert.Equal(0, c.Value.level));
 		}
 
-		// ---- Battle progress (jobs 8, 19) ----
+		// ---- Battle progress ----
 
 		/// <summary>
 		/// A fresh profile opens Jungle-0-0 alone. Winning it, as GameController reports a win,
@@ -468,7 +468,7 @@ namespace Game.Tests
 			Assert.Equal(1UL, root.GetComponent<CurrencyController>().Currency.GetAmount(CurrencyType.EpicKey));
 		}
 
-		// ---- Daily reward (jobs 9, 29, 30) ----
+		// ---- Daily reward ----
 
 		/// <summary>
 		/// With the time from an NTP answer (a server day other than the device's), the reward
@@ -585,7 +585,7 @@ namespace Game.Tests
 				Assert.InRange(reminders[i].Seconds, toMidnight + hours[i] * 3600 - 5, toMidnight + hours[i] * 3600);
 		}
 
-		// ---- The player on the level spline (job 13) ----
+		// ---- The player on the level spline ----
 
 		/// <summary>
 		/// Launches the current battle as the map does, with a "Jungle" scene that build fills

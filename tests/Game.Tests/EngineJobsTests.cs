@@ -74,7 +74,7 @@ namespace Game.Tests
 			return userdata;
 		}
 
-		/// <summary>Job 28: the profile is saved when the app is suspended and loaded at the next launch; a file whose hash does not match gives a fresh profile.</summary>
+		/// <summary>The profile is saved when the app is suspended and loaded at the next launch; a file whose hash does not match gives a fresh profile.</summary>
 		[Fact]
 		public void SuspendSavesTheProfileInTheHashedXorFormatAndTheNextLaunchLoadsIt()
 		{

@@ -9,7 +9,7 @@ using Battle = Dortatec.Battle;
 namespace Game.Tests
 {
 	/// <summary>
-	/// The level editor tools (jobs 35 to 37) run as the Unity editor drives them: a component with
+	/// The level editor tools run as the Unity editor drives them: a component with
 	/// its TextAsset fields set, and its public method called.
 	/// </summary>
 	public class LevelEditorTests : EngineTest

@@ -8,7 +8,7 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// Jobs 10–12 and 21–26 on the booted game: the loadout (equip, level and rank, launch), the
+	/// On the booted game: the loadout (equip, level and rank, launch), the
 	/// store (filters, IAP, card packs, card slots, not enough currency) and the cards screen (sort,
 	/// upgrade, sell), each from its button; then the rules they rest on.
 	/// </summary>
@@ -66,7 +66,7 @@ namespace Game.Tests
 		// ---- the loadout ----
 
 		/// <summary>
-		/// Job 10: an ability slot opens the tray on the ability cards; picking a card equips it in
+		/// An ability slot opens the tray on the ability cards; picking a card equips it in
 		/// the slot; picking it again from the same slot takes it off.
 		/// </summary>
 		[Fact]
@@ -91,7 +91,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Job 11: level up pays gold for the XP missing to the next level; at the rank's level cap
+		/// Level up pays gold for the XP missing to the next level; at the rank's level cap
 		/// (reached here with battle XP) the rank-up button takes its place and pays medals for the
 		/// next rank, which adds a heart.
 		/// </summary>
@@ -129,7 +129,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Job 11, cannot afford: the level-up dialog offers the store; Yes opens it on the cost's
+		/// Level up that cannot be afforded: the level-up dialog offers the store; Yes opens it on the cost's
 		/// currency, and closing the store closes the dialog too. Nothing is paid or gained.
 		/// </summary>
 		[Fact]
@@ -154,7 +154,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Job 12: launch opens the battle multi-scene of the current battle (its bridge LevelBridge
+		/// Launch opens the battle multi-scene of the current battle (its bridge LevelBridge
 		/// and GameController holding the battle); the energy cost is not charged.
 		/// </summary>
 		[Fact]
@@ -176,7 +176,7 @@ namespace Game.Tests
 		// ---- the store ----
 
 		/// <summary>
-		/// Job 21: a currency button opens the store on its filter; with the store open, another
+		/// A currency button opens the store on its filter; with the store open, another
 		/// currency button only changes the filter (StoreFilterMessage); Energy is disabled while
 		/// energy is infinite; close removes the store, and the next currency button opens a new one.
 		/// </summary>
@@ -201,7 +201,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Job 22: an IAP widget asks the billing stand-in (online), which nobody pays: a throbber,
+		/// An IAP widget asks the billing stand-in (online), which nobody pays: a throbber,
 		/// then the failure dialog, closed by OK; nothing is awarded.
 		/// </summary>
 		[Fact]
@@ -228,7 +228,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Job 24: a Common pack bought with gold adds a Common or Uncommon card to userdata and shows
+		/// A Common pack bought with gold adds a Common or Uncommon card to userdata and shows
 		/// it in the store's won-card widget.
 		/// </summary>
 		[Fact]
@@ -248,7 +248,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Job 24 with a token: holding a Common token, the pack takes the token instead of gold.
+		/// Holding a Common token, the pack takes the token instead of gold.
 		/// </summary>
 		[Fact]
 		public void CardPackBoughtWithAToken()
@@ -268,7 +268,7 @@ namespace Game.Tests
 			Assert.False(pack.circle.gameObject.activeSelf);
 		}
 
-		/// <summary>Job 25: the slot widget pays the slot's medals and raises the card limit.</summary>
+		/// <summary>The slot widget pays the slot's medals and raises the card limit.</summary>
 		[Fact]
 		public void CardSlotBought()
 		{
@@ -283,7 +283,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Job 25 without the medals: NotEnoughCurrencyFlow names the currency in its dialog; No
+		/// A slot without the medals: NotEnoughCurrencyFlow names the currency in its dialog; No
 		/// closes it and nothing changes.
 		/// </summary>
 		[Fact]
@@ -312,7 +312,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Job 26, sort: All lists every card (then the open slots and the buy slot), Ability and
+		/// Sort: All lists every card (then the open slots and the buy slot), Ability and
 		/// Skill only their kind.
 		/// </summary>
 		[Fact]
@@ -335,7 +335,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Job 26, upgrade and close: a card opens its card back; upgrade pays the medals and levels
+		/// Upgrade and close: a card opens its card back; upgrade pays the medals and levels
 		/// the card in userdata; close removes the card back.
 		/// </summary>
 		[Fact]
@@ -360,7 +360,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Job 26, sell: the confirmation's Yes pays the sale price, removes the card and closes both
+		/// Sell: the confirmation's Yes pays the sale price, removes the card and closes both
 		/// dialogs.
 		/// </summary>
 		[Fact]

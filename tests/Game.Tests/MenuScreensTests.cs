@@ -10,7 +10,7 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// Jobs 2 to 9 on the booted game: the main menu's play, volume, rate, privacy and restore
+	/// On the booted game: the main menu's play, volume, rate, privacy and restore
 	/// buttons, moving between screens and back, the map's choice of battle and depth, and the
 	/// daily reward; each from its button or key, through the views, flows and controllers.
 	/// </summary>
@@ -96,7 +96,7 @@ namespace Game.Tests
 		// ---- one test per job ----
 
 		/// <summary>
-		/// Job 7: the first play shows the intro comic; once it is closed the intro counts as shown
+		/// The first play shows the intro comic; once it is closed the intro counts as shown
 		/// and the current battle (the first) loads in its zone's multi-scene.
 		/// </summary>
 		[Fact]
@@ -118,7 +118,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Job 3: the main menu's sliders start at the saved volumes; moving them sets Master
+		/// The main menu's sliders start at the saved volumes; moving them sets Master
 		/// Audio's music and sound volumes and the profile's.
 		/// </summary>
 		[Fact]
@@ -140,7 +140,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Job 4: once the player is far enough to rate, the rate button shows and asks the native
+		/// Once the player is far enough to rate, the rate button shows and asks the native
 		/// ratings dialog; the stand-in answers No, so nothing is recorded and the button stays.
 		/// </summary>
 		[Fact]
@@ -159,7 +159,7 @@ namespace Game.Tests
 			Assert.True(menu.rateButton.interactable);
 		}
 
-		/// <summary>Job 5: the privacy button opens the policy page in the native web view.</summary>
+		/// <summary>The privacy button opens the policy page in the native web view.</summary>
 		[Fact]
 		public void PrivacyOpensThePolicyInTheWebView()
 		{
@@ -171,7 +171,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Job 6: online, restore asks the billing stand-in, which has nothing to restore; a
+		/// Online, restore asks the billing stand-in, which has nothing to restore; a
 		/// dialog tells the count and closes with its OK button, and no currency is given.
 		/// </summary>
 		[Fact]
@@ -195,7 +195,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Job 2 (and job 7 after the intro): play goes to the map with the main menu in its
+		/// Play goes to the map with the main menu in its
 		/// history; the map's back button returns to the main menu. Escape goes back the same way,
 		/// and on the main menu quits the application. The main menu's first-launch purchase
 		/// notice is not shown again on returning.
@@ -245,7 +245,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Job 8: on the map a battle button selects its battle (saved, and its goal shown), and
+		/// On the map a battle button selects its battle (saved, and its goal shown), and
 		/// Enter opens the loadout with the map in the history.
 		/// </summary>
 		[Fact]
@@ -271,7 +271,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Job 9: with the server time from an NTP answer and two battles won, entering the map
+		/// With the server time from an NTP answer and two battles won, entering the map
 		/// opens the daily reward at the first day: today's row first, the other six unclaimed. The
 		/// first day's gold is paid at once, the profile keeps the day and the server's date, and
 		/// DAILY_REWARD goes to analytics; CLAIM closes the dialog.
@@ -306,7 +306,7 @@ namespace Game.Tests
 		// ---- the rules these jobs rest on ----
 
 		/// <summary>
-		/// Job 9 offline: without an NTP answer there is no server time, so with enough battles
+		/// Without an NTP answer there is no server time, so with enough battles
 		/// won the map opens without the reward, and the daily reward button says an internet
 		/// connection is required.
 		/// </summary>
@@ -329,7 +329,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Job 9: on a card token's day (the fifth, a common token) today's row says CARD; CLAIM
+		/// On a card token's day (the fifth, a common token) today's row says CARD; CLAIM
 		/// opens the card dialog over the reward, naming the token, and closing it closes both.
 		/// </summary>
 		[Fact]
@@ -361,7 +361,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Job 7: without a click the comic closes by itself once its ComicPanelAnim state has
+		/// Without a click the comic closes by itself once its ComicPanelAnim state has
 		/// played, and the first mission follows.
 		/// </summary>
 		[Fact]
@@ -378,7 +378,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Job 4: once the player has said yes to rating, the rate button stays hidden even though
+		/// Once the player has said yes to rating, the rate button stays hidden even though
 		/// they are far enough to rate.
 		/// </summary>
 		[Fact]
@@ -391,7 +391,7 @@ namespace Game.Tests
 			Assert.False(menu.rateButton.gameObject.activeSelf);
 		}
 
-		/// <summary>Job 6: offline, restore fails before asking the store, and the dialog says so.</summary>
+		/// <summary>Offline, restore fails before asking the store, and the dialog says so.</summary>
 		[Fact]
 		public void RestoreOfflineReportsAFailure()
 		{
@@ -405,7 +405,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Job 2: Escape first presses the back button of the dialog on top (its OK button closes
+		/// Escape first presses the back button of the dialog on top (its OK button closes
 		/// it) and only then leaves the screen.
 		/// </summary>
 		[Fact]
@@ -430,7 +430,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Job 8: zones with no open battle are locked (not clickable, lock shown); a locked
+		/// Zones with no open battle are locked (not clickable, lock shown); a locked
 		/// battle's slot, and slots past the zone's battles, are hidden.
 		/// </summary>
 		[Fact]
@@ -455,7 +455,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Job 8: the depth buttons move between depth 0 and the furthest depth reached, selecting
+		/// The depth buttons move between depth 0 and the furthest depth reached, selecting
 		/// the furthest open battle there; past either end nothing changes.
 		/// </summary>
 		[Fact]
@@ -488,7 +488,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Job 8: the first time the map finds a zone open, it tells of its new battles once and
+		/// The first time the map finds a zone open, it tells of its new battles once and
 		/// marks the zone seen.
 		/// </summary>
 		[Fact]
@@ -511,7 +511,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Job 8: entering the map on the first battle of depth 1, before the tutorial's free token,
+		/// Entering the map on the first battle of depth 1, before the tutorial's free token,
 		/// tells the player they moved deeper.
 		/// </summary>
 		[Fact]

@@ -20,7 +20,7 @@ namespace Game.Tests
 			return File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "Jungle_02_05.json"));
 		}
 
-		/// <summary>Jobs 8, 13, 19: a zone's battle file gives the map key, the battle's rules, its waves, enemies and air drops.</summary>
+		/// <summary>A zone's battle file gives the map key, the battle's rules, its waves, enemies and air drops.</summary>
 		[Fact]
 		public void BattleFileReadsIntoBattleData()
 		{

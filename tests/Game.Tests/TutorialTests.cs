@@ -6,7 +6,7 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// Job 20 on the booted game: the tutorials DefaultData.tutorialController names, as
+	/// On the booted game: the tutorials DefaultData.tutorialController names, as
 	/// TutorialController drives them: BasicAttack in the first battle (Jungle-0-0), WeaponAttack in
 	/// the loadout of the second (Jungle-0-1) and in its battle, and the store's Cards tab locked
 	/// until that tutorial gives its free token.
