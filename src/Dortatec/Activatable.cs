@@ -86,7 +86,7 @@ namespace Dortatec
             LoadAbilities();
         }
 
-        [Message(1073741823)]
+        [Message(MessagePriority.Default)]
         public void OnGetActivatableStateMessage(GetActivatableStateMessage message)
         {
             foreach (AbilityData abilityDatum in m_abilities)
@@ -109,7 +109,7 @@ namespace Dortatec
             }
         }
 
-        [Message(1073741823)]
+        [Message(MessagePriority.Default)]
         public void OnPlayerEquippedWeaponChangedMessage(PlayerEquippedWeaponChangedMessage message)
         {
             Player.Weapon weapon = message.Weapon;

@@ -39,7 +39,7 @@ namespace Dortatec
             Refresh();
         }
 
-        [Message(1073741823)]
+        [Message(MessagePriority.Default)]
         public void OnCurrencyChangedMessage(CurrencyChangedMessage message)
         {
             Refresh();

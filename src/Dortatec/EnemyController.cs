@@ -603,7 +603,7 @@ namespace Dortatec
          }
       }
 
-      [Message(1073741823)]
+      [Message(MessagePriority.Default)]
       public void OnPlayerSpawnedMessage(PlayerSpawnedMessage message)
       {
          m_player = message.Player;
@@ -612,7 +612,7 @@ namespace Dortatec
          this.transform.parent = m_player.transform;
       }
 
-      [Message(1073741823)]
+      [Message(MessagePriority.Default)]
       public void OnPlayerRevivedMessage(PlayerRevivedMessage message)
       {
          SetEnemyAttackCooldown();
@@ -633,7 +633,7 @@ namespace Dortatec
          }
       }
 
-      [Message(1073741823)]
+      [Message(MessagePriority.Default)]
       public void OnPlayerCollectedAirDropMessage(PlayerCollectedAirDropMessage message)
       {
          if(DataController != null)

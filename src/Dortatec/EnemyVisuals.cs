@@ -126,7 +126,7 @@ namespace Dortatec
 			RimLightEnabled = false;
 		}
 		
-		[Message(1073741823)]
+		[Message(MessagePriority.Default)]
 		public void OnEnemyEnteredPlayerAttackRegionMessage(EnemyEnteredPlayerAttackRegionMessage message)
 		{
 			// Every EnemyVisuals receives every message, so each one reacts only to its own enemy.
@@ -135,7 +135,7 @@ namespace Dortatec
 			RimLightEnabled = true;
 		}
 
-		[Message(1073741823)]
+		[Message(MessagePriority.Default)]
 		public void OnEnemyBecameNoLongerClosestMessage(EnemyBecameNonTargetMessage message)
 		{
 			if (message.Enemy.gameObject != gameObject) return;
@@ -143,7 +143,7 @@ namespace Dortatec
 			RimLightEnabled = false;
 		}
 
-		[Message(1073741823)]
+		[Message(MessagePriority.Default)]
 		public void OnEnemyHitMessage(EnemyHitMessage message)
 		{
 			if (message.Enemy.gameObject != gameObject) return;
@@ -151,7 +151,7 @@ namespace Dortatec
 			RunHitFlashRoutine();
 		}
 
-		[Message(1073741823)]
+		[Message(MessagePriority.Default)]
 		public void OnEnemyDestroyedMessage(EnemyDestroyedMessage message)
 		{
 			if (message.Enemy.gameObject != gameObject) return;
@@ -182,7 +182,7 @@ namespace Dortatec
 			RimLightEnabled = false;
 		}
 		
-		[Message(1073741823)]
+		[Message(MessagePriority.Default)]
 		public void OnEnemyDeathMessage(EnemyDeathMessage message)
 		{
 			if(message.Enemy.gameObject != gameObject) return;

@@ -236,7 +236,7 @@ namespace Dortatec
 		}
 
 
-		[Message(1073741823)]
+		[Message(MessagePriority.Default)]
 		public void OnBattleCompletedMessage(BattleCompletedMessage message)
 		{
 			int xp = message.ScoreState.rewardXP;

@@ -154,7 +154,7 @@ namespace Dortatec
 			}
 		}
 
-		[Message(1073741823)]
+		[Message(MessagePriority.Default)]
 		public void OnLoadSceneMessage(LoadSceneMessage message)
 		{
 			if (message.root != null)
@@ -181,7 +181,7 @@ namespace Dortatec
 			}
 		}
 
-		[Message(1073741823)]
+		[Message(MessagePriority.Default)]
 		public void OnGameOverMessage(GameOverMessage message)
 		{			
 			if (m_multiSceneController != null && m_dataController != null)

@@ -90,7 +90,7 @@ namespace Dortatec
          ComboResetTimeRemaining = ComboResetTimeRemaining - DortatecTime.FixedGlobalDeltaTime;
       }
 
-      [Message(1073741823)]
+      [Message(MessagePriority.Default)]
       public void OnPlayerHitMessage(PlayerHitMessage message)
       {
          ResetCombo();
@@ -100,7 +100,7 @@ namespace Dortatec
          SendMessage(new ScoringChangedMessage());
       }
 
-      [Message(1073741823)]
+      [Message(MessagePriority.Default)]
       public void OnPlayerMissMessage(PlayerMiss message)
       {
          ResetCombo();
@@ -110,7 +110,7 @@ namespace Dortatec
          SendMessage(new ScoringChangedMessage());
       }
 
-      [Message(1073741823)]
+      [Message(MessagePriority.Default)]
       public void OnEnemyHitMessage(EnemyHitMessage Message)
       {
          ++m_combo;
@@ -125,7 +125,7 @@ namespace Dortatec
          SendMessage(new ScoringChangedMessage());
       }
 
-      [Message(1073741823)]
+      [Message(MessagePriority.Default)]
       public void OnApplyScorePacketMessage(ApplyScorePacketMessage message)
       {
          // The combo and the map depth are added together, and the result is never below 1. For
@@ -159,14 +159,14 @@ namespace Dortatec
          SendMessage(new ScoringChangedMessage());
       }
          
-      [Message(1073741823)]
+      [Message(MessagePriority.Default)]
       public void OnGetScoreStateMessage(GetScoreStateMessage message)
       {
          message.State.score = m_score;
          message.State.combo = m_combo;
       }
      
-      [Message(1073741823)]
+      [Message(MessagePriority.Default)]
       public void OnGetBattleCompleteScoreStateMessage(GetBattleCompleteScoreStateMessage message)
       {
          GetScoreStateMessage scoreStateMessage = new GetScoreStateMessage();

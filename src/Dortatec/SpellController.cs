@@ -27,7 +27,7 @@ namespace Dortatec
          base.Setup();
       }
 
-      [Message(1073741823)]
+      [Message(MessagePriority.Default)]
       public void OnPlayerSpawnedMessage(PlayerSpawnedMessage message)
       {
          m_player = message.Player;         

@@ -147,44 +147,44 @@ namespace Dortatec
 		}
 
 
-		[Message(1073741823)]
+		[Message(MessagePriority.Default)]
 		public void OnCardLevelChangedMessage(CardLevelChangedMessage message)
 		{
 			UpdateStats();
 		}
 		
-		[Message(1073741823)]
+		[Message(MessagePriority.Default)]
 		public void OnCardEquippedMessage(CardEquippedMessage message)
 		{
 			UpdateStats();
 		}
 		
-		[Message(1073741823)]
+		[Message(MessagePriority.Default)]
 		public void OnCardUnequippedMessage(CardUnequippedMessage message)
 		{
 			UpdateStats();
 		}
 		
-		[Message(1073741823)]
+		[Message(MessagePriority.Default)]
 		public void OnExperienceLevelChangedMessage(ExperienceLevelChangedMessage message)
 		{
 			UpdateStats();
 		}
 		
-		[Message(1073741823)]
+		[Message(MessagePriority.Default)]
 		public void OnExperienceRankChangedMessage(ExperienceRankChangedMessage message)
 		{
 			UpdateStats();
 		}
 
-		[Message(1073741823)]
+		[Message(MessagePriority.Default)]
 		public void OnActivatableActiveStateMessage(ActivatableActiveStateMessage message)
 		{
 			UpdateStats();
 		}
 
 		
-		[Message(1073741823)]
+		[Message(MessagePriority.Default)]
 		public void OnLoadSceneMessage(LoadSceneMessage message)
 		{
 			UpdateStats();

@@ -91,19 +91,19 @@ namespace Dortatec
 			base.OnDestroy();
 		}
 
-		[Message(1073741823)]
+		[Message(MessagePriority.Default)]
 		public void StoreFilterMessage(StoreFilterMessage message)
 		{
 			FilterStore(message.FilterName);
 		}
 
-		[Message(1073741823)]
+		[Message(MessagePriority.Default)]
 		public void OnCurrencyChangedMessage(CurrencyChangedMessage message)
 		{
 			Refresh();
 		}
 
-		[Message(1073741823)]
+		[Message(MessagePriority.Default)]
 		public void OnCardAcquiredMessage(CardAcquiredMessage message)
 		{
 			if (skillCardWon == null || abilityCardWon == null)

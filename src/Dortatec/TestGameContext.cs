@@ -67,7 +67,7 @@ namespace Dortatec
 
         #endregion
 
-        [Message(1073741823)]
+        [Message(MessagePriority.Default)]
         public void OnLoadSceneMessage(LoadSceneMessage message)
         {
             if (message.root != null)

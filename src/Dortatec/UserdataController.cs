@@ -51,7 +51,7 @@ namespace Dortatec {
       Load();
     }
 
-    [Message(1073741823)]
+    [Message(MessagePriority.Default)]
     public void OnApplicationChanged(ApplicationChangedMessage message) {
       switch (message.state) {
         case ApplicationController.State.Suspend:
@@ -63,7 +63,7 @@ namespace Dortatec {
       }
     }
 
-    [Message(1073741823)]
+    [Message(MessagePriority.Default)]
     public void OnMultiSceneTransition(Dalrovik.Guts.Messages.MultiSceneTransitionMessage message) {
       Save();
     }

@@ -1,8 +1,7 @@
 namespace Dalrovik.Guts.Messages
 {
 	/// <summary>
-	/// Named MessageAttribute priorities, in dispatch order. Default is the int value 1073741823
-	/// (int.MaxValue / 2) that many handlers write out.
+	/// Named MessageAttribute priorities, in dispatch order.
 	/// </summary>
 	public enum MessagePriority
 	{
