@@ -205,8 +205,8 @@ namespace Dortatec
             // same distance and time to keep the gap.
             m_player.TakeHitLeft(m_attackStunTime, m_attackKnockbackDistance, m_attackKnockbackTime);
             m_counterAttackRight = false;
-            // ShiftEnemiesRight moves the right-side enemies by a negative distance, toward the
-            // opposite side from the player's push.
+            // ShiftEnemiesRight passes a negative distance, which SimpleEnemy.Shift moves against
+            // the enemies' leftward facing, so they go right with the player's push.
             ShiftEnemiesRight(m_attackKnockbackDistance, m_attackKnockbackTime);
          }
          else if(m_rightEnemies.Contains(enemy))
