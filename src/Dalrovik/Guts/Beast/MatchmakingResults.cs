@@ -54,9 +54,9 @@ namespace Dalrovik.Guts.Beast
             }
             // Page size must be 1 to 25 inclusive; 0, negatives and 26 or more throw before any
             // request is made.
-            if (pageSize <= 0 || pageSize > 25)
+            if (pageSize <= 0 || pageSize > matchmakingConstants.MatchmakingRequestMaxLimit)
             {
-                throw new ArgumentException(string.Format("pageSize must be between 1 and {0}", 25));
+                throw new ArgumentException(string.Format("pageSize must be between 1 and {0}", matchmakingConstants.MatchmakingRequestMaxLimit));
             }
 
             Beast = beast; // initializing BeastContainer

@@ -18,7 +18,7 @@ namespace Dalrovik.Guts.Input {
 		/// <summary>
 		/// Lowest priority of the three handlers, so it only sees input the others passed on.
 		/// </summary>
-		public int Priority { get { return 3; } }
+		public int Priority { get { return (int)InputPriority.General; } }
 
 		//
 		// Dependency

@@ -23,7 +23,7 @@ namespace Dalrovik.Guts.Input {
 		/// <summary>
 		/// Runs after views and before the general screen handler.
 		/// </summary>
-		public int Priority { get { return 2; } }
+		public int Priority { get { return (int)InputPriority.Touchable; } }
 
 		//
 		// Dependencies

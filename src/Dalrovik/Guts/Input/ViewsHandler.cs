@@ -8,7 +8,7 @@ namespace Dalrovik.Guts.Input {
 		/// <summary>
 		/// Highest priority: UI is tested before anything in the world.
 		/// </summary>
-		public int Priority { get { return 1; } }
+		public int Priority { get { return (int)InputPriority.Views; } }
 
 		//
 		// Dependencies
