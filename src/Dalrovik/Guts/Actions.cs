@@ -71,9 +71,8 @@ namespace Dalrovik.Guts
 
 			// Uses unscaled time so fades still run while the game is paused with timeScale 0.
 			Func<float> getDeltaTime = () => Time.unscaledDeltaTime;
-			var action = Interpolate(0.0f, 1.0f, delay, getDeltaTime, Mathf.Lerp,
+			yield return Interpolate(0.0f, 1.0f, delay, getDeltaTime, Mathf.Lerp,
 			                             (float value) => { panel.SetAlpha(value); });
-			yield return action;
 		}
 
 		public static IEnumerator FadeOut(CanvasRenderer panel, float delay)
@@ -82,9 +81,8 @@ namespace Dalrovik.Guts
 				yield break;
 
 			Func<float> getDeltaTime = () => Time.unscaledDeltaTime;
-			var action = Interpolate(1.0f, 0.0f, delay, getDeltaTime, Mathf.Lerp,
+			yield return Interpolate(1.0f, 0.0f, delay, getDeltaTime, Mathf.Lerp,
 			                             (float value) => { panel.SetAlpha(value); });
-			yield return action;
 		}
 
 		public static IEnumerator WaitForState(this GameObject go, string name)

@@ -65,8 +65,7 @@ namespace Dalrovik.Guts.Beast
             // Creates at most one instance per id. Later calls return the cached instance.
             if (services.ContainsKey(id))
             {
-                Service service = services[id];
-                return (T)service;
+                return (T)services[id];
             }
             else
             {

@@ -97,7 +97,7 @@ namespace Dalrovik.Guts.Beast
             var matchesRoutine = matchService.FindMatches(request);
             yield return matchesRoutine;
 
-            var resp = matchesRoutine.Return.Value as MatchmakingResponse;
+            var resp = matchesRoutine.Return.Value;
             nextResultsCursor = resp.NextResultsCursor;
             // The last page still carries matches; finished only stops later calls, and this
             // page's games are still loaded and returned below.
@@ -133,7 +133,7 @@ namespace Dalrovik.Guts.Beast
             {
                 var gamesRoutine = gamesService.GetGames(Beast.Environment.CurrentCoreClientVersion, gameRefs, objectNames);
                 yield return gamesRoutine;
-                games = gamesRoutine.Return.Value as List<Game>;
+                games = gamesRoutine.Return.Value;
             }
 
             var gameWithMatches = new List<G>();

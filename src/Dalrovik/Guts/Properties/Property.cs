@@ -61,8 +61,7 @@ namespace Dalrovik.Guts.Properties
             get
             {
                 T value;
-                bool hasValue = TryGetValue(out value);
-                if (!hasValue)
+                if (!TryGetValue(out value))
                 {
                     if (m_dataSource == null)
                     {

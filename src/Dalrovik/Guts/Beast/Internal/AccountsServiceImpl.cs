@@ -35,7 +35,7 @@ namespace Dalrovik.Guts.Beast.Internal
       var auths = GetAccountRefsWithValidation();
       yield return auths;
       var loginRequest = new LoginRequest();
-      loginRequest.AccountRefs = auths.Return.Value as List<AccountRefWithValidation>;
+      loginRequest.AccountRefs = auths.Return.Value;
 
       var requestReq = worker.NewRequest(AccountsService.Id());
       yield return requestReq;
