@@ -36,10 +36,10 @@ namespace Dalrovik.Guts.Beast
         {
             if (this.migration != null)
             {
-                // With no migration set, the pending actions are returned unchanged, as the same
-                // list.
                 return this.migration(fromVersion, pendingActions);
             }
+            // With no migration set, the pending actions are returned unchanged, as the same
+            // list.
             return pendingActions;
         }
 

@@ -14,7 +14,7 @@ namespace Dalrovik.Guts.Beast
     /// <summary>
     /// Paginatable matchmaking results.
     ///
-    /// Usage: Call <see cref="NextPage"/> with a callback to receive each batch of games.
+    /// Usage: Call <see cref="NextPage"/> and yield on the routine it returns to receive each batch of games.
     ///
     /// To get the next page of results, call <see cref="NextPage"/> again, after the previous page
     /// request has completed. You can call <see cref="NextPage"/> as many times as you like until it

@@ -48,8 +48,6 @@ namespace Dalrovik.Guts.Input {
 			
 			// Not enough data to handle this kind of input
                         if (uiCamera == null) {
-				// Uses the UI camera's culling mask as the hit layers, so any collider that camera
-				// renders counts as UI.
 				return false;
 			}
 
@@ -57,6 +55,8 @@ namespace Dalrovik.Guts.Input {
 			var ray = uiCamera.ScreenPointToRay(inputEvent.mousePosition);
 
 			// Found a UI object to interact with
+			// Uses the UI camera's culling mask as the hit layers, so any collider that camera
+			// renders counts as UI.
 			return Physics.Raycast(ray.origin, ray.direction, Mathf.Infinity, uiCamera.cullingMask);
    		}
         }

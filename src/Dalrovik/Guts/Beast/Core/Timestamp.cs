@@ -6,7 +6,7 @@ namespace Dalrovik.Guts.Beast.Core
 {
   /// <summary>
   /// Timestamp represents an english calendar date and time with the greatest granularity
-  /// being nanoseconds. All date/time fields are optional, using zero implicitly.
+  /// being nanoseconds. All date/time fields are required; a zero is sent explicitly.
   /// It's generally recommended to use the least amount of granularity necessary.
   /// 
   /// Timestamps are represented in UTC with no concept of timezone or daylight savings time.

@@ -531,7 +531,7 @@ namespace Dalrovik.Guts.Beast.Internal
         }
 
         /// <summary>
-        /// Builds the request list string only when the logger formats it.
+        /// Builds the request list string when it is formatted, as string.Format does at once.
         /// </summary>
         private class LazyStringGen
         {

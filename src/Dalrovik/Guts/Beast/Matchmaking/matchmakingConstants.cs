@@ -5,10 +5,10 @@ namespace Dalrovik.Guts.Beast.Matchmaking
     /// </summary>
     public static class matchmakingConstants
     {
+        public const string MatchmakingServiceName = "match";
         /// <summary>
         /// Both this tag and the profiles tag are "p".
         /// </summary>
-        public const string MatchmakingServiceName = "match";
         public const string PlayerServiceObjectReferenceTag = "p";
         /// <summary>
         /// Largest number allowed in one matchmaking request.

@@ -5,11 +5,11 @@ namespace Dalrovik.Guts.Beast.Profiles
     /// </summary>
     public static class profilesConstants
     {
+        public const string ProfilesServiceName = "profiles";
+        public const string ProfileServiceObjectReferenceTag = "p";
         /// <summary>
         /// At most 25 profiles may be asked for in one list request.
         /// </summary>
-        public const string ProfilesServiceName = "profiles";
-        public const string ProfileServiceObjectReferenceTag = "p";
         public const int MaxProfilesPerListRequest = 25;
     }
 }
