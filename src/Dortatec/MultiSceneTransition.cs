@@ -13,23 +13,23 @@ namespace Dortatec {
 		/// <summary>
 		/// Without a panel it logs an error and ends at once, so the transition takes no time.
 		/// </summary>
-		public IEnumerator AnimateIn(float delay) {
+		public IEnumerator AnimateIn(float duration) {
 			if (panel == null) {
 				Debug.LogError("Panel is null or is invalid.");
 				yield break;
 			}
 
-			// The fade length is the caller's delay.
-			yield return Dalrovik.Guts.Actions.FadeIn(panel, delay);
+			// The fade length is the caller's duration.
+			yield return Dalrovik.Guts.Actions.FadeIn(panel, duration);
 		}
 
-		public IEnumerator AnimateOut(float delay) {
+		public IEnumerator AnimateOut(float duration) {
 			if (panel == null) {
 				Debug.LogError("Panel is null or is invalid.");
 				yield break;
 			}
 		
-			yield return Dalrovik.Guts.Actions.FadeOut(panel, delay);
+			yield return Dalrovik.Guts.Actions.FadeOut(panel, duration);
 		}
 	}
 }

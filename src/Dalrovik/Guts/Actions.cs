@@ -9,17 +9,17 @@ namespace Dalrovik.Guts
 	public static class Actions
 	{
 		/// <summary>
-		/// Calls the callback every frame with a fraction t = timer / delay in [0, 1), then once
-		/// more with exactly 1. If delay is zero or less, only the final call happens. For example,
-		/// with delay 0.5 and 0.2 s frames, t is 0, 0.4, 0.8, then 1.
+		/// Calls the callback every frame with a fraction t = timer / duration in [0, 1), then once
+		/// more with exactly 1. If duration is zero or less, only the final call happens. For example,
+		/// with duration 0.5 and 0.2 s frames, t is 0, 0.4, 0.8, then 1.
 		/// </summary>
-		public static IEnumerator Interpolate<T>(T from, T to, float delay, Func<T, T, float, T> interpolator, Action<T> callback)
+		public static IEnumerator Interpolate<T>(T from, T to, float duration, Func<T, T, float, T> interpolator, Action<T> callback)
 		{
 			float timer = 0.0f;
 
-			while (timer < delay)
+			while (timer < duration)
 			{
-				callback(interpolator(from, to, timer / delay));
+				callback(interpolator(from, to, timer / duration));
 
 				timer += Time.deltaTime;
 
@@ -27,7 +27,7 @@ namespace Dalrovik.Guts
 			}
 
 			// The final call with 1 makes sure the end value is always reached, even when the last
-			// frame steps past delay.
+			// frame steps past duration.
 			callback(interpolator(from, to, 1.0f));
 		}
 
@@ -35,13 +35,13 @@ namespace Dalrovik.Guts
 		/// Same as above, but the caller supplies the time step, for example unscaled time so the
 		/// value still advances while Time.timeScale is 0.
 		/// </summary>
-		public static IEnumerator Interpolate<T>(T from, T to, float delay, Func<float> getDeltaTime, Func<T, T, float, T> interpolator, Action<T> callback)
+		public static IEnumerator Interpolate<T>(T from, T to, float duration, Func<float> getDeltaTime, Func<T, T, float, T> interpolator, Action<T> callback)
 		{
 			float timer = 0.0f;
 
-			while (timer < delay)
+			while (timer < duration)
 			{
-				callback(interpolator(from, to, timer / delay));
+				callback(interpolator(from, to, timer / duration));
 
 				timer += getDeltaTime();
 
@@ -57,31 +57,31 @@ namespace Dalrovik.Guts
 		/// </summary>
 		public static Func<Vector3, Vector3, float, Vector3> MakeVector3Interpolator(Func<float, float, float, float> interpolator)
 		{
-			return (Vector3 from, Vector3 to, float delay) =>
+			return (Vector3 from, Vector3 to, float t) =>
 				new Vector3(
-					interpolator(from.x, to.x, delay),
-				    interpolator(from.y, to.y, delay),
-				    interpolator(from.z, to.z, delay));
+					interpolator(from.x, to.x, t),
+				    interpolator(from.y, to.y, t),
+				    interpolator(from.z, to.z, t));
 		}
 
-		public static IEnumerator FadeIn(CanvasRenderer panel, float delay)
+		public static IEnumerator FadeIn(CanvasRenderer panel, float duration)
 		{
 			if (panel == null)
 				yield break;
 
 			// Uses unscaled time so fades still run while the game is paused with timeScale 0.
 			Func<float> getDeltaTime = () => Time.unscaledDeltaTime;
-			yield return Interpolate(0.0f, 1.0f, delay, getDeltaTime, Mathf.Lerp,
+			yield return Interpolate(0.0f, 1.0f, duration, getDeltaTime, Mathf.Lerp,
 			                             (float value) => { panel.SetAlpha(value); });
 		}
 
-		public static IEnumerator FadeOut(CanvasRenderer panel, float delay)
+		public static IEnumerator FadeOut(CanvasRenderer panel, float duration)
 		{
 			if (panel == null)
 				yield break;
 
 			Func<float> getDeltaTime = () => Time.unscaledDeltaTime;
-			yield return Interpolate(1.0f, 0.0f, delay, getDeltaTime, Mathf.Lerp,
+			yield return Interpolate(1.0f, 0.0f, duration, getDeltaTime, Mathf.Lerp,
 			                             (float value) => { panel.SetAlpha(value); });
 		}
 

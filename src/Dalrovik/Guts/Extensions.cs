@@ -209,66 +209,66 @@ namespace Dalrovik.Guts
         }
 
         /// <summary>
-        /// Return an IEnumerator that will move this objcet's transform from one interpolated position to another over the time specified by delay. 
+        /// Return an IEnumerator that will move this objcet's transform from one interpolated position to another over the time specified by duration. 
         /// </summary>
         /// <param name="interpolator"> The interpolation function that should be used between from and to values </param>
-        public static System.Collections.IEnumerator PositionAction(this Transform value, Vector3 from, Vector3 to, float delay, Func<float, float, float, float> interpolator)
+        public static System.Collections.IEnumerator PositionAction(this Transform value, Vector3 from, Vector3 to, float duration, Func<float, float, float, float> interpolator)
         {
             // Writes localPosition, so the from and to values are relative to the parent rather
             // than world coordinates.
-            return Actions.Interpolate<Vector3>(from, to, delay, Actions.MakeVector3Interpolator(interpolator), (position) => { value.localPosition = position; });
+            return Actions.Interpolate<Vector3>(from, to, duration, Actions.MakeVector3Interpolator(interpolator), (position) => { value.localPosition = position; });
         }
 
         /// <summary>
-        /// Return an IEnumerator that will move this objcet's transform from one interpolated position to another over the time specified by delay. 
+        /// Return an IEnumerator that will move this objcet's transform from one interpolated position to another over the time specified by duration. 
         /// </summary>
         /// <param name="getDeltaTime">This is used to get the delta time each iteration </param>
         /// <param name="interpolator"> The interpolation function that should be used between from and to values </param>
-        public static System.Collections.IEnumerator PositionAction(this Transform value, Vector3 from, Vector3 to, float delay, Func<float> getDeltaTime, Func<float, float, float, float> interpolator)
+        public static System.Collections.IEnumerator PositionAction(this Transform value, Vector3 from, Vector3 to, float duration, Func<float> getDeltaTime, Func<float, float, float, float> interpolator)
         {
             // This overload accepts a delta-time source, for example unscaled time, so the
             // animation can run at a rate the caller chooses.
-            return Actions.Interpolate<Vector3>(from, to, delay, getDeltaTime, Actions.MakeVector3Interpolator(interpolator), (position) => { value.localPosition = position; });
+            return Actions.Interpolate<Vector3>(from, to, duration, getDeltaTime, Actions.MakeVector3Interpolator(interpolator), (position) => { value.localPosition = position; });
         }
 
         /// <summary>
-        /// Return an IEnumerator that will change this objcet's transform localScale by interpolating a value to another over the time specified by delay. 
+        /// Return an IEnumerator that will change this objcet's transform localScale by interpolating a value to another over the time specified by duration. 
         /// </summary>
         /// <param name="interpolator"> The interpolation function that should be used between from and to values </param>
-        public static System.Collections.IEnumerator ScaleAction(this Transform value, Vector3 from, Vector3 to, float delay, Func<float, float, float, float> interpolator)
+        public static System.Collections.IEnumerator ScaleAction(this Transform value, Vector3 from, Vector3 to, float duration, Func<float, float, float, float> interpolator)
         {
-            return Actions.Interpolate<Vector3>(from, to, delay, Actions.MakeVector3Interpolator(interpolator), (scale) => { value.localScale = scale; });
+            return Actions.Interpolate<Vector3>(from, to, duration, Actions.MakeVector3Interpolator(interpolator), (scale) => { value.localScale = scale; });
         }
 
         /// <summary>
-        /// Return an IEnumerator that will change this objcet's transform localScale by interpolating a value to another over the time specified by delay. 
+        /// Return an IEnumerator that will change this objcet's transform localScale by interpolating a value to another over the time specified by duration. 
         /// </summary>
         /// <param name="getDeltaTime">This is used to get the delta time each iteration </param>
         /// <param name="interpolator"> The interpolation function that should be used between from and to values </param>
-        public static System.Collections.IEnumerator ScaleAction(this Transform value, Vector3 from, Vector3 to, float delay, Func<float> getDeltaTime, Func<float, float, float, float> interpolator)
+        public static System.Collections.IEnumerator ScaleAction(this Transform value, Vector3 from, Vector3 to, float duration, Func<float> getDeltaTime, Func<float, float, float, float> interpolator)
         {
-            return Actions.Interpolate<Vector3>(from, to, delay, getDeltaTime, Actions.MakeVector3Interpolator(interpolator), (scale) => { value.localScale = scale; });
+            return Actions.Interpolate<Vector3>(from, to, duration, getDeltaTime, Actions.MakeVector3Interpolator(interpolator), (scale) => { value.localScale = scale; });
         }
 
         /// <summary>
-        /// Return an IEnumerator that will change this objcet's transform localEulerAngles by interpolating a value to another over the time specified by delay. 
+        /// Return an IEnumerator that will change this objcet's transform localEulerAngles by interpolating a value to another over the time specified by duration. 
         /// </summary>
         /// <param name="interpolator"> The interpolation function that should be used between from and to values </param>
-        public static System.Collections.IEnumerator RotateAction(this Transform value, Vector3 from, Vector3 to, float delay, Func<float, float, float, float> interpolator)
+        public static System.Collections.IEnumerator RotateAction(this Transform value, Vector3 from, Vector3 to, float duration, Func<float, float, float, float> interpolator)
         {
             // Euler angles are interpolated component by component, so the rotation follows
             // numeric differences; going from 350 to 10 sweeps through 340 degrees instead of 20.
-            return Actions.Interpolate<Vector3>(from, to, delay, Actions.MakeVector3Interpolator(interpolator), (rotation) => { value.localEulerAngles = rotation; });
+            return Actions.Interpolate<Vector3>(from, to, duration, Actions.MakeVector3Interpolator(interpolator), (rotation) => { value.localEulerAngles = rotation; });
         }
 
         /// <summary>
-        /// Return an IEnumerator that will change this objcet's transform localEulerAngles by interpolating a value to another over the time specified by delay. 
+        /// Return an IEnumerator that will change this objcet's transform localEulerAngles by interpolating a value to another over the time specified by duration. 
         /// </summary>
         /// <param name="getDeltaTime">This is used to get the delta time each iteration </param>
         /// <param name="interpolator"> The interpolation function that should be used between from and to values </param>
-        public static System.Collections.IEnumerator RotateAction(this Transform value, Vector3 from, Vector3 to, float delay, Func<float> getDeltaTime, Func<float, float, float, float> interpolator)
+        public static System.Collections.IEnumerator RotateAction(this Transform value, Vector3 from, Vector3 to, float duration, Func<float> getDeltaTime, Func<float, float, float, float> interpolator)
         {
-            return Actions.Interpolate<Vector3>(from, to, delay, getDeltaTime, Actions.MakeVector3Interpolator(interpolator), (rotation) => { value.localEulerAngles = rotation; });
+            return Actions.Interpolate<Vector3>(from, to, duration, getDeltaTime, Actions.MakeVector3Interpolator(interpolator), (rotation) => { value.localEulerAngles = rotation; });
         }
     }
 }

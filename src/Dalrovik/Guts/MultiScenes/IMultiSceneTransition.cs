@@ -3,12 +3,12 @@ using System.Collections;
 namespace Dalrovik.Guts.MultiScenes
 {
     /// <summary>
-    /// Scene transition animations, each started after a delay.
+    /// Scene transition animations, each running for the given duration in seconds.
     /// </summary>
     public interface IMultiSceneTransition
     {
-        IEnumerator AnimateIn(float delay);
+        IEnumerator AnimateIn(float duration);
 
-        IEnumerator AnimateOut(float delay);
+        IEnumerator AnimateOut(float duration);
     }
 }
