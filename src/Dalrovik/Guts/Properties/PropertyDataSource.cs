@@ -135,18 +135,18 @@ namespace Dalrovik.Guts.Properties
 
         public string DebugValue(string key, Type type)
         {
-            StringBuilder value = new StringBuilder();
+            StringBuilder builder = new StringBuilder();
 
             PropertyDataSource currentSource = this;
             while (currentSource != null)
             {
-                value.Append(currentSource.ToString() + ": ");
+                builder.Append(currentSource.ToString() + ": ");
                 string sourceDebug = currentSource.DebugValueLocal(key, type);
-                value.AppendLine(sourceDebug);
+                builder.AppendLine(sourceDebug);
                 currentSource = currentSource.Parent;
             }
 
-            return value.ToString();
+            return builder.ToString();
         }
 
         public override string ToString()

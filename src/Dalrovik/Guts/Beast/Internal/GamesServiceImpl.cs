@@ -37,17 +37,14 @@ namespace Dalrovik.Guts.Beast.Internal
       return new MethodRoutine<List<Game>>(doGetLinkedGames(accountRefs, clientVersion, includeObjects));
     }
 
-    /// <summary>
-    /// The parameter holds account references despite its name.
-    /// </summary>
-    IEnumerator doGetLinkedGames(List<AccountRef> auth, Version clientVersion, List<string> includeObjects)
+    IEnumerator doGetLinkedGames(List<AccountRef> accountRefs, Version clientVersion, List<string> includeObjects)
     {
       var requestReq = worker.NewRequest(Id());
       yield return requestReq;
       var request = requestReq.Return.Value;
       request.Tag = "GetLinkedGames";
       var client = new Guts.Beast.Games.GameService.Client(request.ReadProtocol, request.WriteProtocol);
-      client.Begin_GetLinkedGames(null, null, auth, clientVersion, includeObjects);
+      client.Begin_GetLinkedGames(null, null, accountRefs, clientVersion, includeObjects);
       yield return worker.Submit(request);
       var response = client.End_GetLinkedGames(null);
       yield return new Return<List<Game>>(response);

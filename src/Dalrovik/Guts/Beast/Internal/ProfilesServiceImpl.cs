@@ -125,16 +125,12 @@ namespace Dalrovik.Guts.Beast.Internal
 
         }
 
-        /// <summary>
-        /// Public name ScanProfiles is backed by doListProfiles; the tag and the client call both
-        /// use ScanProfiles.
-        /// </summary>
         public override IReturnRoutine<ListProfilesResponse> ScanProfiles(int limit, byte[] pageCursor, ServiceObjectRef refTemplate)
         {
-            return new MethodRoutine<ListProfilesResponse>(doListProfiles(limit, pageCursor, refTemplate));
+            return new MethodRoutine<ListProfilesResponse>(doScanProfiles(limit, pageCursor, refTemplate));
         }
 
-        IEnumerator doListProfiles(int limit, byte[] pageCursor, ServiceObjectRef refTemplate)
+        IEnumerator doScanProfiles(int limit, byte[] pageCursor, ServiceObjectRef refTemplate)
         {
             var requestReq = worker.NewRequest(ProfilesService.Id());
             yield return requestReq;

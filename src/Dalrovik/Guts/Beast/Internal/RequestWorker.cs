@@ -218,7 +218,7 @@ namespace Dalrovik.Guts.Beast.Internal
 
         private void FinishInflightRequest(IServerResponse response)
         {
-            ServiceResponses r = null;
+            ServiceResponses responses = null;
             ServiceError err = null;
             try
             {
@@ -227,17 +227,17 @@ namespace Dalrovik.Guts.Beast.Internal
                 CoreServicePublic.Client client = new CoreServicePublic.Client(protocol, new TBinaryProtocol(new AsyncMemoryBufferTransport()));
                 // Reads the reply into the same Thrift client type used to write the request; a
                 // ServiceError here fails every request in the batch.
-                r = client.End_DispatchToServices(null);
+                responses = client.End_DispatchToServices(null);
             }
-            catch (ServiceError error2)
+            catch (ServiceError serviceError)
             {
-                err = error2;
+                err = serviceError;
             }
             try
             {
                 // Responses are matched to requests by index, which depends on the sequence sort
                 // done in SerializeQueuedRequests.
-                if ((err == null) && (r.ServiceResponses_.Count != this.serviceRequests.Count))
+                if ((err == null) && (responses.ServiceResponses_.Count != this.serviceRequests.Count))
                 {
                     throw new InvalidOperationException("should not happen, mismatch in request and response lengths!");
                 }
@@ -253,17 +253,17 @@ namespace Dalrovik.Guts.Beast.Internal
                         }
                         else
                         {
-                            ServiceResponse response2 = r.ServiceResponses_[i];
-                            if (response2.Err != null)
+                            ServiceResponse serviceResponse = responses.ServiceResponses_[i];
+                            if (serviceResponse.Err != null)
                             {
-                                request.DoThrow(response2.Err);
+                                request.DoThrow(serviceResponse.Err);
                             }
                             else
                             {
                                 // The read buffer is given the response payload before the
                                 // Finalizer runs, so the Finalizer can decode the result. A
                                 // Finalizer exception fails only that request.
-                                request.readBuffer.Transport = new TMemoryBuffer(response2.Payload);
+                                request.readBuffer.Transport = new TMemoryBuffer(serviceResponse.Payload);
                                 if (request.Finalizer != null)
                                 {
                                     try
