@@ -52,7 +52,7 @@ public static class PTreeConverterExtension
     public static bool TryGetAndConvert<T>(this PTree ptree, string path, out T result)
     {
         object convert = null;
-        // Returns false and default(T) only when the path is absent. A failed conversion of a
+        // Returns false and default(T) when the path is absent or holds null. A failed conversion of a
         // present value is not caught here.
         if (ptree.TryGet(path, out convert))
         {

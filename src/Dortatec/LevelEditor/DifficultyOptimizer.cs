@@ -29,11 +29,11 @@ namespace Dortatec.LevelEditor {
 		/// Each shrink keeps (1 - shrinkFactor) of the distance on each side of the current value,
 		/// so 0.25 keeps three quarters of the window.
 		/// </summary>
-		public float shrinkFactor;			// Factor by which search windows are shrunk, either initially or upon failure to improve.
+		public float shrinkFactor;			// Factor by which search windows are shrunk upon failure to improve.
 		public bool ignoreOffset;			// Either to considier diffOffset or not
 
 		/// <summary>
-		/// Also the number of failed random tries allowed before all windows shrink; the sweep
+		/// Also the number of random tries before all windows shrink; the sweep
 		/// needs at least 2, or the Lerp fraction divides by zero.
 		/// </summary>
 		public int stepCount;				// Number of steps when doing Linear Sweep
@@ -178,7 +178,7 @@ namespace Dortatec.LevelEditor {
 			}
 		}
 
-		// Collapse Sliding range for a set factor proportionately (from center out)
+		// Shrinks one parameter's search window by a set factor toward its current value
 		private void ShrinkRange(int index) {
 			// Shrinks toward the current value, not the window centre, so the value always stays
 			// inside the new window. Example: min 0, max 10, value 8, factor 0.5 gives a window of
@@ -424,7 +424,7 @@ namespace Dortatec.LevelEditor {
 				if(previousSum < targetTotalError) {
 					break;
 				}
-				// If we failled X amount of times, shrink our bounds and try again
+				// After stepCount tries, shrink our bounds around the best guess and try again
 				if(searchStepCount > stepCount) {
 					CommitBestGuess();
 					ShrinkAllRanges();

@@ -100,8 +100,8 @@ namespace Dortatec.LevelEditor {
 			minSpawnDiff =			1/spawnRateBounds.x;
 			spawnDiffRange =		1/spawnRateBounds.y - minSpawnDiff;
 			
-			// The speed span runs from the start speed at the lower bound to the end speed at the
-			// upper bound.
+			// The speed span runs from the weighted start and end speeds at the lower bounds to
+			// those at the upper bounds.
 			minSpeedDiff =			enemySpeedBounds.x * enemyStartSpeed + (enemySpeedBounds.x + enemySpeedIncrease.x) * enemyEndSpeed;
 			speedDiffRange =		enemySpeedBounds.y * enemyStartSpeed + (enemySpeedBounds.y + enemySpeedIncrease.y) * enemyEndSpeed - minSpeedDiff;
 			

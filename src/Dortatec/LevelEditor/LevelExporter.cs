@@ -17,7 +17,7 @@ namespace Dortatec.LevelEditor {
 		public void ExportAllLevels() {
 			Debug.Log("Exporting Level Data...");
 			
-			// Includes inactive-free children found at export time, including BattleData on this
+			// Only active children found at export time are included, with BattleData on this
 			// object itself.
 			battleDataArray = gameObject.GetComponentsInChildren<BattleData>();
 			for(int i = 0; i < battleDataArray.Length; i++) {

@@ -159,8 +159,7 @@ namespace Dortatec.LevelEditor
 				this.battleLoops[ 0 ].battleWaves[ waveListIndex ] = new BattleWave( null, 10, 0, thisLevel.spawnRateBounds.x, thisLevel.spawnRateBounds.y, Vector2.zero, 0, string.Empty );
 			}
 
-			// This advances even when nothing was written, so with no rockets and no boss the
-			// index reaches 1 and is never used; with a boss only it stops at the boss slot.
+			// This advances even when nothing was written.
 			waveListIndex++;
 
 			// With rockets the remaining enemies follow in slot 5, and a boss goes last in slot 6,

@@ -60,7 +60,7 @@ namespace Dalrovik.Platform.Ads
 
 	    public ServiceResponse<AdsResponseCode> ShowInterstitial(string adTag, float timeout)
 	    {
-				// Allocating the handle pins this object until the callback fulfils it, so it
+				// Allocating the handle keeps this object alive until the callback fulfils it, so it
 				// survives until native code responds.
 				ServiceResponseHandle<AdsResponseCode> serviceResponseHandle = new ServiceResponseHandle<AdsResponseCode> ();
 				BFAdsShowInterstitial ( OnShowInterstitialCallback, serviceResponseHandle.GCHandleAsIntPtr, adTag, timeout );

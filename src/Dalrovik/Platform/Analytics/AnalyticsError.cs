@@ -4,7 +4,7 @@ using Dalrovik.Platform.Core;
 namespace Dalrovik.Platform.Analytics
 {
 	/// <summary>
-	/// Analytics error, containing keys and values.
+	/// Analytics error, containing a name and a message.
 	/// </summary>
 	public class AnalyticsError
 	{

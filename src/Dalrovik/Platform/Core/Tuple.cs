@@ -62,7 +62,7 @@ namespace Dalrovik.Platform.Core
 
 		public override string ToString()
 		{
-			// A null item prints as empty text, so a tuple holding 5 and null prints "Tuple(5, )".
+			// A null item prints as empty text, so a tuple holding null prints "Tuple()".
 			return string.Format(
 				"Tuple({0})",
 				Item1);

@@ -7,7 +7,7 @@ namespace Dalrovik.Platform.Extensions
 	{
 		/// <summary>
 		/// Gets a valid GCHandle object. If the handle is a NULL ptr and invalid object, the return
-		/// value will be false rather than a raw cast throwing an InvalidCastException.
+		/// value will be false rather than a raw cast throwing an InvalidOperationException.
 		/// </summary>
 		/// <param name="self">The IntPtr value that may contain a valid GCHandle</param>
 		/// <param name="handle_out">The GCHandle object to set if the IntPtr value is valid</param>

@@ -10,7 +10,7 @@ using Newtonsoft.Json;
 namespace Dalrovik.Platform.Facebook
 {
     /// <summary>
-    /// Wraps the native "game" library; each async call pins a response handle, passes it as an
+    /// Wraps the native "game" library; each async call holds a response handle, passes it as an
     /// IntPtr, and a static callback turns it back and fulfills it.
     /// </summary>
     public class FacebookService : IFacebookService

@@ -8,7 +8,7 @@ using Dalrovik.Platform.Extensions;
 namespace Dalrovik.Platform.Fuse
 {
     /// <summary>
-    /// Bridges rewarded video ads through the native "game" library using the same pinned-handle
+    /// Bridges rewarded video ads through the native "game" library using the same held-handle
     /// pattern as the Facebook service.
     /// </summary>
     public class FuseService : IFuseService

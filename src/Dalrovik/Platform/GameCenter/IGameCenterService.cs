@@ -33,7 +33,7 @@ namespace Dalrovik.Platform.GameCenter
     public interface IGameCenterService
     {
         /// <summary>
-        /// GameCenter login, scores, achievements, friends and challenges.
+        /// Whether the local player is logged in to GameCenter.
         /// </summary>
         bool IsLoggedIn();
 
@@ -62,7 +62,7 @@ namespace Dalrovik.Platform.GameCenter
         /// <returns>List of <see cref="FriendScore"/></returns>
         /// <param name="timeScope">Only show scores for a particular time</param>
         /// <param name="playerScope">Only show scores for friends or global</param>
-        /// <param name="scoreRange">The results range, e.g. (1, 25) will return the top 25 results, (30, 45) will return 10 results from ranking 30 to 45</param>
+        /// <param name="scoreRange">The results range, e.g. (1, 25) will return the top 25 results, (30, 45) will return 16 results from ranking 30 to 45</param>
         /// <param name="leaderboardKey">The leader board to get the score from</param>
         ServiceResponse<GameCenterResponseCode, List<FriendScore>> GetLeaderboardScores(
             GameCenterLeaderboardScoreTimeScope timeScope,

@@ -31,7 +31,7 @@ namespace Dalrovik.Platform.GoogleGame
     public interface IGoogleGameService
     {
         /// <summary>
-        /// Google Play Games login, scores and achievements.
+        /// Whether the local player is logged in to Google Play Games.
         /// </summary>
         bool IsLoggedIn();
 

@@ -193,7 +193,7 @@ namespace Dalrovik.Platform.IAP
 		}
 
 		/// <summary>
-		/// Pins the holder with a GCHandle only for the synchronous native call. The handle is
+		/// Keeps the holder reachable through a GCHandle only for the synchronous native call. The handle is
 		/// freed right after, so the native side must not keep it.
 		/// </summary>
 		public List<PurchasedProduct> ConsumeOutstandingPurchases()
@@ -296,7 +296,7 @@ namespace Dalrovik.Platform.IAP
 		}
 
 		/// <summary>
-		/// Asynchronous, like PurchasePurchase: the outcome comes back through OnResponseCallback.
+		/// Asynchronous, like PurchaseProduct: the outcome comes back through OnResponseCallback.
 		/// </summary>
 		public ServiceResponse<IAPResponseCode> RestorePurchases()
 		{

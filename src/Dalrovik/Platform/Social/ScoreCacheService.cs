@@ -51,8 +51,8 @@ namespace Dalrovik.Platform.Social
 		[MonoPInvokeCallback(typeof(OnGetScoresDelegate))]
 		private static void OnGetScoresCallback(IntPtr handle, int jsonBytesLength, IntPtr jsonBytes)
 		{
-			// Unlike the other services, the pointer is cast directly to a GCHandle, and only a
-			// zero pointer is guarded against.
+			// As in the notification service, the pointer is cast directly to a GCHandle, and only
+			// a zero pointer is guarded against.
 			if (handle != IntPtr.Zero)
 			{
 				var gcHandle = (GCHandle)handle; 
