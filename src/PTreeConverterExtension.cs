@@ -51,12 +51,12 @@ public static class PTreeConverterExtension
     /// <returns></returns>
     public static bool TryGetAndConvert<T>(this PTree ptree, string path, out T result)
     {
-        object convert = null;
-        // Returns false and default(T) when the path is absent or holds null. A failed conversion of a
-        // present value is not caught here.
-        if (ptree.TryGet(path, out convert))
+        object rawValue = null;
+        // Returns false and default(T) when the path is absent or holds null. A failed conversion
+        // of a present value is not caught here.
+        if (ptree.TryGet(path, out rawValue))
         {
-            result = Converter.Convert<T>(convert);
+            result = Converter.Convert<T>(rawValue);
             return true;
         }
 

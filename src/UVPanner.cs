@@ -5,14 +5,14 @@ public class UVPanner : MonoBehaviour {
 	public Vector2 scrollDirection;
 	private Renderer r;
 	public float scrollSpeed;
-	private Image i;
+	private Image image;
 	private float offset = 0;
 	private Material instanceMaterial;
 	// Use this for initialization
 	void Start() {
-		i = GetComponent<Image>();
-		instanceMaterial = new Material(i.material);
-		i.material = instanceMaterial;
+		image = GetComponent<Image>();
+		instanceMaterial = new Material(image.material);
+		image.material = instanceMaterial;
 	}
 
 	void OnDestroy() {
@@ -25,6 +25,6 @@ public class UVPanner : MonoBehaviour {
 		// The offset keeps growing, so the pan runs at scrollSpeed units per second along
 		// scrollDirection.
 		offset += scrollSpeed * Time.deltaTime;
-		i.material.SetTextureOffset("_MainTex", scrollDirection*offset);
+		image.material.SetTextureOffset("_MainTex", scrollDirection*offset);
 	}
 }

@@ -319,7 +319,7 @@ namespace Dortatec.LevelEditor {
 			bool improvementMade;
 			int iterationCount = 0;
 			int index;
-			float subIteraterations = 0;
+			float bestSweepSum = 0;
 			Debug.Log("Starting Linear Sweep Optimization...");
 
 			// You must start a previous sum value and initialize the difficulty engine
@@ -336,7 +336,7 @@ namespace Dortatec.LevelEditor {
 
 				// The running best for this sweep, so each later step must beat the best earlier
 				// step and not just the previous total.
-				subIteraterations = previousSum;
+				bestSweepSum = previousSum;
 				for(int i = 0; i < stepCount; i++) {
 					tempSum = 0;
 					// Set this index we're testing to a new value
@@ -348,21 +348,21 @@ namespace Dortatec.LevelEditor {
 						iterationCount++;
 						// Stops summing once the total is already worse, because it can no longer
 						// win.
-						if(tempSum > subIteraterations) {
+						if(tempSum > bestSweepSum) {
 							break;
 						}
 					}
 					// If we manage to decrease our error with this value set, we should record it
-					if(tempSum < subIteraterations) {
+					if(tempSum < bestSweepSum) {
 						improvementMade = true;
 						tempValue = testValues[index];
-						subIteraterations = tempSum;
+						bestSweepSum = tempSum;
 					}
 				}
 				// If we managed to record an improvement with this index set to any level, update our value
 				testValues[index] = tempValue;
 				if(improvementMade) {
-					previousSum = subIteraterations;
+					previousSum = bestSweepSum;
 				}
 				else {	// If no improvement was made, then reduce our search window around the current value
 					ShrinkRange(index);

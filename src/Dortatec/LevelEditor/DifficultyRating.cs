@@ -122,39 +122,35 @@ namespace Dortatec.LevelEditor {
 				UpdateValues();
 			}
 			
-			// Our Difficulty Value
-			float value;
-			
 			// Calculations for each of the variables
 			float spawnDifficulty = ((1/thisBattle.SpawnRate()) - minSpawnDiff)/spawnDiffRange;
 			float speedDifficulty = ((thisBattle.enemySpeed * enemyStartSpeed + (thisBattle.enemySpeed * thisBattle.enemySpeedRampMod) * enemyEndSpeed) - minSpeedDiff)/speedDiffRange;
 			float enemyDifficulty = enemy1Diff * thisBattle.NumEnemies(1) + enemy2Diff * thisBattle.NumEnemies(2) + enemy3Diff * thisBattle.NumEnemies(3)  + enemy4Diff * thisBattle.NumEnemies(4)  + enemy5Diff * thisBattle.NumEnemies(5);
 			enemyDifficulty = (enemyDifficulty - minEnemyDiff)/enemyDiffRange;
-			float rocketCount = thisBattle.HasRockets() ? rocketDiff : 0;
+			float rocketDifficulty = thisBattle.HasRockets() ? rocketDiff : 0;
 			
 			// Difficulty value based on difficulty of mission
-			float missionType;
+			float missionDifficulty;
 			if (thisBattle.battleType == BattleType.WaveCompletion) {
-				missionType = missionNormalDiff;
+				missionDifficulty = missionNormalDiff;
 			}
 			else if (thisBattle.battleType == BattleType.Survival) {
-				missionType = missionSurvivalDiff;
+				missionDifficulty = missionSurvivalDiff;
 			}
 			else if (thisBattle.battleType == BattleType.Extraction) {
-				missionType = missionExtractionDiff;
+				missionDifficulty = missionExtractionDiff;
 			}
 			else if (thisBattle.battleType == BattleType.Collect) {
-				missionType = missionCollectDiff;
+				missionDifficulty = missionCollectDiff;
 			}
 			else if (thisBattle.battleType == BattleType.Boss) {
-				missionType = missionBossDiff;
+				missionDifficulty = missionBossDiff;
 			}
 			else {
-				missionType = missionNormalDiff;
+				missionDifficulty = missionNormalDiff;
 			}
 			
-			value = spawnRateCoeff * spawnDifficulty + speedCoeff * speedDifficulty + enemyCoeff * enemyDifficulty + rocketCount + missionType + minValue;
-			return value;
+			return spawnRateCoeff * spawnDifficulty + speedCoeff * speedDifficulty + enemyCoeff * enemyDifficulty + rocketDifficulty + missionDifficulty + minValue;
 		}
 	}
 }

@@ -447,9 +447,7 @@ namespace Dortatec.LevelEditor
 		{
 			// The path uses the zone name with depth and node padded to two digits, for example
 			// Export/Jungle_03_02.json.
-			string path = Application.dataPath + "/Export/" + battleNode.LevelCode() + ".json";
-
-			return path;
+			return Application.dataPath + "/Export/" + battleNode.LevelCode() + ".json";
 		}
 
 		private BattleType StringToMissionType( string thisString )
@@ -765,9 +763,7 @@ namespace Dortatec.LevelEditor
 
 		public string LevelCode()
 		{
-			string thisLevelCode = zone.ToString() + "_" + depth.ToString( "d2" ) + "_" + node.ToString( "d2" );
-
-			return thisLevelCode;
+			return zone.ToString() + "_" + depth.ToString( "d2" ) + "_" + node.ToString( "d2" );
 		}
 	}
 

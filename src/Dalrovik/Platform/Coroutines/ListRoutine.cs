@@ -65,10 +65,10 @@ namespace Dalrovik.Platform.Coroutines
 			
 			// Attach returns false after recording a failure, so the loops below stop at the first
 			// object RoutineFactory cannot turn into a routine.
-			Func<object, bool> Attach = delegate( object _x )
+			Func<object, bool> Attach = delegate( object value )
 			{
 				// Safety net
-				IRoutine routine = RoutineFactory.Make( _x );
+				IRoutine routine = RoutineFactory.Make( value );
 				if( routine == null )
 				{
 					Throw( new ArgumentException(

@@ -9,10 +9,10 @@ namespace Dalrovik.Platform.Extensions
 		{
 			// A DateTime with Unspecified kind is treated as local here. 1970-01-02 00:00 UTC
 			// gives 86400.
-			DateTime d1 = val.ToUniversalTime();
-			DateTime d2 = new DateTime( 1970, 1, 1, 0, 0, 0,
-			                            DateTimeKind.Utc );
-			return ( d1 - d2 ).TotalSeconds;
+			DateTime utc = val.ToUniversalTime();
+			DateTime unixEpoch = new DateTime( 1970, 1, 1, 0, 0, 0,
+			                                   DateTimeKind.Utc );
+			return ( utc - unixEpoch ).TotalSeconds;
 		}
 	}
 }

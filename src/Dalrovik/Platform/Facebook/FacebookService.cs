@@ -336,7 +336,7 @@ namespace Dalrovik.Platform.Facebook
         /// </summary>
         private delegate void OnResponseDelegate(IntPtr handle, int responseCode);
 
-        private delegate void OnGetAccessTokenDelegate(IntPtr handle, int responseCode, int accessTokenDataLength, IntPtr accessTokenHandle);
+        private delegate void OnGetAccessTokenDelegate(IntPtr handle, int responseCode, int accessTokenBytesLength, IntPtr accessTokenBytes);
 
         private delegate void OnGetFriendsDelegate(IntPtr handle, int responseCode, int jsonBytesLength, IntPtr jsonBytes);
 

@@ -52,7 +52,7 @@ namespace Dalrovik.Platform.Fuse
             var serviceResponseHandle = new ServiceResponseHandle<FuseResponseCode, bool>();
             // The handle must stay valid until the callback fires, since the native side keeps it
             // after this call returns.
-            BFFuseCheckForIncentivizedVideoAds ( OnCheckAdsCallback , (IntPtr) serviceResponseHandle.GCHandleAsIntPtr, adTag );
+            BFFuseCheckForIncentivizedVideoAds ( OnCheckAdsCallback , serviceResponseHandle.GCHandleAsIntPtr, adTag );
             return serviceResponseHandle.ServiceResponse;
         }
         /// <summary>

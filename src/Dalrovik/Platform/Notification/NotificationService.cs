@@ -184,9 +184,7 @@ namespace Dalrovik.Platform.Notification
 		/// </summary>
 		public bool ScheduleLocalNotificationIn( TimeSpan timeSpan, LocalNotificationDescription notificationDescription )
 		{
-			var now = DateTime.Now;
-			var in5Minutes = now + timeSpan; 
-			return ScheduleLocalNotificationAt( in5Minutes, notificationDescription );
+			return ScheduleLocalNotificationAt( DateTime.Now + timeSpan, notificationDescription );
 		}
 
 		public bool ScheduleLocalNotificationAt( DateTime time, LocalNotificationDescription notificationDescription )

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
 
@@ -15,7 +14,7 @@ namespace Dalrovik.Platform.Social
 
         static public void RegisterType( System.Type t )
         {
-            RegisterType( ((MemberInfo) t).Name, t );
+            RegisterType( t.Name, t );
         }
 
         static public void RegisterType( string name, System.Type t )
@@ -27,16 +26,12 @@ namespace Dalrovik.Platform.Social
 
         static public JsonSerializerSettings MakeJsonSerializerSettings()
         {
-            var se = new SerializedTypeBinder();
-
             // Auto writes a type name only when the runtime type differs from the declared one.
-            var jser = new JsonSerializerSettings()
+            return new JsonSerializerSettings()
             {
                 TypeNameHandling = TypeNameHandling.Auto,
-                Binder = se
+                Binder = new SerializedTypeBinder()
             };
-
-            return jser;
         }
 
         public override System.Type BindToType( string assemblyName, string typeName )

@@ -77,10 +77,10 @@ namespace Dalrovik.Platform.UI
             {
                 // The cast assumes the handle was made by GetAppRatingURL; any other target object
                 // would throw here.
-                Dalrovik.Platform.Core.Tuple<string> nicknameAndFriendCodeTuple = (Dalrovik.Platform.Core.Tuple<string>)tupleHandle.Target;
+                Dalrovik.Platform.Core.Tuple<string> urlTuple = (Dalrovik.Platform.Core.Tuple<string>)tupleHandle.Target;
                 // Writing into the shared tuple is how the URL gets back to the caller, since the
                 // native entry point returns nothing.
-                nicknameAndFriendCodeTuple.Item1 = urlString;
+                urlTuple.Item1 = urlString;
             }
         }
 
@@ -109,7 +109,7 @@ namespace Dalrovik.Platform.UI
         private static extern void BFPlatformUIShowComposeMailDialog(OnComposeMailDelegate callback, IntPtr handle, string[] recipients, int receipientsLength, string[] ccRecipients, int ccRecipientsLength, string[] bccRecipients, int bccRecipientsLength, [MarshalAs(UnmanagedType.LPWStr)] string subject, int subjectLength, [MarshalAs(UnmanagedType.LPWStr)] string body, int bodyLength, string attachementMime, string attachmentFileName, byte[] attachmentData, int attachmentDataLength, int isBodyHtml);
 
         [DllImport("game", EntryPoint = "BFPlatformUIShowDialog")]
-        private static extern void BFPlatformUIShowDialog(OnUIResponseDelegate callback, IntPtr handle, [MarshalAs(UnmanagedType.LPWStr)] string title, int titleLength, [MarshalAs(UnmanagedType.LPWStr)] string message, int messageLength, [MarshalAs(UnmanagedType.LPWStr)] string buttonText, int yesLength);
+        private static extern void BFPlatformUIShowDialog(OnUIResponseDelegate callback, IntPtr handle, [MarshalAs(UnmanagedType.LPWStr)] string title, int titleLength, [MarshalAs(UnmanagedType.LPWStr)] string message, int messageLength, [MarshalAs(UnmanagedType.LPWStr)] string buttonText, int buttonTextLength);
 
         /// <summary>
         /// Labels go as an array of UTF-16 pointers with a parallel array of lengths; both arrays
