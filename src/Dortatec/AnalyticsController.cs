@@ -167,7 +167,7 @@ namespace Dortatec
         /// All handlers share this priority value. How that value orders them against other
         /// listeners is decided by the message system.
         /// </summary>
-        [MessageAttribute(int.MaxValue / 2)]
+        [MessageAttribute(MessagePriority.Default)]
         public void OnGameStartMessage(GameStartMessage message)
         {
             BattleController.Battle battle = message.Battle;
@@ -210,7 +210,7 @@ namespace Dortatec
             SendEventWithCommonParams(startEvent);
         }
         
-        [MessageAttribute(int.MaxValue / 2)]
+        [MessageAttribute(MessagePriority.Default)]
         public void OnGameOverMessage(GameOverMessage message)
         {
             AnalyticsEvent completeEvent = new AnalyticsEvent("BATTLE_COMPLETE");
@@ -274,7 +274,7 @@ namespace Dortatec
             SendEventWithCommonParams(completeEvent);
         }
         
-        [MessageAttribute(int.MaxValue / 2)]
+        [MessageAttribute(MessagePriority.Default)]
         public void OnBoughtSomethingMessage(BoughtSomethingMessage message)
         {
             AnalyticsEvent boughtEvent = new AnalyticsEvent("BOUGHT_STUFF");
@@ -300,7 +300,7 @@ namespace Dortatec
             SendEventWithCommonParams(boughtEvent);
         }
 
-        [MessageAttribute(int.MaxValue / 2)]
+        [MessageAttribute(MessagePriority.Default)]
         public void OnBoughtCardMessage(BoughtCardMessage message)
         {
             AnalyticsEvent boughtEvent = new AnalyticsEvent("CARD_GOT");
@@ -325,7 +325,7 @@ namespace Dortatec
             SendEventWithCommonParams(boughtEvent);
         }
 
-        [MessageAttribute(int.MaxValue / 2)]
+        [MessageAttribute(MessagePriority.Default)]
         public void OnUpgradeCardMessage(UpgradeCardMessage message)
         {
             AnalyticsEvent upgradeEvent = new AnalyticsEvent("CARD_UPGRADE");
@@ -350,7 +350,7 @@ namespace Dortatec
             SendEventWithCommonParams(upgradeEvent);
         }
 
-        [MessageAttribute(int.MaxValue / 2)]
+        [MessageAttribute(MessagePriority.Default)]
         public void OnSellCardMessage(SellCardMessage message)
         {
             AnalyticsEvent sellEvent = new AnalyticsEvent("CARD_SELL");
@@ -375,7 +375,7 @@ namespace Dortatec
             SendEventWithCommonParams(sellEvent);
         }
 
-        [MessageAttribute(int.MaxValue / 2)]
+        [MessageAttribute(MessagePriority.Default)]
         public void OnNoEnergyViewClosedMessage(NoEnergyViewClosedMessage message)
         {
             AnalyticsEvent noEnergyEvent = new AnalyticsEvent("OUT_OF_ENERGY");
@@ -386,7 +386,7 @@ namespace Dortatec
             SendEventWithCommonParams(noEnergyEvent);
         }
 
-        [MessageAttribute(int.MaxValue / 2)]
+        [MessageAttribute(MessagePriority.Default)]
         public void OnIAPMessage(IAPMessage message)
         {
             m_userdata.analytics.itemSinceIAP = 0;
@@ -419,7 +419,7 @@ namespace Dortatec
             }
         }
 
-        [MessageAttribute(int.MaxValue / 2)]
+        [MessageAttribute(MessagePriority.Default)]
         public void OnDailyRewardMessage(DailyRewardMessage message)
         {
             AnalyticsEvent dailyRewardEvent = new AnalyticsEvent("DAILY_REWARD");

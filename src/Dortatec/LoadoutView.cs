@@ -139,40 +139,40 @@ namespace Dortatec
 		}
 
 		/// <summary>
-		/// All handlers share the same priority of int.MaxValue / 2, so they run relative to other
-		/// listeners by that value.
+		/// All handlers share the default priority, so they run relative to other listeners by
+		/// that value.
 		/// </summary>
-		[Message( int.MaxValue / 2 )]
+		[Message( MessagePriority.Default )]
 		public void OnCardEquippedMessage( CardEquippedMessage Message )
 		{
 			Refresh();
 		}
 
-		[Message( int.MaxValue / 2 )]
+		[Message( MessagePriority.Default )]
 		public void OnCardUnequippedMessage( CardUnequippedMessage Message )
 		{
 			Refresh();
 		}
 
-		[Message( int.MaxValue / 2 )]
+		[Message( MessagePriority.Default )]
 		public void OnExperienceXpChangedMessage( ExperienceXpChangedMessage Message )
 		{
 			Refresh();
 		}
 
-		[Message( int.MaxValue / 2 )]
+		[Message( MessagePriority.Default )]
 		public void OnExperienceLevelChangedMessage( ExperienceLevelChangedMessage Message )
 		{
 			Refresh();
 		}
 
-		[Message( int.MaxValue / 2 )]
+		[Message( MessagePriority.Default )]
 		public void OnExperienceRankChangedMessage( ExperienceRankChangedMessage Message )
 		{
 			Refresh();
 		}
 
-		[Message( int.MaxValue / 2 )]
+		[Message( MessagePriority.Default )]
 		public void OnForceIntoGameplayMessage( ForceIntoGameplayMessage Message )
 		{
 			// Forced entry launches directly with an empty cost, skipping the button's condition
@@ -180,7 +180,7 @@ namespace Dortatec
 			LaunchMissionButtonClickedCanAfford( new Currency() );
 		}
 
-		[Message( int.MaxValue / 2 )]
+		[Message( MessagePriority.Default )]
 		public void OnStatsChangedMessage( StatsChangedMessage Message )
 		{
 			UpdateLoadoutStats();
@@ -519,7 +519,7 @@ namespace Dortatec
 			Flow.Run< NotEnoughCurrencyFlow >( this, settings );
 		}
 
-		[Message( int.MaxValue / 2 )]
+		[Message( MessagePriority.Default )]
 		public void OnStoreShownMessage( StoreShownMessage Message )
 		{
 			// Runs only the first time a free token is seen after this view was set up. This reads

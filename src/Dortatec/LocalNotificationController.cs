@@ -46,7 +46,7 @@ public class LocalNotificationController : MessageBehaviour {
 	private const string BasicMessage = "Don't let Cobra win - Get back to the battle!";
 	private int[] BasicMessageDays = new int[] { 3, 5, 7, 14, 30 };
 	
-	[Message( (1 << 30) - 1 )]
+	[Message( MessagePriority.Default )]
 	public void OnDailyRewardMessage( DailyRewardMessage message ) {
 		// we are using system time units... register for the ability.
 		PlatformINotificationService ss = PlatformServiceRegistry.GetService<PlatformINotificationService>();

@@ -342,21 +342,21 @@ namespace Dortatec
         }
 
         /// <summary>
-        /// All these handlers share one priority value, int.MaxValue / 2.
+        /// All these handlers share one priority value, MessagePriority.Default.
         /// </summary>
-        [MessageAttribute(int.MaxValue / 2)]
+        [MessageAttribute(MessagePriority.Default)]
         public void OnPlayerHitMessage(PlayerHitMessage message)
         {
             m_attackChain = 0;
         }
 
-        [MessageAttribute(int.MaxValue / 2)]
+        [MessageAttribute(MessagePriority.Default)]
         public void OnPlayerMissMessage(PlayerMiss message)
         {
             m_attackChain = 0;
         }
 
-        [MessageAttribute(int.MaxValue / 2)]
+        [MessageAttribute(MessagePriority.Default)]
         public void OnPlayerRevivedMessage(PlayerRevivedMessage message)
         {
             // Hacky clear all
@@ -370,7 +370,7 @@ namespace Dortatec
             }
         }
 
-        [MessageAttribute(int.MaxValue / 2)]
+        [MessageAttribute(MessagePriority.Default)]
         public void OnGetPlayerMessage(GetPlayerMessage message)
         {
             message.Player = this;

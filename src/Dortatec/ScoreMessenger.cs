@@ -58,7 +58,7 @@ namespace Dortatec
         
         // Calls
         
-        [MessageAttribute(int.MaxValue / 2)]
+        [MessageAttribute(MessagePriority.Default)]
         public void OnPlayerCollectedAirDropMessage(PlayerCollectedAirDropMessage message)
         {
             var airDrop = message.AirDrop;
@@ -71,7 +71,7 @@ namespace Dortatec
             ApplyScorePacket();
         }
 
-        [MessageAttribute(int.MaxValue / 2)]
+        [MessageAttribute(MessagePriority.Default)]
         public void OnEnemyDeathMessage(EnemyDeathMessage message)
         {
             var enemy = message.Enemy;
