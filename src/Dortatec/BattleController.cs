@@ -198,7 +198,7 @@ namespace Dortatec
                 if(battle.battleMetaData.depth != z.depth)
                     continue;
                 
-                return (int)battle.battleMetaData.node;
+                return battle.battleMetaData.node;
             }
             
             return -1;

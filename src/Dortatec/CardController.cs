@@ -143,9 +143,7 @@ namespace Dortatec
           return new Currency();
         }
 
-        int CardLimitv = CardLimit;
-        Currency cost = m_defaults.costs.GetSlotCost( CardLimitv );
-        return cost;
+        return m_defaults.costs.GetSlotCost( CardLimit );
       }
     }
 

@@ -248,7 +248,7 @@ namespace Dortatec
 				ulong newEnergy = currentEnergy + energyToGive;
 				// Caps at MaxEnergy. Energy already above the cap from other sources is left as
 				// is, because only a positive difference is added.
-				newEnergy = (ulong)Math.Min(newEnergy, this.m_defaults.MaxEnergy);
+				newEnergy = Math.Min(newEnergy, this.m_defaults.MaxEnergy);
 				// Moves the mark back by the leftover partial interval so time already counted
 				// toward the next unit is kept. Example: 750 s with 300 s per unit sets the mark
 				// 150 s before now.

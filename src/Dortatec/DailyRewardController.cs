@@ -150,9 +150,9 @@ public class DailyRewardController : MessageBehaviour {
 	/// <param name="day">Day.</param>
 	private Currency GiveAwardForDay(int day) {
 		int i = day - 1;
-		DailyRewardData.DailyRewardEntry particle = m_data[i];
+		DailyRewardData.DailyRewardEntry entry = m_data[i];
 		Currency c = new Currency();
-		c.SetAmount(particle.currency,(ulong)particle.amount);
+		c.SetAmount(entry.currency,(ulong)entry.amount);
 
 		// actually give the player the currency.
 		CurrencyController.AddCurrency(c);

@@ -12,7 +12,7 @@ namespace Dortatec {
     /// </summary>
     public class DebugButtonBehaviour : MessageBehaviour {
         /// <summary>
-        /// Holds the button reference, which is not assigned in the code shown here.
+        /// Holds the button reference, which nothing assigns.
         /// </summary>
         private Button m_debugButton;
 

@@ -93,7 +93,7 @@ namespace Dortatec
         public GameController GameController { get; set; }
 
         /// <summary>
-        /// Key lists are declared here but not read in the shown code.
+        /// Key lists are declared here but nothing reads them.
         /// </summary>
         private System.Collections.Generic.IEnumerable<KeyCode> MoveLeftKeyCodes
         {

@@ -260,7 +260,7 @@ namespace Dortatec
             
             if (m_playerHp <= 0)
             {
-                // Ask for cost of continue (see #18198)
+                // Ask for cost of continue
                 Currency cost = ContinueCost;
                 if (cost != null)
                 {

@@ -329,7 +329,7 @@ namespace Dortatec
 			scoreLabel.text = score > 0 ? score.ToString("#,#") : "0";
 			
 			// refresh the combo labels
-			comboLabel.text = Convert.ToInt32(msg.State.combo).ToString();
+			comboLabel.text = msg.State.combo.ToString();
 		}
 
 		private IEnumerator DoRefreshTime()

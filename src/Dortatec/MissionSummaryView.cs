@@ -212,8 +212,8 @@ namespace Dortatec
             // Buttons
             ClickAction(widgetsToBind.continueButton, ContinueButtonClicked);
 
-            int theScore = Convert.ToInt32(Defaults.scoreState.TotalScore);
-            widgetsToBind.totalScoreLabel.text = (theScore > 0) ? theScore.ToString("#,#") : "0";
+            int totalScore = Defaults.scoreState.TotalScore;
+            widgetsToBind.totalScoreLabel.text = (totalScore > 0) ? totalScore.ToString("#,#") : "0";
 
             widgetsToBind.goldRewardLabel.text = currency.GetAmount(CurrencyType.Gold).ToString();
             widgetsToBind.medalsRewardLabel.text = currency.GetAmount(CurrencyType.Medals).ToString();

@@ -28,7 +28,7 @@ namespace Dortatec
 		{
 			base.Setup ();
 			m_systems = 
-				(ParticleSystem[])GetComponentsInChildren<ParticleSystem>();
+				GetComponentsInChildren<ParticleSystem>();
 			
 			// With nothing to emit, the object is removed at once.
 			if (m_systems.Length == 0)

@@ -270,7 +270,7 @@ namespace Dortatec
 					
 			m_groundSpeed = groundSpeed;
 			m_facingRight = facingRight;
-			m_anim = (Animator)GetComponentInChildren<Animator>();
+			m_anim = GetComponentInChildren<Animator>();
 			
 			splineFollower = GetComponent<SplineFollower>();
 			splineFollower.AttachToSpline(LevelSpline.GetCurentSpline(), splinePos);

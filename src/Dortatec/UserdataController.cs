@@ -99,7 +99,7 @@ namespace Dortatec {
       catch (Exception e) {
          Debug.Log(e.Message);
          // A file that is there but could not be read is kept: nothing is saved over it this
-         // session. Data this client can never read is replaced, as before.
+         // session. Data this client can never read is replaced.
          loadFailed = e is IOException && File.Exists(UserdataPath);
       }
       if (userdata == null) {
