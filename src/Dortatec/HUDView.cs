@@ -283,7 +283,7 @@ namespace Dortatec
 		/// </summary>
 		private void RefreshScore()
 		{
-			// ask the game state for the current time state
+			// ask the game state for the current score state
 			GetScoreStateMessage msg = new GetScoreStateMessage();
 			SendMessage(msg);
 
@@ -376,8 +376,8 @@ namespace Dortatec
 				// Battle types that just need to display how many left to achieve goal
 				case BattleType.Collect:
 					objectiveContainer.gameObject.SetActive(true);
-					// Shows units left, e.g. target 10 and current 7 gives 3; a negative value
-					// shows if current overshoots.
+					// Shows units left, e.g. target 10 and current 7 gives 3; both are unsigned, so
+					// an overshoot wraps to a large number.
 					objectiveLabel.text = string.Format("{0}", msg.State.targetBattleTypeValue - msg.State.currentBattleTypeValue);
 					break;
 				case BattleType.WaveCompletion:

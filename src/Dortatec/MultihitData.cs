@@ -27,7 +27,7 @@ namespace Dortatec
             public string name;
 
             /// <summary>
-            /// Should this use a default animation time.
+            /// Should this use its own time instead of the default animation time.
             /// </summary>
             public bool overrideDefaultTime;
 
@@ -84,7 +84,7 @@ namespace Dortatec
             public AttackFlag[] tags;
 
             /// <summary>
-            /// Should use default animation time.
+            /// Should use its own time instead of the default animation time.
             /// </summary>
             public bool overrideDefaultTime;
 

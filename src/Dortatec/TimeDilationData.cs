@@ -11,7 +11,7 @@ namespace Dortatec
     {
         public enum Type
         {
-            Linear = 0, //Applies zero time dilation during the in/out time
+            Linear = 0, //Ramps the time dilation evenly during the in/out time
             SmoothDamp = 1 //will apply at the fastest speed then slow down gradually as it ramps the time dilation amount
         }
 
@@ -28,7 +28,7 @@ namespace Dortatec
 
         public TimeDilationData.Type type;
         public Flow flow = Flow.ConstantToOut;
-        public float dilationTimeIn; //This represents the start and end anim of the slow down/time dilation
+        public float dilationTimeIn; //This represents the start anim of the slow down/time dilation
         /// <summary>
         /// A game-speed factor: 0.05 runs the game at 5% speed.
         /// </summary>

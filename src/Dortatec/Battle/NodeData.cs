@@ -20,7 +20,7 @@ namespace Dortatec.Battle
 		// The depth level of this node
 		public uint Depth { get; private set; }
 
-		// Do we want to generate a special node for this slot
+		// The node's index within its depth
 		public uint Node { get; private set; }
 	}
 }
