@@ -30,9 +30,9 @@ namespace Dortatec
 
             var abilities = msg.State.abilities;
             // Cards not present in the current activatable state are treated as unusable.
-            var card = abilities.Find(a => a.card == Card);
+            var abilityState = abilities.Find(a => a.card == Card);
 
-            if (card == null)
+            if (abilityState == null)
             {
                 m_button.interactable = false;
                 return;
@@ -43,18 +43,18 @@ namespace Dortatec
             // Listeners are cleared first because Refresh runs on every activatable change and
             // would otherwise stack handlers.
             OnClick.RemoveAllListeners();
-            if (card.activateAction != null)
+            if (abilityState.activateAction != null)
             {
-                OnClick.AddListener(delegate { card.activateAction(); });
+                OnClick.AddListener(delegate { abilityState.activateAction(); });
             }
 
             // Overrides the enable above: the button is usable only when the cooldown is exactly
             // zero.
-            m_button.interactable = card.cooldownPercent == 0 ? true : false;
+            m_button.interactable = abilityState.cooldownPercent == 0 ? true : false;
 
             if (cooldownBar != null)
             {
-                cooldownBar.value = card.cooldownPercent;
+                cooldownBar.value = abilityState.cooldownPercent;
             }
         }
     }    

@@ -131,7 +131,7 @@ namespace Dortatec
 				spawnRange = new Dortatec.Battle.RangeValue(airDropData.SpawnOffset);
 			}
 
-			float halfNeutral = 0.0f;
+			float spawnOffset = 0.0f;
 			// With a negative Min, the offset is picked from two bands, [Min, -neutral] and
 			// [neutral, Max], so no drop lands right on the player. Example: range -5..5 with
 			// neutral 1 gives either side of about 1..5.
@@ -140,22 +140,22 @@ namespace Dortatec
 	        	Dortatec.Battle.RangeValue lessThanNeutral = new Dortatec.Battle.RangeValue(spawnRange.Min, -m_defaults.spawnNeutralZone);
 	        	Dortatec.Battle.RangeValue moreThanNeutral = new Dortatec.Battle.RangeValue(m_defaults.spawnNeutralZone, spawnRange.Max);
 
-	        	halfNeutral = Random.value < 0.5f ? lessThanNeutral.Value : moreThanNeutral.Value;
+	        	spawnOffset = Random.value < 0.5f ? lessThanNeutral.Value : moreThanNeutral.Value;
 	        }
 	        else
 	        {
-	        	halfNeutral = spawnRange.Value;
+	        	spawnOffset = spawnRange.Value;
 
 	        }
 
 			float playerPosition = m_player.splineFollower.GetPositionOnSpline();
-	        float airdropPos = playerPosition + halfNeutral;
+	        float airdropPos = playerPosition + spawnOffset;
 
 	        // If the chosen spot is outside the player's move bounds, the drop is mirrored to the
 	        // other side.
 	        if (airdropPos <= m_player.MoveBoundsLeft || airdropPos >= m_player.MoveBoundsRight)
 	        {
-	        	airdropPos = playerPosition - halfNeutral;
+	        	airdropPos = playerPosition - spawnOffset;
 	        }
 			
 			GameObject airDropAsGO = LoaderExtensions.InstantiatePrefab(airDropPrefab.gameObject, FolderManager.GetFolder(Folder.AirDrops).transform);

@@ -528,9 +528,7 @@ namespace Dortatec
             {
                 m_userdata.battles[battleKey] = new Userdata.Battle();
             }
-            Userdata.Battle ub = m_userdata.battles[battleKey];
-            
-            return ub;
+            return m_userdata.battles[battleKey];
         }
         
         private void UnlockBattles(Completion completion)

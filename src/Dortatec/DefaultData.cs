@@ -633,9 +633,7 @@ namespace Dortatec {
 			public float GetTotalScoreMultiplier(int rank)
 			{
 				int r = Mathf.Clamp(rank, 0, totalScoreMultiplierPerRank.Count-1);
-				float m = totalScoreMultiplierPerRank[r];
-
-				return m;
+				return totalScoreMultiplierPerRank[r];
 			}
 		}
 
@@ -655,9 +653,7 @@ namespace Dortatec {
 			public int GetHealth(int rank)
 			{
 				int r = Mathf.Clamp(rank, 0, healthPerRank.Count-1);
-				int h = healthPerRank[r];
-
-				return h;
+				return healthPerRank[r];
 			}
 		}
 

@@ -29,10 +29,10 @@ namespace Dortatec
 				return;
 			}
 			
-			Currency cardData = 
+			Currency epicKeyReward = 
 				new Currency(CurrencyType.EpicKey, 1);
 			// The key is queued as a pending reward, not added to the balance.
-			GameController.AddPendingRewardCurrency(cardData);
+			GameController.AddPendingRewardCurrency(epicKeyReward);
 		}
 	}
 }

@@ -232,9 +232,7 @@ namespace Dortatec
             
             RectTransform rt = buttonImage.canvas.GetComponent<RectTransform>();
             var localPos = rt.worldToLocalMatrix.MultiplyPoint3x4(button.transform.position);
-            var res = rt.rect.Contains(localPos);
-
-            return res;
+            return rt.rect.Contains(localPos);
         }
 
         void DoBackButton(BackButtonData pair)

@@ -147,8 +147,8 @@ namespace Dortatec
                     DefaultData data = DataController.GetByType<DefaultData>();
                     if (data != null)
                     {
-                        int catalystLevel = ExperienceController != null ? ExperienceController.Level : 0;
-                        continueCost = data.player.GetContinueCost(ContinuesUsed, catalystLevel);
+                        int playerLevel = ExperienceController != null ? ExperienceController.Level : 0;
+                        continueCost = data.player.GetContinueCost(ContinuesUsed, playerLevel);
                     }
                 }
                 return continueCost;

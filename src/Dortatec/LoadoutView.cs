@@ -564,13 +564,13 @@ namespace Dortatec
 		{
 			if(StatController != null && heartsContent != null)
 			{
-				var transform = heartsContent.transform;
+				var heartsTransform = heartsContent.transform;
 				// Hearts are rebuilt from scratch so the count always matches Health; a health of
 				// zero or less leaves none.
-				transform.DestroyAllChildren();
+				heartsTransform.DestroyAllChildren();
 				for(int i = 0; i < StatController.Health; i++ )
 				{
-					Loader.InstantiatePrefab(heartPrefab, transform, null, true);
+					Loader.InstantiatePrefab(heartPrefab, heartsTransform, null, true);
 				}
 			}
 		}
@@ -597,7 +597,7 @@ namespace Dortatec
 				// otherwise grab a random string
 				else
 				{
-					tip = SetRandomEquipText();
+					tip = GetRandomEquipText();
 				}
 			}
 
@@ -635,7 +635,7 @@ namespace Dortatec
 			equipText.color = color;
 		}
 
-		private string SetRandomEquipText()
+		private string GetRandomEquipText()
 		{
 			if ( equipStrings == null )
 			{

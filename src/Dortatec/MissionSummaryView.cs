@@ -333,9 +333,9 @@ namespace Dortatec
 
         void CurrencyWidgetClicked(CurrencyWidget widget)
         {
-            CurrencyType currencyWidget = widget.currencyType;
+            CurrencyType currencyType = widget.currencyType;
 
-            string productIdFilter = currencyWidget.ToString();
+            string productIdFilter = currencyType.ToString();
 
             StoreModalView.Settings settings = new StoreModalView.Settings();
             settings.filterName = productIdFilter;

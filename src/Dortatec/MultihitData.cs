@@ -116,16 +116,16 @@ namespace Dortatec
         public DodgeAnimationData GetRandomDodge()
         {
             // Take a random sequence.
-            float minWeight = 0.0f;
+            float totalWeight = 0.0f;
             // Weights are summed for a roulette pick. An entry's chance is its weight over the
             // total. For example, weights 1 and 3 give 25% and 75%.
             foreach (DodgeAnimationData dodge in dodges)
             {
-                minWeight += dodge.weight;
+                totalWeight += dodge.weight;
             }
 
             // The draw lies between 0 and the total weight.
-            float randomWeight = UnityEngine.Random.Range(0, minWeight);
+            float randomWeight = UnityEngine.Random.Range(0, totalWeight);
 
             foreach (DodgeAnimationData dodge in dodges)
             {
@@ -152,15 +152,15 @@ namespace Dortatec
         public BlockAnimationData GetRandomBlock()
         {
             // Take a random sequence.
-            float minWeight = 0.0f;
+            float totalWeight = 0.0f;
             // The same weighted roulette as GetRandomDodge.
             foreach (BlockAnimationData block in blocks)
             {
-                minWeight += block.weight;
+                totalWeight += block.weight;
             }
 
-            // "Draw" a random number between 0 and minWeight.
-            float randomWeight = UnityEngine.Random.Range(0, minWeight);
+            // "Draw" a random number between 0 and totalWeight.
+            float randomWeight = UnityEngine.Random.Range(0, totalWeight);
 
             // Do a subtraction method to return the proper randomly chosen animation.
             foreach (BlockAnimationData block in blocks)

@@ -629,15 +629,15 @@ namespace Dortatec
 
             if (InputController.HasTrackedInput)
             {
-                bool attacking = false;
+                bool running = false;
                 switch (InputController.TrackedInputDirection)
                 {
-                    case InputDirection.Left: attacking = RunLeft(); break;
-                    case InputDirection.Right: attacking = RunRight(); break;
+                    case InputDirection.Left: running = RunLeft(); break;
+                    case InputDirection.Right: running = RunRight(); break;
                 }
                 // Running consumes the tap and drops the whole queue. A tap that cannot run stops
                 // movement and is queued so the attack logic below can use it.
-                if (attacking)
+                if (running)
                 {
                     InputController.ClearQueue(); // Clear the entire queue
                     InputController.ConsumeTrackedInput();
@@ -1150,13 +1150,13 @@ namespace Dortatec
                 return;
             }
 
-            ITargetable attack = other.gameObject.GetInterface<ITargetable>();
-            if (attack == null)
+            ITargetable target = other.gameObject.GetInterface<ITargetable>();
+            if (target == null)
             {
                 return;
             }
             
-            m_currentAttack.TriggerEntered(attack);
+            m_currentAttack.TriggerEntered(target);
         }
     }
 }

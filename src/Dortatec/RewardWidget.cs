@@ -76,14 +76,14 @@ namespace Dortatec
             {
                 // Only the dominant currency is shown, so a multi-type currency displays a single
                 // amount.
-                KeyValuePair<CurrencyType, ulong> currencyType = Currency.GetDominantCurrency();
-                label.text = currencyType.Value.ToString();
+                KeyValuePair<CurrencyType, ulong> dominantCurrency = Currency.GetDominantCurrency();
+                label.text = dominantCurrency.Value.ToString();
 
                 // With no sprite table, the icon is cleared. If the table has no entry for the
                 // type, the previous sprite stays.
                 if( currencySprites.Count > 0 )
                 {
-                    CurrencySpriteData spriteData = currencySprites.Find( s => s.type == currencyType.Key );
+                    CurrencySpriteData spriteData = currencySprites.Find( s => s.type == dominantCurrency.Key );
                     if( spriteData != null )
                     {
                         icon.sprite = spriteData.sprite;

@@ -173,10 +173,10 @@ namespace Dortatec
 					GameObject.Destroy(audioListener);
 				}
 
-				var splineMover = message.root.GetComponentsInChildren<TestSplineMover>();
-				foreach (var spline in splineMover)
+				var splineMovers = message.root.GetComponentsInChildren<TestSplineMover>();
+				foreach (var splineMover in splineMovers)
 				{
-					GameObject.Destroy(spline);
+					GameObject.Destroy(splineMover);
 				}
 			}
 		}
@@ -241,11 +241,10 @@ namespace Dortatec
 			var key1 = "USERDATA_KEY_1_PLACEHOLDER";
 			var key2 = "USERDATA_KEY_2_PLACEHOLDER";
 
-			// The bytes are UTF-8 encoded.
-			Func<string, byte[]> getAscii = (string s) => { return System.Text.Encoding.UTF8.GetBytes(s); };
+			Func<string, byte[]> getUtf8Bytes = (string s) => { return System.Text.Encoding.UTF8.GetBytes(s); };
 			// Saved data is encoded with these two keys, so changing either key leaves older saves
 			// unreadable.
-			userdataSettings.encryptor = new HashedXorEncryptor(getAscii(key1), getAscii(key2));
+			userdataSettings.encryptor = new HashedXorEncryptor(getUtf8Bytes(key1), getUtf8Bytes(key2));
 		}
 		
 		/// <summary>

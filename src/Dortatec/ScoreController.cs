@@ -37,10 +37,10 @@ namespace Dortatec
          {
             // Clamps the value at zero. The combo resets once, on the change to zero, not on every
             // later tick that stays at zero.
-            float oldTime = Mathf.Max(0f, value);
-            bool changed = (m_comboResetTimeRemaining != oldTime);
+            float clampedTime = Mathf.Max(0f, value);
+            bool changed = (m_comboResetTimeRemaining != clampedTime);
 
-            m_comboResetTimeRemaining = oldTime;
+            m_comboResetTimeRemaining = clampedTime;
             // Setting 0 when the value is already 0 does not reset, so FixedUpdate can keep
             // subtracting without sending repeat messages.
             if(changed && m_comboResetTimeRemaining == 0f)

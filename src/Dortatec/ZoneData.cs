@@ -47,8 +47,7 @@ namespace Dortatec
                         return null;
 
                     PTree tree = PTree.Parse(battleFile.text);
-                    BattleData stored = new BattleData(tree);
-                    return stored;
+                    return new BattleData(tree);
                 }
             }
 
