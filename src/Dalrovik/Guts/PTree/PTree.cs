@@ -212,10 +212,10 @@ namespace Dalrovik.Guts.PTree
 
     object PathOperation(string path, PathOp op, Type valueType, object value)
     {
-      // Only these ops create missing intermediate nodes. The remove group throws on a missing
-      // node, while Get and Remove return null.
-      bool canChange = (op == PathOp.GetOrAdd || op == PathOp.Set || op == PathOp.Append);
-      bool remove = (op == PathOp.RemoveSafe || op == PathOp.PopFront || op == PathOp.PopBack);
+      // Only these ops create missing intermediate nodes. RemoveSafe and the pops throw on a
+      // missing node, while Get and Remove return null.
+      bool createMissing = (op == PathOp.GetOrAdd || op == PathOp.Set || op == PathOp.Append);
+      bool throwIfMissing = (op == PathOp.RemoveSafe || op == PathOp.PopFront || op == PathOp.PopBack);
 
       PTree cur = this;
       string finalToken = path;
@@ -228,10 +228,10 @@ namespace Dalrovik.Guts.PTree
         // walks a, then b, and leaves finalToken as "c".
         for (i = 0; i < tokens.Length - 1; ++i)
         {
-          var childPtree = cur.GetChild(tokens[i], canChange);
+          var childPtree = cur.GetChild(tokens[i], createMissing);
           if (childPtree == null)
           {
-            if (remove)
+            if (throwIfMissing)
               throw new InvalidOperationException(string.Format("missing key path {0} for op {1}", path, op.ToString()));
 
             return null;
