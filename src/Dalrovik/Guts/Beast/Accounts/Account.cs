@@ -242,7 +242,7 @@ namespace Dalrovik.Guts.Beast.Accounts {
         && System.Object.Equals(DisplayName, other.DisplayName)
         && System.Object.Equals(DeviceInfo, other.DeviceInfo)
         && System.Object.Equals(LocaleInfo, other.LocaleInfo)
-        && ((ObjectReferences == null && other.ObjectReferences == null) || (ObjectReferences != null && other.ObjectReferences != null && TCollections.Equals(ObjectReferences, other.ObjectReferences)));
+        && TCollections.Equals(ObjectReferences, other.ObjectReferences);
     }
 
     public override int GetHashCode() {
@@ -257,7 +257,7 @@ namespace Dalrovik.Guts.Beast.Accounts {
         hashcode = hashcode * 397 ^ DisplayName.GetHashCode();
         hashcode = hashcode * 397 ^ DeviceInfo.GetHashCode();
         hashcode = hashcode * 397 ^ LocaleInfo.GetHashCode();
-        hashcode = hashcode * 397 ^ (ObjectReferences == null ? 0 : TCollections.GetHashCode(ObjectReferences));
+        hashcode = hashcode * 397 ^ TCollections.GetHashCode(ObjectReferences);
         return hashcode;
       }
     }

@@ -182,7 +182,7 @@ namespace Dalrovik.Guts.Beast.Core
         hashcode = (hashcode * 397) ^ (ServiceName.GetHashCode());
         hashcode = (hashcode * 397) ^ (Tag.GetHashCode());
         hashcode = (hashcode * 397) ^ (Id.GetHashCode());
-        hashcode = (hashcode * 397) ^ ((Payload == null) ? 0 : (Thrift.Collections.TCollections.GetHashCode(Payload)));
+        hashcode = (hashcode * 397) ^ (Thrift.Collections.TCollections.GetHashCode(Payload));
       }
       return hashcode;
     }

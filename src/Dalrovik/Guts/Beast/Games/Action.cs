@@ -145,7 +145,7 @@ namespace Dalrovik.Guts.Beast.Games
       unchecked {
         hashcode = hashcode * 397 ^ (Name.GetHashCode());
         hashcode = hashcode * 397 ^ (Id.GetHashCode());
-        hashcode = hashcode * 397 ^ ((Changes == null) ? 0 : TCollections.GetHashCode(Changes));
+        hashcode = hashcode * 397 ^ TCollections.GetHashCode(Changes);
       }
       return hashcode;
     }

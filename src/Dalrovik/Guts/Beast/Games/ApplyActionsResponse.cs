@@ -161,8 +161,8 @@ namespace Dalrovik.Guts.Beast.Games {
         int hashcode = 0;
         // Throws if LastActionId is null; a null list contributes 0.
         hashcode = hashcode * 397 ^ LastActionId.GetHashCode();
-        hashcode = hashcode * 397 ^ (AlreadyAppliedActions == null ? 0 : TCollections.GetHashCode(AlreadyAppliedActions));
-        hashcode = hashcode * 397 ^ (ClientStateChanges == null ? 0 : TCollections.GetHashCode(ClientStateChanges));
+        hashcode = hashcode * 397 ^ TCollections.GetHashCode(AlreadyAppliedActions);
+        hashcode = hashcode * 397 ^ TCollections.GetHashCode(ClientStateChanges);
         return hashcode;
       }
     }

@@ -147,7 +147,7 @@ namespace Dalrovik.Guts.Beast.Profiles
       unchecked {
         // Both go through TCollections. A null cursor contributes 0.
         hashcode = (hashcode * 397) ^ TCollections.GetHashCode(Profiles);
-        hashcode = (hashcode * 397) ^ ((NextPageCursor == null) ? 0 : (TCollections.GetHashCode(NextPageCursor)));
+        hashcode = (hashcode * 397) ^ TCollections.GetHashCode(NextPageCursor);
       }
       return hashcode;
     }
