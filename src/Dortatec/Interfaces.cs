@@ -38,24 +38,6 @@ namespace Dortatec
         void HitPlayer(SimpleEnemy enemy);
     }
 
-    public interface IInputController
-    {
-        void Clear();
-        void ClearQueue();
-        void ConsumeTrackedInput();
-        void PushTrackedInputOntoQueue();
-        /// <summary>
-        /// The out overloads also report tapped; the parameterless ones return only the bool.
-        /// </summary>
-        bool PopLeft(out bool tapped);
-        bool PopRight(out bool tapped);
-        bool PopLeft();
-        bool PopRight();
-        bool HasInputInQueue { get; }
-        bool HasTrackedInput { get; }
-        InputDirection TrackedInputDirection { get; }
-    }
-
     public interface IStatController
     {
         int Health { get; }

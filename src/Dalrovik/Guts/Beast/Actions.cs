@@ -1,17 +1,6 @@
 namespace Dalrovik.Guts.Beast
 {
   /// <summary>
-  /// For starfighter promotions where we have to prepare our values a little
-  /// </summary>
-  public interface PreSubmitUpdate
-  {
-    /// <summary>
-    /// Called before sending, to fill serialized fields from in-memory values.
-    /// </summary>
-    void PreSubmitUpdate();
-  }
-
-  /// <summary>
   /// Helper methods for serializing action data
   /// </summary>
   static public class Actions

@@ -5,6 +5,9 @@ namespace Dalrovik.Guts.Beast
     /// </summary>
     public interface PreSubmitUpdate
     {
+        /// <summary>
+        /// Called before sending, to fill serialized fields from in-memory values.
+        /// </summary>
         void PreSubmitUpdate();
     }
 }
