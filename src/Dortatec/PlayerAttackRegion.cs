@@ -144,11 +144,12 @@ namespace Dortatec {
 				return;
 			}
 
+			// Taken before the clear, so a target that left the span is told it is no longer one.
+			var oldEnemy = closestEnemy;
 			if (closestEnemy != null) {
 				ClearClosestEnemyIfNeeded();
 			}
 
-			var oldEnemy = closestEnemy;
 			// Starts from the kept target, so if no enemy is in the span it stays; a live target
 			// is only replaced by an in-span enemy.
 			var newEnemy = closestEnemy;
