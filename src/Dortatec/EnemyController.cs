@@ -476,9 +476,9 @@ namespace Dortatec
             return false;
          }
 
-         // Uses the spacing the front enemy was given, which keeps gaps close to their spawn
-         // padding as the queue advances.
-         float initialDistance = enemyInFrontOfMe.InitialDistanceToEnemyInFrontOfMe;
+         // Uses the spacing this enemy was given at its spawn, so the queue keeps its spawn gaps as
+         // it advances.
+         float initialDistance = enemy.InitialDistanceToEnemyInFrontOfMe;
          float tmpDistance = enemy.splineFollower.GetPositionOnSpline() - enemyInFrontOfMe.splineFollower.GetPositionOnSpline();
          tmpDistance = Mathf.Abs(tmpDistance);
          if(tmpDistance <= initialDistance)
