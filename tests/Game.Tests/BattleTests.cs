@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Dalrovik.Guts;
 using Dalrovik.Guts.Larva;
+using Dalrovik.Guts.Messages;
 using Dortatec;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -56,6 +58,29 @@ namespace Game.Tests
 		static ModalData Modals(DataSet data)
 		{
 			return data.items.OfType<ModalData>().Single();
+		}
+
+		/// <summary>
+		/// Launches the first battle with its wave's spawn delay at 1000 s, so only the enemies a
+		/// test spawns through the battle's EnemyController are on the path.
+		/// </summary>
+		static EnemyController QuietBattle()
+		{
+			DataSet data = DataWithoutTutorials();
+			ZoneData zone = data.items.OfType<ZoneData>().Single();
+			JObject file = JObject.Parse(zone.battles[0].battleFile.text);
+			file["Battle"]["Waves"][0]["EnemyMinSpawnRate"] = 1000;
+			file["Battle"]["Waves"][0]["EnemyMaxSpawnRate"] = 1000;
+			zone.battles[0] = new ZoneData.BattleMetaData(new TextAsset(file.ToString()));
+			Launch(data);
+			Step(10);
+			return InBattle<EnemyController>();
+		}
+
+		/// <summary>A Grunt spawned on the player's right, facing left, behind any already there.</summary>
+		static SimpleEnemy SpawnRight(EnemyController enemies)
+		{
+			return enemies.SpawnEnemy(InBattle<DataControlledSpawner>().enemyPrefabs[0], false, 1.5f);
 		}
 
 		/// <summary>The settings the mission summary was opened with, or null while it is not open.</summary>
@@ -428,6 +453,69 @@ namespace Game.Tests
 			Assert.Equal(3u, summary.scoreState.battleRequirementsState.currentEnemiesKilled);
 			Assert.True(summary.scoreState.gameScoreState.hp > 0);
 			Assert.Equal(0, SavedProfile.Read(root).battles.battles["Jungle-0-1"].score);
+		}
+
+		/// <summary>
+		/// An enemy behind another on its side keeps the gap it was spawned at: while the enemy in
+		/// front runs, it may not close in nearer than that gap, and may move while it is farther.
+		/// </summary>
+		[Fact]
+		public void AnEnemyInAQueueKeepsItsOwnSpawnGapToTheEnemyInFront()
+		{
+			if (FreshGame.Run(this)) return;
+
+			EnemyController enemies = QuietBattle();
+			SimpleEnemy front = SpawnRight(enemies);
+			SimpleEnemy next = SpawnRight(enemies);
+			StepUntil(() => front.CurrentState == SimpleEnemy.State.Running, 120);
+			LevelSpline spline = LevelSpline.GetCurentSpline();
+			float frontPosition = front.splineFollower.GetPositionOnSpline();
+			next.splineFollower.AttachToSpline(spline, frontPosition + 5f);
+			next.UpdateInitialDistanceToEnemyInFrontOfMe();
+
+			next.splineFollower.AttachToSpline(spline, frontPosition + 3f);
+			Assert.False(enemies.CanEnemyMove(next));
+			next.splineFollower.AttachToSpline(spline, frontPosition + 6f);
+			Assert.True(enemies.CanEnemyMove(next));
+		}
+
+		public class NonTargets
+		{
+			public List<SimpleEnemy> enemies = new List<SimpleEnemy>();
+
+			[Message]
+			public void OnNonTarget(EnemyBecameNonTargetMessage message) { enemies.Add(message.Enemy); }
+		}
+
+		/// <summary>
+		/// The player's right attack region targets an enemy in its span; when that enemy leaves
+		/// the span toward the player as another enters it in the same frame, the other becomes
+		/// the target and the first is told it no longer is.
+		/// </summary>
+		[Fact]
+		public void ATargetLeavingTheAttackRegionAsAnotherEntersIsToldItIsNoLongerTheTarget()
+		{
+			if (FreshGame.Run(this)) return;
+
+			EnemyController enemies = QuietBattle();
+			SimpleEnemy first = SpawnRight(enemies);
+			SimpleEnemy second = SpawnRight(enemies);
+			var heard = new NonTargets();
+			enemies.Messages.Add(heard);
+			TestPlayerRegion region = Player().GetComponentsInChildren<TestPlayerRegion>().Single(r => r.testSetup == TestPlayerRegion.TestSetup.Right);
+			LevelSpline spline = LevelSpline.GetCurentSpline();
+			float near = region.leftFollower.GetPositionOnSpline();
+			float middle = (near + region.rightFollower.GetPositionOnSpline()) / 2f;
+
+			first.splineFollower.AttachToSpline(spline, middle);
+			Step();
+			Assert.Same(first, region.GetEnemy());
+
+			first.splineFollower.AttachToSpline(spline, near - 1f);
+			second.splineFollower.AttachToSpline(spline, middle);
+			Step();
+			Assert.Same(second, region.GetEnemy());
+			Assert.Equal(new[] { first }, heard.enemies);
 		}
 
 		/// <summary>
