@@ -70,6 +70,12 @@ namespace Dortatec
             
             // Done is set only after Show has finished and the pause has been released.
             Done = true;
+
+            // The bus holds every flow it has registered, so the finished flow leaves it here.
+            if(Messages != null)
+            {
+                Messages.Remove(this);
+            }
         }
 
         #endregion Controller Implementation

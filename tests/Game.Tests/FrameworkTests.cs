@@ -200,5 +200,42 @@ namespace Game.Tests
 			yield return routine;
 			then();
 		}
+
+		public class ListeningFlow : Dortatec.ExtendedFlow
+		{
+			public int pings;
+
+			public override IEnumerator Show()
+			{
+				yield return new FramesRoutine(2);
+			}
+
+			[Message]
+			public void OnPing(PingMessage message) { pings++; }
+		}
+
+		/// <summary>
+		/// A flow started on a context's object, as Flow.Run starts it, hears the bus while it runs;
+		/// once it is done the bus lets it go, so it hears nothing more.
+		/// </summary>
+		[Fact]
+		public void AFinishedFlowLeavesTheBus()
+		{
+			var bus = new MessageBus();
+			var root = new GameObject("Root");
+			Coroutines coroutines = root.AddComponent<Coroutines>();
+			Context context = root.AddComponent<Context>();
+			context.Bind<MessageBus>(bus);
+			context.Bind<Coroutines>(coroutines);
+			var flow = new ListeningFlow { Transform = root.transform };
+			Loader.StartObject(flow);
+
+			coroutines.Add(flow.Run());
+			bus.SendMessage(new PingMessage());
+			StepUntil(() => flow.Done, 10);
+			bus.SendMessage(new PingMessage());
+
+			Assert.Equal(1, flow.pings);
+		}
 	}
 }
