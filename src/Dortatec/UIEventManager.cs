@@ -91,6 +91,15 @@ namespace Dortatec
 						}
 					}
 					
+					// This event sets each text field to the message at its index
+					else if(scriptReference.eventType == UIEventData.EventType.EventType_UpdateText)
+					{
+						for(int index = 0; index < scriptReference.textFields.Length; index++)
+						{
+							scriptReference.textFields[index].text = scriptReference.newMessages[index];
+						}
+					}
+					
 					else if(scriptReference.eventType == UIEventData.EventType.EventType_ToggleActive)
 					{
 						foreach(GameObject obj in scriptReference.objectsToEnable)

@@ -10,6 +10,7 @@ using Dalrovik.Platform.Coroutines;
 using Dortatec;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -100,6 +101,22 @@ namespace Game.Tests
 			EngineLoop.Reset();
 			File.WriteAllBytes(userdata.UserdataPath, new HashedXorEncryptor(Encoding.UTF8.GetBytes("other salt"), Key).Encrypt(body));
 			Assert.Equal(1f, Launch().TheUserdata.audio.musicVolume);
+		}
+
+		/// <summary>A mock-up button's text event sets each of its text fields to the message at the same index.</summary>
+		[Fact]
+		public void AnUpdateTextEventSetsEachTextFieldToItsMessage()
+		{
+			UIEventManager manager = new GameObject("UI").AddComponent<UIEventManager>();
+			UIEventData data = new GameObject("Button").AddComponent<UIEventData>();
+			data.eventType = UIEventData.EventType.EventType_UpdateText;
+			data.textFields = new[] { AddChild<Text>(data.gameObject, "Title"), AddChild<Text>(data.gameObject, "Body") };
+			data.newMessages = new[] { "Shop", "Welcome" };
+
+			manager.SendUIEventData(data.gameObject);
+
+			Assert.Equal("Shop", data.textFields[0].text);
+			Assert.Equal("Welcome", data.textFields[1].text);
 		}
 	}
 }
