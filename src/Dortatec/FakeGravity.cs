@@ -43,6 +43,8 @@ namespace Dortatec
             {
                 if(useDortatecTime)
                 {
+                    // The physics step runs on dilated time, so gravity added per step follows it.
+                    r.AddForce(Physics.gravity, ForceMode.Acceleration);
                     continue;
                 }
 
