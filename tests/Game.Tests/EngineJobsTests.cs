@@ -26,7 +26,7 @@ namespace Game.Tests
 		static readonly byte[] Key = Encoding.UTF8.GetBytes("test key");
 
 		/// <summary>A root object whose Context binds a MessageBus and the Coroutines on it, as RootContext does.</summary>
-		static Context MakeRoot(out Coroutines coroutines)
+		internal static Context MakeRoot(out Coroutines coroutines)
 		{
 			var root = new GameObject("Root");
 			Context context = root.AddComponent<Context>();

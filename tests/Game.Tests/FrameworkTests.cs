@@ -221,19 +221,15 @@ namespace Game.Tests
 		[Fact]
 		public void AFinishedFlowLeavesTheBus()
 		{
-			var bus = new MessageBus();
-			var root = new GameObject("Root");
-			Coroutines coroutines = root.AddComponent<Coroutines>();
-			Context context = root.AddComponent<Context>();
-			context.Bind<MessageBus>(bus);
-			context.Bind<Coroutines>(coroutines);
+			Coroutines coroutines;
+			Context root = EngineJobsTests.MakeRoot(out coroutines);
 			var flow = new ListeningFlow { Transform = root.transform };
 			Loader.StartObject(flow);
 
 			coroutines.Add(flow.Run());
-			bus.SendMessage(new PingMessage());
+			flow.Messages.SendMessage(new PingMessage());
 			StepUntil(() => flow.Done, 10);
-			bus.SendMessage(new PingMessage());
+			flow.Messages.SendMessage(new PingMessage());
 
 			Assert.Equal(1, flow.pings);
 		}
